@@ -45,23 +45,23 @@ namespace storybox
                 if (d != null)
                 {
                     // Title sizes grow with the level of the document. With an outline size of 10,
-                    // a chapter gets 10, a section 12 and a story 14, and all three use the same
+                    // a chapter gets 10, an act 12 and a story 14, and all three use the same
                     // bold setting.
-                    if (d.DocumentType == SBDocument.DocumentTypes.Chapter)
+                    if (d.RealDocType == SBDocument.DocumentTypes.Chapter)
                     {
                         FontStyle style = FontStyle.Regular;
                         if (Program.OutlineChapterTitleBold) style = FontStyle.Bold;
                         e.CellElement.Font = new Font(e.CellElement.Font.FontFamily, 
                             Program.OutlineViewChapterTitleSize, style);
                     }
-                    else if (d.DocumentType == SBDocument.DocumentTypes.Section)
+                    else if (d.RealDocType == SBDocument.DocumentTypes.Act)
                     {
                         FontStyle style = FontStyle.Regular;
                         if (Program.OutlineChapterTitleBold) style = FontStyle.Bold;
                         e.CellElement.Font = new Font(e.CellElement.Font.FontFamily,
                             Program.OutlineViewChapterTitleSize + 2, style);
                     }
-                    else if (d.DocumentType == SBDocument.DocumentTypes.Story)
+                    else if (d.RealDocType == SBDocument.DocumentTypes.Story)
                     {
                         FontStyle style = FontStyle.Regular;
                         if (Program.OutlineChapterTitleBold) style = FontStyle.Bold;
@@ -543,9 +543,9 @@ namespace storybox
 
                 // BuildAddToMenu may collapse a submenu. The separator check below depends on that
                 // having happened first.
-                this.BuildAddToMenu(this.addToCharacterToolStripMenuItem, SBDocument.DocumentTypes.Character, new EventHandler(this.addToDocumentToolStripMenuItem_Click));
-                this.BuildAddToMenu(this.addToLocationToolStripMenuItem, SBDocument.DocumentTypes.Location, new EventHandler(this.addToDocumentToolStripMenuItem_Click));
-                this.BuildAddToMenu(this.addToItemToolStripMenuItem, SBDocument.DocumentTypes.Item, new EventHandler(this.addToDocumentToolStripMenuItem_Click));
+                BuildAddToMenu(this.addToCharacterToolStripMenuItem, SBDocument.DocumentTypes.Character, new EventHandler(this.addToDocumentToolStripMenuItem_Click));
+                BuildAddToMenu(this.addToLocationToolStripMenuItem, SBDocument.DocumentTypes.Location, new EventHandler(this.addToDocumentToolStripMenuItem_Click));
+                BuildAddToMenu(this.addToItemToolStripMenuItem, SBDocument.DocumentTypes.Item, new EventHandler(this.addToDocumentToolStripMenuItem_Click));
 
                 // If none of the add-to submenus have entries, their separator would stand alone,
                 // so it is hidden.

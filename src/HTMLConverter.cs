@@ -342,7 +342,7 @@ namespace storybox {
       for(int x = 0; x < group.SectionCount; x++) {
         RTFSection section = group.Section(x);
         switch(group.GroupType) {
-          case RTFGroup.EGroupType.DOCUMENT:
+          case RTFGroup.EGroupType.NORMAL_GROUP:
             if(section.IsGroupMarker) {
               BuildStylesFromGroup(group.Group(section.GroupID));
             }
@@ -426,7 +426,7 @@ namespace storybox {
           }
         }
         if(section.Name == "") {
-          if(section.IsGroupMarker && (group.Group(section.GroupID).GroupType != RTFGroup.EGroupType.DOCUMENT)) {
+          if(section.IsGroupMarker && (group.Group(section.GroupID).GroupType != RTFGroup.EGroupType.NORMAL_GROUP)) {
             // A group that doesn't change a style shouldn't break a style
           }
           else {

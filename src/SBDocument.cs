@@ -886,7 +886,7 @@ namespace storybox
 			char lastChar = ' ';
 			char thisChar = chars[0];
 			// The loop runs one step past the end, using a space as the following character, so
-			// the last word is flushed without a separate check.
+			// punctuation at the very end is judged like any other; the last word is added after it.
 			for (int i = 1; i <= chars.Length; ++i)
 			{
 				last2Char = lastChar;
@@ -910,6 +910,8 @@ namespace storybox
 					currWord = "";
 				}
 			}
+			if (currWord.Length > 0)
+				words.Add(currWord);
 			return words;
 		}
 

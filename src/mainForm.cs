@@ -1,0 +1,824 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using Telerik.WinControls;
+using Telerik.WinControls.UI;
+
+namespace storybox
+{
+    /// <summary>
+    /// The main window: the File menu, the file drawer (the project's document tree), one tab per
+    /// open document, and the status bar with the word counts and goals.
+    /// </summary>
+    public class mainForm : RadForm
+    {
+        public enum SearchType { CurrentStory, Everything, CurrentDocument }
+
+        public RadDesktopAlert radDesktopAlert1 = new RadDesktopAlert();
+        public string StartupFile;
+        public RadTreeView fileDrawer = new RadTreeView { Dock = DockStyle.Fill, LabelEdit = true, HideSelection = false, ShowNodeToolTips = true };
+        public TabControl docTabs = new TabControl { Dock = DockStyle.Fill };
+        public RadContextMenu drawerMenu = new RadContextMenu();
+        private readonly MenuStrip mMenu = new MenuStrip();
+        private readonly SplitContainer mSplit = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 220 };
+        private readonly StatusStrip mStatus = new StatusStrip();
+        public ToolStripStatusLabel lblProjectWords = new ToolStripStatusLabel();
+        public ToolStripStatusLabel lblStoryWords = new ToolStripStatusLabel();
+        public ToolStripStatusLabel lblDailyWords = new ToolStripStatusLabel();
+        public ToolStripStatusLabel lblSessionWords = new ToolStripStatusLabel();
+        public ToolStripProgressBar pbDailyGoal = new ToolStripProgressBar { ToolTipText = "Daily goal" };
+        public ToolStripProgressBar pbStoryDailyGoal = new ToolStripProgressBar { ToolTipText = "Story daily goal" };
+        private readonly ToolStripMenuItem mCloseItem = new ToolStripMenuItem("&Close");
+        private FormWindowState mWindowState;
+        private bool mFullScreen;
+
+        public mainForm()
+        {
+            Text = "StoryBox";
+            Size = new Size(1000, 700);
+            ThemeName = "Default";
+            var file = new ToolStripMenuItem("&File");
+            file.DropDownItems.Add("&New...", null, (s, e) => NewProject());
+            file.DropDownItems.Add("&Open...", null, (s, e) => OpenProject());
+            mCloseItem.Click += (s, e) => CloseProject();
+            file.DropDownItems.Add(mCloseItem);
+            file.DropDownItems.Add(new ToolStripSeparator());
+            file.DropDownItems.Add("E&xit", null, (s, e) => Close());
+            mMenu.Items.Add(file);
+            var view = new ToolStripMenuItem("&View");
+            view.DropDownItems.Add(new ToolStripMenuItem("&Full Screen", null, (s, e) => ShowFullScreen(), Keys.F11));
+            mMenu.Items.Add(view);
+
+            mStatus.Items.AddRange(new ToolStripItem[] { lblProjectWords, lblStoryWords, lblDailyWords, pbDailyGoal, pbStoryDailyGoal, lblSessionWords });
+            mSplit.Panel1.Controls.Add(fileDrawer);
+            mSplit.Panel2.Controls.Add(docTabs);
+            Controls.Add(mSplit);
+            Controls.Add(mStatus);
+            Controls.Add(mMenu);
+            MainMenuStrip = mMenu;
+
+            fileDrawer.ContextMenuStrip = drawerMenu.Strip;
+            drawerMenu.DropDownOpening += (s, e) => BuildDrawerMenu();
+            fileDrawer.NodeMouseDoubleClick += (s, e) => OpenDocument(Convert.ToInt32(e.Node.Name));
+            fileDrawer.NodeMouseClick += (s, e) => { if (e.Button == MouseButtons.Right) fileDrawer.SelectedNode = (RadTreeNode)e.Node; };
+            fileDrawer.BeforeLabelEdit += (s, e) => { if (e.Node.Parent == null) e.CancelEdit = true; };
+            fileDrawer.AfterLabelEdit += fileDrawer_AfterLabelEdit;
+            fileDrawer.ItemDrag += (s, e) => DoDragDrop(e.Item, DragDropEffects.Move);
+            fileDrawer.AllowDrop = true;
+            fileDrawer.DragOver += (s, e) => e.Effect = DragDropEffects.Move;
+            fileDrawer.DragDrop += fileDrawer_DragDrop;
+            fileDrawer.MouseMove += fileDrawer_MouseMove;
+            docTabs.SelectedIndexChanged += (s, e) => UpdateWordCounts();
+            UpdateProjectMenus();
+        }
+
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            if (!string.IsNullOrEmpty(StartupFile))
+                OpenProject(StartupFile);
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            CloseProject();
+            base.OnFormClosing(e);
+        }
+
+        public DialogResult ShowMessageBox(string text, string caption, MessageBoxButtons buttons)
+        {
+            return ShowMessageBox(this, text, caption, buttons);
+        }
+
+        public DialogResult ShowMessageBox(IWin32Window owner, string text, string caption, MessageBoxButtons buttons)
+        {
+            return MessageBox.Show(owner ?? this, text, caption, buttons);
+        }
+
+        // ---- project ----
+
+        private void NewProject()
+        {
+            using (var dlg = new SaveFileDialog { Filter = "StoryBox projects (*.sbx)|*.sbx|All files|*.*", DefaultExt = "sbx" })
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                    NewProject(dlg.FileName);
+        }
+
+        /// <summary>Makes a new project file and opens it.</summary>
+        public bool NewProject(string fileName)
+        {
+            CloseProject();
+            var project = new SBProject();
+            Program.Project = project;
+            Program.CurrentProjectFileName = fileName;
+            if (!project.Create(fileName, false) || !project.Load())
+            {
+                project.CloseAbortedLoad();
+                Program.Project = null;
+                return false;
+            }
+            ShowProject();
+            return true;
+        }
+
+        private void OpenProject()
+        {
+            using (var dlg = new OpenFileDialog { Filter = "StoryBox projects (*.sbx)|*.sbx|All files|*.*" })
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                    OpenProject(dlg.FileName);
+        }
+
+        /// <summary>Opens a project file: its tree, its counters and the documents that were open last time.</summary>
+        public bool OpenProject(string fileName)
+        {
+            CloseProject();
+            var project = new SBProject();
+            Program.Project = project;
+            Program.CurrentProjectFileName = fileName;
+            project.Connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + fileName);
+            project.Connection.Open();
+            if (!project.Load())
+            {
+                project.CloseAbortedLoad();
+                Program.Project = null;
+                Program.CurrentProjectFileName = "";
+                return false;
+            }
+            ShowProject();
+            foreach (SBProject.SavedDocument d in project.GetSavedOpenDocuments())
+                OpenDocument(d.id);
+            foreach (SBProject.SavedDocument d in project.GetSavedOpenDocuments())
+                if (d.active) OpenDocument(d.id);
+            return true;
+        }
+
+        private void ShowProject()
+        {
+            Program.ResetSpeller();
+            Text = "StoryBox - " + Program.Project.Title + " (" + Path.GetFileName(Program.CurrentProjectFileName) + ")";
+            LoadFileDrawer();
+            UpdateProjectMenus();
+            UpdateWordCounts();
+        }
+
+        /// <summary>Saves the open documents' list and closes the project.</summary>
+        public void CloseProject()
+        {
+            SBProject project = Program.Project;
+            if (project == null) return;
+            project.ClearOpenDocuments();
+            foreach (DocumentView view in OpenViews)
+                project.AddOpenDocument(view.BaseDocument.ID, view == ActiveDocView);
+            foreach (DocumentView view in OpenViews)
+                view.Unload();
+            docTabs.TabPages.Clear();
+            project.Close();
+            Program.Project = null;
+            Program.CurrentProjectFileName = "";
+            Program.ResetSpeller();
+            fileDrawer.Nodes.Clear();
+            Text = "StoryBox";
+            UpdateProjectMenus();
+        }
+
+        private void UpdateProjectMenus()
+        {
+            mCloseItem.Enabled = Program.Project != null;
+            mSplit.Visible = Program.Project != null;
+        }
+
+        // ---- file drawer ----
+
+        public void LoadFileDrawer()
+        {
+            fileDrawer.BeginUpdate();
+            fileDrawer.Nodes.Clear();
+            foreach (int id in Program.Project.GetChildrenOf(0))
+                fileDrawer.Nodes.Add(MakeNode(id));
+            if (fileDrawer.Nodes.Count > 0) fileDrawer.Nodes[0].Expand();
+            fileDrawer.EndUpdate();
+        }
+
+        private RadTreeNode MakeNode(int id)
+        {
+            SBDocument doc = Program.Project.OpenDocument(id);
+            var node = new RadTreeNode(doc.Title) { Name = id.ToString() };
+            foreach (int child in Program.Project.GetChildrenOf(id))
+                node.Nodes.Add(MakeNode(child));
+            return node;
+        }
+
+        public RadTreeNode FindDocNode(int id)
+        {
+            TreeNode[] found = fileDrawer.Nodes.Find(id.ToString(), true);
+            return found.Length > 0 ? (RadTreeNode)found[0] : null;
+        }
+
+        public bool DocumentHasChildren(int id)
+        {
+            RadTreeNode node = FindDocNode(id);
+            return node != null ? node.Nodes.Count > 0 : Program.Project.GetChildrenOf(id).Count > 0;
+        }
+
+        public bool IsFileDrawerInEditMode()
+        {
+            return mEditingLabel;
+        }
+        private bool mEditingLabel;
+
+        public void EndFileDrawerEdit()
+        {
+            if (mEditingLabel && fileDrawer.SelectedNode != null)
+                fileDrawer.SelectedNode.EndEdit(false);
+        }
+
+        private void fileDrawer_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
+        {
+            mEditingLabel = false;
+            if (e.Label == null || e.Label.Trim().Length == 0) { e.CancelEdit = true; return; }
+            SBDocument doc = Program.Project.OpenDocument(Convert.ToInt32(e.Node.Name));
+            doc.Title = e.Label;
+            doc.SaveDocument();
+            foreach (TabPage page in docTabs.TabPages)
+                if (((DocumentView)page.Tag).BaseDocument == doc) page.Text = e.Label;
+        }
+
+        /// <summary>Starts editing the selected node's label.</summary>
+        public void RenameSelected()
+        {
+            if (fileDrawer.SelectedNode == null || fileDrawer.SelectedNode.Parent == null) return;
+            mEditingLabel = true;
+            fileDrawer.SelectedNode.BeginEdit();
+        }
+
+        /// <summary>Stores the children's order as it stands in the tree.</summary>
+        public void UpdatePrecedence(int parentId)
+        {
+            RadTreeNode parent = FindDocNode(parentId);
+            if (parent == null) return;
+            for (int i = 0; i < parent.Nodes.Count; i++)
+            {
+                SBDocument doc = Program.Project.OpenDocument(Convert.ToInt32(parent.Nodes[i].Name));
+                if (doc.Precedence != i || doc.Parent != parentId)
+                {
+                    doc.Precedence = i;
+                    doc.Parent = parentId;
+                    doc.SaveSettings();
+                }
+            }
+        }
+
+        /// <summary>Moves a document beside another: before it (-1) or after it (1), under the other's parent.</summary>
+        public void ChangeNodePrecedence(int movedId, int targetId, int direction)
+        {
+            RadTreeNode moved = FindDocNode(movedId), target = FindDocNode(targetId);
+            if (moved == null || target == null || moved == target || target.Parent == null) return;
+            for (TreeNode n = target; n != null; n = n.Parent) if (n == moved) return;
+            int oldParent = Convert.ToInt32(moved.Parent.Name);
+            moved.Remove();
+            TreeNode parent = target.Parent;
+            parent.Nodes.Insert(target.Index + (direction > 0 ? 1 : 0), moved);
+            int newParent = Convert.ToInt32(parent.Name);
+            SBDocument doc = Program.Project.OpenDocument(movedId);
+            doc.Parent = newParent;
+            doc.SaveSettings();
+            if (oldParent != newParent) UpdatePrecedence(oldParent);
+            UpdatePrecedence(newParent);
+            SetStoryIds(moved);
+            fileDrawer.SelectedNode = moved;
+            Program.Project.UpdateTrashList();
+        }
+
+        /// <summary>A moved subtree takes the story of its new place.</summary>
+        private void SetStoryIds(RadTreeNode node)
+        {
+            SBDocument parent = Program.Project.OpenDocument(Convert.ToInt32(node.Parent.Name));
+            Program.Project.UpdateStoryIDForChildrenOf(parent);
+        }
+
+        private void MoveSelected(int direction)
+        {
+            RadTreeNode node = fileDrawer.SelectedNode;
+            if (node == null || node.Parent == null) return;
+            TreeNode sibling = direction < 0 ? node.PrevNode : node.NextNode;
+            if (sibling != null) ChangeNodePrecedence(Convert.ToInt32(node.Name), Convert.ToInt32(sibling.Name), direction);
+        }
+
+        private void fileDrawer_DragDrop(object sender, DragEventArgs e)
+        {
+            var moved = e.Data.GetData(typeof(RadTreeNode)) as RadTreeNode;
+            var target = fileDrawer.GetNodeAt(fileDrawer.PointToClient(new Point(e.X, e.Y))) as RadTreeNode;
+            if (moved != null && target != null)
+                ChangeNodePrecedence(Convert.ToInt32(moved.Name), Convert.ToInt32(target.Name), -1);
+        }
+
+        private RadTreeNode mTipNode;
+        private void fileDrawer_MouseMove(object sender, MouseEventArgs e)
+        {
+            var node = fileDrawer.GetNodeAt(e.Location) as RadTreeNode;
+            if (node == mTipNode || Program.Project == null) return;
+            mTipNode = node;
+            if (node != null) node.ToolTipText = Program.Project.GetDocumentStatsString(node.Name);
+        }
+
+        /// <summary>A menu entry that makes a document of the type (Tag: the type, or "dated" for a note titled with today's date).</summary>
+        public RadMenuItem GetNewDocumentMenuItem(SBDocument.DocumentTypes docType, EventHandler handler)
+        {
+            string name = docType == SBDocument.DocumentTypes.Document ? "Note" : SBDocument.GetDocumentTypeName(docType);
+            var item = new RadMenuItem("New " + name, docType);
+            item.Click += handler;
+            return item;
+        }
+
+        public RadMenuItem GetNewDatedDocumentMenuItem(EventHandler handler)
+        {
+            var item = new RadMenuItem("New Dated Note", "dated");
+            item.Click += handler;
+            return item;
+        }
+
+        private SBDocument SelectedDocument
+        {
+            get { return fileDrawer.SelectedNode == null ? null : Program.Project.OpenDocument(Convert.ToInt32(fileDrawer.SelectedNode.Name)); }
+        }
+
+        /// <summary>The file drawer's menu for the selected node: the new-document entries that fit under it, then the node commands.</summary>
+        private void BuildDrawerMenu()
+        {
+            drawerMenu.Items.Clear();
+            SBDocument doc = SelectedDocument;
+            if (doc == null) return;
+            var types = new List<SBDocument.DocumentTypes>();
+            switch (doc.RealDocType)
+            {
+                case SBDocument.DocumentTypes.Story: types.AddRange(new[] { SBDocument.DocumentTypes.Act, SBDocument.DocumentTypes.Chapter, SBDocument.DocumentTypes.Scene }); break;
+                case SBDocument.DocumentTypes.Act: types.AddRange(new[] { SBDocument.DocumentTypes.Chapter, SBDocument.DocumentTypes.Scene }); break;
+                case SBDocument.DocumentTypes.Chapter: case SBDocument.DocumentTypes.Scene: types.Add(SBDocument.DocumentTypes.Scene); break;
+                case SBDocument.DocumentTypes.CharacterRoot: case SBDocument.DocumentTypes.Character: types.Add(SBDocument.DocumentTypes.Character); break;
+                case SBDocument.DocumentTypes.LocationRoot: case SBDocument.DocumentTypes.Location: types.Add(SBDocument.DocumentTypes.Location); break;
+                case SBDocument.DocumentTypes.ItemRoot: case SBDocument.DocumentTypes.Item: types.Add(SBDocument.DocumentTypes.Item); break;
+            }
+            if (doc.RealDocType != SBDocument.DocumentTypes.Trash)
+                types.AddRange(new[] { SBDocument.DocumentTypes.Document, SBDocument.DocumentTypes.Picture });
+            foreach (var t in types)
+                drawerMenu.Items.Add(GetNewDocumentMenuItem(t, OnNewDocumentFromDrawer));
+            if (doc.RealDocType != SBDocument.DocumentTypes.Trash)
+                drawerMenu.Items.Add(GetNewDatedDocumentMenuItem(OnNewDocumentFromDrawer));
+            drawerMenu.Items.Add(new RadMenuItem("New Story", SBDocument.DocumentTypes.Story));
+            drawerMenu.Items[drawerMenu.Items.Count - 1].Click += OnNewDocumentFromDrawer;
+            drawerMenu.Items.Add(new RadMenuSeparatorItem());
+            AddDrawerCommand("Open", (s, e) => OpenDocument(doc.ID));
+            bool isRoot = doc.Parent == 0;
+            if (!isRoot)
+            {
+                AddDrawerCommand("Rename", (s, e) => RenameSelected());
+                AddDrawerCommand("Move Up", (s, e) => MoveSelected(-1));
+                AddDrawerCommand("Move Down", (s, e) => MoveSelected(1));
+                AddDrawerCommand("Duplicate", (s, e) => DuplicateSelected());
+                if (!Program.Project.IsInTrash(doc.ID))
+                    AddDrawerCommand("Delete", (s, e) => DeleteSelected());
+            }
+            if (doc.RealDocType == SBDocument.DocumentTypes.Trash)
+                AddDrawerCommand("Empty Trash", emptyTrashItem_Click);
+        }
+
+        private void AddDrawerCommand(string text, EventHandler handler)
+        {
+            var item = new RadMenuItem(text);
+            item.Click += handler;
+            drawerMenu.Items.Add(item);
+        }
+
+        private void OnNewDocumentFromDrawer(object sender, EventArgs e)
+        {
+            object tag = ((RadItem)sender).Tag;
+            SBDocument parent = SelectedDocument;
+            if (tag.ToString() == "dated")
+                AddNewDocumentToParent(DateTime.Now.Date.ToShortDateString(), SBDocument.DocumentTypes.Document, parent);
+            else if ((SBDocument.DocumentTypes)tag == SBDocument.DocumentTypes.Story)
+                AddNewDocumentToParent("", SBDocument.DocumentTypes.Story, Program.Project.OpenDocument((int)SBProject.Folders.Story));
+            else
+                AddNewDocumentToParent("", (SBDocument.DocumentTypes)tag, parent);
+        }
+
+        /// <summary>Makes a document as the last child of parent ("" gives "New &lt;type&gt;") and shows it in the tree.</summary>
+        public SBDocument AddNewDocumentToParent(string title, SBDocument.DocumentTypes docType, SBDocument parent)
+        {
+            if (parent == null) return null;
+            if (title == "") title = "New " + (docType == SBDocument.DocumentTypes.Document ? "Note" : SBDocument.GetDocumentTypeName(docType));
+            int parentId = docType == SBDocument.DocumentTypes.Story ? (int)SBProject.Folders.Story : parent.ID;
+            int storyId = docType == SBDocument.DocumentTypes.Story ? 0 : parent.StoryID;
+            SBDocument doc = Program.Project.NewDocument(parentId, -1, title, docType, storyId);
+            if (doc == null) return null;
+            RadTreeNode parentNode = FindDocNode(parentId);
+            if (parentNode != null)
+            {
+                var node = new RadTreeNode(doc.Title) { Name = doc.ID.ToString() };
+                parentNode.Nodes.Add(node);
+                parentNode.Expand();
+                fileDrawer.SelectedNode = node;
+            }
+            return doc;
+        }
+
+        private void DuplicateSelected()
+        {
+            RadTreeNode node = fileDrawer.SelectedNode;
+            if (node == null || node.Parent == null) return;
+            int newId = Program.Project.DuplicateDocument(Convert.ToInt32(node.Name));
+            if (newId <= 0) return;
+            RadTreeNode copy = MakeNode(newId);
+            node.Parent.Nodes.Insert(node.Index + 1, copy);
+            UpdatePrecedence(Convert.ToInt32(node.Parent.Name));
+            fileDrawer.SelectedNode = copy;
+        }
+
+        /// <summary>Moves the selected subtree under Trash.</summary>
+        public void DeleteSelected()
+        {
+            RadTreeNode node = fileDrawer.SelectedNode;
+            RadTreeNode trash = FindDocNode((int)SBProject.Folders.Trash);
+            if (node == null || node.Parent == null || trash == null || Program.Project.IsInTrash(Convert.ToInt32(node.Name))) return;
+            int oldParent = Convert.ToInt32(node.Parent.Name);
+            CloseViewsOf(node);
+            node.Remove();
+            trash.Nodes.Add(node);
+            SBDocument doc = Program.Project.OpenDocument(Convert.ToInt32(node.Name));
+            doc.Parent = (int)SBProject.Folders.Trash;
+            doc.SaveSettings();
+            UpdatePrecedence(oldParent);
+            UpdatePrecedence((int)SBProject.Folders.Trash);
+            Program.Project.UpdateTrashList();
+            UpdateWordCounts();
+        }
+
+        /// <summary>Deletes the trash's contents for good, once the user agrees.</summary>
+        public void emptyTrashItem_Click(object sender, EventArgs e)
+        {
+            RadTreeNode trash = FindDocNode((int)SBProject.Folders.Trash);
+            if (trash == null || trash.Nodes.Count == 0) return;
+            if (ShowMessageBox("Permanently delete everything in the Trash?", "Empty Trash", MessageBoxButtons.YesNo) != DialogResult.Yes)
+                return;
+            foreach (RadTreeNode node in new List<TreeNode>(trash.Nodes.Cast()))
+            {
+                CloseViewsOf(node);
+                Program.Project.DeleteDocument(Convert.ToInt32(node.Name));
+            }
+            trash.Nodes.Clear();
+            Program.Project.UpdateTrashList();
+            foreach (DocumentView view in OpenViews)
+                if (view.BaseDocument.RealDocType == SBDocument.DocumentTypes.Trash) view.LoadOutline();
+        }
+
+        private void CloseViewsOf(TreeNode node)
+        {
+            CloseDocument(Convert.ToInt32(node.Name));
+            foreach (TreeNode child in node.Nodes) CloseViewsOf(child);
+        }
+
+        // ---- documents ----
+
+        public IEnumerable<DocumentView> OpenViews
+        {
+            get
+            {
+                var views = new List<DocumentView>();
+                foreach (TabPage page in docTabs.TabPages) views.Add((DocumentView)page.Tag);
+                return views;
+            }
+        }
+
+        public DocumentView ActiveDocView
+        {
+            get { return docTabs.SelectedTab == null ? null : (DocumentView)docTabs.SelectedTab.Tag; }
+        }
+
+        /// <summary>Shows the document in its own tab (or brings its tab forward).</summary>
+        public DocumentView OpenDocument(int id)
+        {
+            foreach (TabPage page in docTabs.TabPages)
+                if (((DocumentView)page.Tag).BaseDocument.ID == id)
+                {
+                    docTabs.SelectedTab = page;
+                    return (DocumentView)page.Tag;
+                }
+            SBDocument doc = Program.Project.OpenDocument(id);
+            if (doc == null) return null;
+            var view = new DocumentView { Dock = DockStyle.Fill };
+            var tab = new TabPage(doc.Title) { Tag = view };
+            tab.Controls.Add(view);
+            docTabs.TabPages.Add(tab);
+            view.SetDocument(doc);
+            docTabs.SelectedTab = tab;
+            UpdateWordCounts();
+            return view;
+        }
+
+        public void CloseDocument(int id)
+        {
+            foreach (TabPage page in docTabs.TabPages)
+            {
+                var view = (DocumentView)page.Tag;
+                if (view.BaseDocument.ID == id)
+                {
+                    view.Unload();
+                    docTabs.TabPages.Remove(page);
+                    page.Dispose();
+                    return;
+                }
+            }
+        }
+
+        public void CloseActiveDocument()
+        {
+            if (ActiveDocView != null) CloseDocument(ActiveDocView.BaseDocument.ID);
+        }
+
+        // ---- word counts ----
+
+        private int ActiveId { get { return ActiveDocView == null ? 0 : ActiveDocView.BaseDocument.ID; } }
+
+        private void UpdateWordCounts()
+        {
+            if (Program.Project == null) return;
+            int wc = ActiveDocView != null && ActiveDocView.BaseDocument.Include ? ActiveDocView.WordCount : 0;
+            UpdateProjectWordCountWithActiveWC(wc);
+            UpdateStoryWordCountWithActiveWC(wc);
+            UpdateDailyWordCountBar();
+            UpdateStoryDailyWordCountBar();
+        }
+
+        /// <summary>The project's total: the stored counts of the other documents plus the active one's live count.</summary>
+        public void UpdateProjectWordCountWithActiveWC(int activeWords)
+        {
+            SBProject p = Program.Project;
+            if (p == null) return;
+            p.TotalWordCount = p.GetWordCountForNonActiveDocuments(ActiveId) + activeWords;
+            lblProjectWords.Text = "Project: " + p.TotalWordCount + (p.WordCountGoal > 0 ? " / " + p.WordCountGoal : "");
+            lblSessionWords.Text = "Session: " + p.SessionWordCount;
+        }
+
+        public void UpdateStoryWordCountWithActiveWC(int activeWords)
+        {
+            Story story = ActiveStory;
+            if (story == null) { lblStoryWords.Text = ""; return; }
+            story.TotalWordCount = story.GetWordcountForNonActiveDocuments(ActiveId, true) + activeWords;
+            lblStoryWords.Text = "Story: " + story.TotalWordCount + (story.WordCountGoal > 0 ? " / " + story.WordCountGoal : "");
+        }
+
+        private Story ActiveStory
+        {
+            get
+            {
+                if (Program.Project == null) return null;
+                int storyId = ActiveDocView != null ? ActiveDocView.BaseDocument.StoryID : Program.Project.LastStoryID;
+                return Program.Project.Stories[storyId];
+            }
+        }
+
+        public void UpdateDailyWordCountBar()
+        {
+            SBProject p = Program.Project;
+            if (p == null) return;
+            lblDailyWords.Text = "Today: " + p.DailyWordCount + (p.DailyWordCountGoal > 0 ? " / " + p.DailyWordCountGoal : "");
+            SetBar(pbDailyGoal, p.DailyWordCount, p.DailyWordCountGoal);
+        }
+
+        public void UpdateStoryDailyWordCountBar()
+        {
+            Story story = ActiveStory;
+            if (story == null) return;
+            SetBar(pbStoryDailyGoal, story.DailyWordCount, story.DailyWordCountGoal);
+        }
+
+        private static void SetBar(ToolStripProgressBar bar, int value, int goal)
+        {
+            bar.Visible = goal > 0;
+            bar.Maximum = Math.Max(1, goal);
+            bar.Value = Math.Max(0, Math.Min(value, bar.Maximum));
+        }
+
+        public void UpdateStatusCombo() { }
+
+        // ---- icons, templates ----
+
+        /// <summary>The folder of the theme's icons of the size, ending in a separator.</summary>
+        public string IconPath(string theme, int size)
+        {
+            return Path.Combine(Application.StartupPath, "icons", size.ToString()) + Path.DirectorySeparatorChar;
+        }
+
+        /// <summary>The icon at path, or a blank placeholder where the file is missing.</summary>
+        public Image LoadIcon(string path)
+        {
+            return LoadIcon(path, null);
+        }
+
+        public Image LoadIcon(string path, Image fallback)
+        {
+            if (File.Exists(path))
+                using (var img = Image.FromFile(path)) return new Bitmap(img);
+            return fallback ?? new Bitmap(16, 16);
+        }
+
+        /// <summary>Lists the .rtf templates of folder in menu; a click inserts the template into the active document.</summary>
+        public void BuildTemplateMenu(RadMenuItem menu, string folder, bool newDocuments)
+        {
+            if (!Directory.Exists(folder)) return;
+            foreach (string file in Directory.GetFiles(folder, "*.rtf"))
+            {
+                var item = new RadMenuItem(Path.GetFileNameWithoutExtension(file), file);
+                item.Click += (s, e) =>
+                {
+                    var box = Program.LastTextFocus as RichTextBoxEx;
+                    if (box != null) box.SelectedRtf = File.ReadAllText((string)((RadItem)s).Tag);
+                };
+                menu.Items.Add(item);
+            }
+        }
+
+        // ---- browser ----
+
+        /// <summary>Hands the address to the system's web browser.</summary>
+        public void ShowBrowser(string url)
+        {
+            ShowBrowser(url, false);
+        }
+
+        public virtual void ShowBrowser(string url, bool external)
+        {
+            LastBrowserUrl = url;
+            try { Process.Start(url); }
+            catch (Exception ex) { Program.HandleException(ex, "Opening " + url); }
+        }
+        public string LastBrowserUrl { get; private set; }
+
+        // ---- search ----
+
+        public RichTextBoxFinds SearchOptions { get; set; } = RichTextBoxFinds.None;
+        public string ReplaceText { get; set; } = "";
+        public string GetReplaceText() { return ReplaceText; }
+
+        /// <summary>The documents whose text holds the term: in the active story or the whole project.</summary>
+        public List<int> Search(string text, SearchType scope, bool openFirst)
+        {
+            var found = new List<int>();
+            if (Program.Project == null || text.Length == 0) return found;
+            var docs = new List<SBDocument>();
+            if (scope == SearchType.CurrentDocument && ActiveDocView != null)
+                docs.Add(ActiveDocView.BaseDocument);
+            else if (scope == SearchType.CurrentStory && ActiveDocView != null)
+            {
+                int storyId = ActiveDocView.BaseDocument.StoryID;
+                SBDocument story = Program.Project.OpenDocument(storyId);
+                if (story != null) { docs.Add(story); Program.Project.BuildDocummentArrayFromRoot(storyId, docs, true); }
+            }
+            else
+                Program.Project.BuildDocummentArrayFromRoot(0, docs, true);
+            StringComparison cmp = (SearchOptions & RichTextBoxFinds.MatchCase) != 0 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            foreach (SBDocument doc in docs)
+            {
+                if (Program.Project.IsInTrash(doc.ID)) continue;
+                string body;
+                using (var rtb = new RichTextBoxEx())
+                {
+                    try { rtb.SetRTF(doc.Body); } catch (ArgumentException) { rtb.Text = doc.Body; }
+                    body = rtb.Text;
+                }
+                if (body.IndexOf(text, cmp) >= 0 || doc.Title.IndexOf(text, cmp) >= 0)
+                    found.Add(doc.ID);
+            }
+            SearchResults = found;
+            if (openFirst && found.Count > 0)
+            {
+                DocumentView view = OpenDocument(found[0]);
+                if (view != null) view.StartSearch(text);
+            }
+            return found;
+        }
+        public List<int> SearchResults { get; private set; } = new List<int>();
+
+        // ---- split ----
+
+        /// <summary>Makes the document that holds the text split off from source, right after it in the tree.</summary>
+        public SBDocument AddNewDocumentFromSplit(string title, string rtf, SBDocument source)
+        {
+            SBDocument parent = Program.Project.OpenDocument(source.Parent);
+            SBDocument doc = AddNewDocumentToParent(title, source.RealDocType, parent);
+            if (doc == null) return null;
+            doc.Body = rtf;
+            doc.SaveDocument();
+            RadTreeNode node = FindDocNode(doc.ID), sourceNode = FindDocNode(source.ID);
+            if (node != null && sourceNode != null) ChangeNodePrecedence(doc.ID, source.ID, 1);
+            return doc;
+        }
+
+        // ---- tags and filing ----
+
+        public void AddTag(string tag)
+        {
+            if (tag.Length == 0 || ActiveDocView == null) return;
+            SBDocument doc = ActiveDocView.BaseDocument;
+            var tags = new List<string>(doc.Tags.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
+            if (!tags.Contains(tag)) { tags.Add(tag); doc.Tags = string.Join(",", tags); doc.SaveDocument(); }
+            Program.Project.AddGlobalTag(tag);
+        }
+
+        public SBDocument AddCharacter(string name) { return AddToRoot(name, SBDocument.DocumentTypes.Character, SBProject.Folders.Characters); }
+        public SBDocument AddLocation(string name) { return AddToRoot(name, SBDocument.DocumentTypes.Location, SBProject.Folders.Locations); }
+        public SBDocument AddItem(string name) { return AddToRoot(name, SBDocument.DocumentTypes.Item, SBProject.Folders.Items); }
+
+        private SBDocument AddToRoot(string name, SBDocument.DocumentTypes type, SBProject.Folders root)
+        {
+            if (name.Length == 0) return null;
+            return AddNewDocumentToParent(name, type, Program.Project.OpenDocument((int)root));
+        }
+
+        // ---- full screen and views ----
+
+        public bool IsInFullScreen { get { return mFullScreen; } }
+
+        /// <summary>Switches between the normal window and full screen, where only the active document shows.</summary>
+        public void ShowFullScreen()
+        {
+            if (ActiveDocView == null && !mFullScreen) return;
+            mFullScreen = !mFullScreen;
+            SuspendLayout();
+            if (mFullScreen)
+            {
+                mWindowState = WindowState;
+                mMenu.Visible = mStatus.Visible = false;
+                mSplit.Panel1Collapsed = true;
+                FormBorderStyle = FormBorderStyle.None;
+                WindowState = FormWindowState.Normal;
+                WindowState = FormWindowState.Maximized;
+                docTabs.Appearance = TabAppearance.FlatButtons;
+                docTabs.ItemSize = new Size(0, 1);
+                docTabs.SizeMode = TabSizeMode.Fixed;
+            }
+            else
+            {
+                mMenu.Visible = mStatus.Visible = true;
+                mSplit.Panel1Collapsed = false;
+                FormBorderStyle = FormBorderStyle.Sizable;
+                WindowState = mWindowState;
+                docTabs.Appearance = TabAppearance.Normal;
+                docTabs.SizeMode = TabSizeMode.Normal;
+                docTabs.ItemSize = new Size(0, 18);
+            }
+            ResumeLayout();
+            foreach (DocumentView view in OpenViews)
+            {
+                view.UpdateFullScreen();
+                view.UpdateDocumentColors();
+                view.UpdateZoom();
+            }
+        }
+
+        public void SetFullScreenBackground(bool image)
+        {
+            Program.FullScreenBackGroundState = image ? 2 : 0;
+            foreach (DocumentView view in OpenViews) view.UpdateBackground();
+        }
+
+        public void SetFullScreenBackgroundColor()
+        {
+            Program.FullScreenBackGroundState = 1;
+            foreach (DocumentView view in OpenViews) view.UpdateBackground();
+        }
+
+        public void UpdateDocumentColors()
+        {
+            foreach (DocumentView view in OpenViews) view.UpdateDocumentColors();
+        }
+
+        public void UpdateZoom()
+        {
+            foreach (DocumentView view in OpenViews) view.UpdateZoom();
+        }
+
+        /// <summary>Plays the key sound the settings name; none by default.</summary>
+        public void PlayKeyPressSound()
+        {
+            string file = Program.ReadSetting("keysound", "");
+            if (file.Length > 0 && File.Exists(file))
+                using (var player = new System.Media.SoundPlayer(file)) player.Play();
+        }
+
+        public Point TimerConfigStartLocation
+        {
+            get { return PointToScreen(new Point(10, ClientSize.Height - mStatus.Height)); }
+        }
+    }
+
+    static class TreeNodeCollectionExtensions
+    {
+        public static IEnumerable<TreeNode> Cast(this TreeNodeCollection nodes)
+        {
+            foreach (TreeNode n in nodes) yield return n;
+        }
+    }
+}

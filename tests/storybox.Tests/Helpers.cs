@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace storybox.Tests
+{
+    /// <summary>Each test gets its own settings folder, project file and main form, as the program joins them.</summary>
+    public abstract class ProgramFixture : IDisposable
+    {
+        protected readonly string Folder = Path.Combine(Path.GetTempPath(), "sbtest-" + Guid.NewGuid().ToString("N"));
+
+        protected ProgramFixture()
+        {
+            Directory.CreateDirectory(Folder);
+            Program.CloseSettings();
+            Program.DataFolder = Folder;
+            Program.Project = null;
+            Program.appForm = new mainForm();
+        }
+
+        protected string ProjectFile { get { return Path.Combine(Folder, "novel.sbx"); } }
+
+        protected mainForm Form { get { return Program.appForm; } }
+
+        protected static RichTextBoxEx Editor(DocumentView view)
+        {
+            return (RichTextBoxEx)view.Controls.Find("rtDocument", true).Single();
+        }
+
+        protected SBDocument Doc(string title)
+        {
+            return Program.Project.OpenDocument(Convert.ToInt32(FindNode(title).Name));
+        }
+
+        protected TreeNode FindNode(string title)
+        {
+            return All(Form.fileDrawer.Nodes).First(n => n.Text == title);
+        }
+
+        protected static System.Collections.Generic.IEnumerable<TreeNode> All(TreeNodeCollection nodes)
+        {
+            foreach (TreeNode n in nodes)
+            {
+                yield return n;
+                foreach (TreeNode c in All(n.Nodes)) yield return c;
+            }
+        }
+
+        public void Dispose()
+        {
+            Form.CloseProject();
+            Form.Dispose();
+            Program.CloseSettings();
+            try { Directory.Delete(Folder, true); } catch (IOException) { }
+        }
+    }
+}
