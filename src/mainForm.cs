@@ -23,7 +23,7 @@ namespace storybox
         public TabControl docTabs = new TabControl { Dock = DockStyle.Fill };
         public RadContextMenu drawerMenu = new RadContextMenu();
         private readonly MenuStrip mMenu = new MenuStrip();
-        private readonly SplitContainer mSplit = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 220 };
+        private readonly SplitContainer mSplit = new SplitContainer { Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
         private readonly StatusStrip mStatus = new StatusStrip();
         public ToolStripStatusLabel lblProjectWords = new ToolStripStatusLabel();
         public ToolStripStatusLabel lblStoryWords = new ToolStripStatusLabel();
@@ -78,6 +78,7 @@ namespace storybox
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
+            mSplit.SplitterDistance = 220;
             if (!string.IsNullOrEmpty(StartupFile))
                 OpenProject(StartupFile);
         }
@@ -95,6 +96,10 @@ namespace storybox
 
         public DialogResult ShowMessageBox(IWin32Window owner, string text, string caption, MessageBoxButtons buttons)
         {
+            var control = (owner ?? this) as Control;
+            // Mono's message box fails on an owner that is not on screen yet.
+            if (control != null && !control.Visible)
+                return MessageBox.Show(text, caption, buttons);
             return MessageBox.Show(owner ?? this, text, caption, buttons);
         }
 
@@ -510,8 +515,8 @@ namespace storybox
             var view = new DocumentView { Dock = DockStyle.Fill };
             var tab = new TabPage(doc.Title) { Tag = view };
             tab.Controls.Add(view);
-            docTabs.TabPages.Add(tab);
             view.SetDocument(doc);
+            docTabs.TabPages.Add(tab);
             docTabs.SelectedTab = tab;
             UpdateWordCounts();
             return view;

@@ -43,6 +43,7 @@ namespace Telerik.WinControls.UI
 
     public class RadLabel : Label, ISupportInitialize, IThemedControl
     {
+        public RadLabel() { AutoSize = true; }
         public RootRadElement RootElement { get; } = new RootRadElement();
         public string ThemeName { get; set; }
         public void BeginInit() { }

@@ -50,7 +50,13 @@ namespace Telerik.WinControls.UI
         }
         public RadPageViewItem Item { get; private set; }
         public Image Image { get { return Header.Image; } set { Header.Image = value; } }
-        public string ToolTipText { get; set; }
+        /// <summary>The header's tooltip; a page without text shows it on its header too.</summary>
+        public string ToolTipText
+        {
+            get { return mToolTip; }
+            set { mToolTip = value; if (string.IsNullOrEmpty(Text)) Header.Text = value; }
+        }
+        private string mToolTip;
         public TextImageRelation TextImageRelation { get { return Header.TextImageRelation; } set { Header.TextImageRelation = value; } }
         public ContentAlignment TextAlignment { get { return Header.TextAlign; } set { Header.TextAlign = value; } }
         public ContentAlignment ImageAlignment { get { return Header.ImageAlign; } set { Header.ImageAlign = value; } }
