@@ -222,7 +222,6 @@ namespace storybox
         public static int DefaultLineSpacingY { get { return ReadInt("linespacingy", 0); } set { WriteSetting("linespacingy", value); } }
         public static int DefaultParagraphSpacingBefore { get { return ReadInt("paragraphspacingbefore", 0); } set { WriteSetting("paragraphspacingbefore", value); } }
         public static int DefaultParagraphSpacingAfter { get { return ReadInt("paragraphspacingafter", 0); } set { WriteSetting("paragraphspacingafter", value); } }
-        public static void RaiseDefaultParagraphSpacingChanged() { if (DefaultParagraphSpacingChanged != null) DefaultParagraphSpacingChanged(); }
         public static float windowedZoom { get { return ReadFloat("windowedzoom", 1f); } set { WriteSetting("windowedzoom", value); } }
         public static float fullScreenZoom { get { return ReadFloat("fullscreenzoom", 1f); } set { WriteSetting("fullscreenzoom", value); } }
         public static Control LastTextFocus;
@@ -280,12 +279,6 @@ namespace storybox
                 return mMacros;
             }
         }
-        public static void SaveMacros()
-        {
-            var lines = new List<string>();
-            foreach (Macro m in SBMacros) if (m.User) lines.Add(m.Name + "=" + m.Value);
-            WriteSetting("macros", string.Join("\n", lines));
-        }
 
         // ---- views ----
 
@@ -294,7 +287,6 @@ namespace storybox
         {
             return ReadInt("defaultview" + (int)docType, 0);
         }
-        public static void SetDefaultDocumentView(SBDocument.DocumentTypes docType, int view) { WriteSetting("defaultview" + (int)docType, view); }
         public static bool OutlineGridLines { get { return ReadBool("outlinegridlines", true); } set { WriteSetting("outlinegridlines", value); } }
         public static bool OutlineChapterTitleBold
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
@@ -15,7 +16,7 @@ namespace storybox
     /// </summary>
     public class mainForm : RadForm
     {
-        public enum SearchType { CurrentStory, Everything, CurrentDocument }
+        public enum SearchType { CurrentStory, Everything }
 
         public RadDesktopAlert radDesktopAlert1 = new RadDesktopAlert();
         public string StartupFile;
@@ -467,7 +468,7 @@ namespace storybox
             if (trash == null || trash.Nodes.Count == 0) return;
             if (ShowMessageBox("Permanently delete everything in the Trash?", "Empty Trash", MessageBoxButtons.YesNo) != DialogResult.Yes)
                 return;
-            foreach (RadTreeNode node in new List<TreeNode>(trash.Nodes.Cast()))
+            foreach (RadTreeNode node in trash.Nodes.Cast<TreeNode>().ToList())
             {
                 CloseViewsOf(node);
                 Program.Project.DeleteDocument(Convert.ToInt32(node.Name));
@@ -535,11 +536,6 @@ namespace storybox
                     return;
                 }
             }
-        }
-
-        public void CloseActiveDocument()
-        {
-            if (ActiveDocView != null) CloseDocument(ActiveDocView.BaseDocument.ID);
         }
 
         // ---- word counts ----
@@ -655,11 +651,9 @@ namespace storybox
 
         public virtual void ShowBrowser(string url, bool external)
         {
-            LastBrowserUrl = url;
             try { Process.Start(url); }
             catch (Exception ex) { Program.HandleException(ex, "Opening " + url); }
         }
-        public string LastBrowserUrl { get; private set; }
 
         // ---- search ----
 
@@ -673,9 +667,7 @@ namespace storybox
             var found = new List<int>();
             if (Program.Project == null || text.Length == 0) return found;
             var docs = new List<SBDocument>();
-            if (scope == SearchType.CurrentDocument && ActiveDocView != null)
-                docs.Add(ActiveDocView.BaseDocument);
-            else if (scope == SearchType.CurrentStory && ActiveDocView != null)
+            if (scope == SearchType.CurrentStory && ActiveDocView != null)
             {
                 int storyId = ActiveDocView.BaseDocument.StoryID;
                 SBDocument story = Program.Project.OpenDocument(storyId);
@@ -696,7 +688,6 @@ namespace storybox
                 if (body.IndexOf(text, cmp) >= 0 || doc.Title.IndexOf(text, cmp) >= 0)
                     found.Add(doc.ID);
             }
-            SearchResults = found;
             if (openFirst && found.Count > 0)
             {
                 DocumentView view = OpenDocument(found[0]);
@@ -704,7 +695,6 @@ namespace storybox
             }
             return found;
         }
-        public List<int> SearchResults { get; private set; } = new List<int>();
 
         // ---- split ----
 
@@ -816,14 +806,6 @@ namespace storybox
         public Point TimerConfigStartLocation
         {
             get { return PointToScreen(new Point(10, ClientSize.Height - mStatus.Height)); }
-        }
-    }
-
-    static class TreeNodeCollectionExtensions
-    {
-        public static IEnumerable<TreeNode> Cast(this TreeNodeCollection nodes)
-        {
-            foreach (TreeNode n in nodes) yield return n;
         }
     }
 }
