@@ -64,7 +64,11 @@ namespace storybox
             fileDrawer.ContextMenuStrip = drawerMenu.Strip;
             drawerMenu.DropDownOpening += (s, e) => BuildDrawerMenu();
             fileDrawer.NodeMouseDoubleClick += (s, e) => OpenDocument(Convert.ToInt32(e.Node.Name));
-            fileDrawer.NodeMouseClick += (s, e) => { if (e.Button == MouseButtons.Right) fileDrawer.SelectedNode = (RadTreeNode)e.Node; };
+            fileDrawer.MouseDown += (s, e) =>
+            {
+                var node = fileDrawer.GetNodeAt(e.Location) as RadTreeNode;
+                if (e.Button == MouseButtons.Right && node != null) fileDrawer.SelectedNode = node;
+            };
             fileDrawer.BeforeLabelEdit += (s, e) => { if (e.Node.Parent == null) e.CancelEdit = true; };
             fileDrawer.AfterLabelEdit += fileDrawer_AfterLabelEdit;
             fileDrawer.ItemDrag += (s, e) => DoDragDrop(e.Item, DragDropEffects.Move);

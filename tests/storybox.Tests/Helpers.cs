@@ -50,6 +50,22 @@ namespace storybox.Tests
             }
         }
 
+        /// <summary>Runs the action, answering the message box it shows with the given button.</summary>
+        protected static void Answer(DialogResult answer, Action action)
+        {
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                if (box == null) return;
+                timer.Stop();
+                box.DialogResult = answer;
+            };
+            timer.Start();
+            action();
+            timer.Dispose();
+        }
+
         public void Dispose()
         {
             Form.CloseProject();
