@@ -103,6 +103,12 @@ namespace storybox
                 // Loading RTF is a text change, as it is on Windows; Mono's box doesn't always say so.
                 int changes = mTextChanges;
                 Rtf = text;
+                // Mono writes a \par after the last line too and reads it back as one more line.
+                if (text.Contains("{\\*\\generator Mono RichTextBox;}") && TextLength > 0 && Text[TextLength - 1] == '\n')
+                {
+                    Select(TextLength - 1, 1);
+                    SelectedText = "";
+                }
                 if (changes == mTextChanges) OnTextChanged(EventArgs.Empty);
             }
             else
@@ -171,7 +177,8 @@ namespace storybox
         private void ForEachCharacter(Func<Font, Font> change)
         {
             int start = SelectionStart, length = SelectionLength;
-            if (length == 0 || SelectionFont != null)
+            // Mono gives the first character's font for a mixed selection, so only the caret skips the scan.
+            if (length == 0)
             {
                 Font result = change(SelectionFont ?? Font);
                 if (result != null) SelectionFont = result;

@@ -20,7 +20,7 @@ namespace storybox
             {
                 // The stored path is always under the common application data folder, so a full
                 // path passed here is appended to it, not used on its own.
-                mDBFileName = Application.CommonAppDataPath + "\\" + value;
+                mDBFileName = Application.CommonAppDataPath + Path.DirectorySeparatorChar + value;
             }
         }
         
@@ -144,7 +144,7 @@ namespace storybox
 
             // The database is named after the source file name without its directory, with ".dat"
             // replaced by ".thes".
-            return MakeThesDatabase(fileName.Substring(fileName.LastIndexOf('\\') + 1), synonyms);
+            return MakeThesDatabase(Path.GetFileName(fileName), synonyms);
         }
 
         bool OpenThesaurusDB()

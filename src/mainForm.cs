@@ -20,7 +20,7 @@ namespace storybox
 
         public RadDesktopAlert radDesktopAlert1 = new RadDesktopAlert();
         public string StartupFile;
-        public RadTreeView fileDrawer = new RadTreeView { Dock = DockStyle.Fill, LabelEdit = true, HideSelection = false, ShowNodeToolTips = true };
+        public RadTreeView fileDrawer = new RadTreeView { Dock = DockStyle.Fill, HideSelection = false, ShowNodeToolTips = true };
         public TabControl docTabs = new TabControl { Dock = DockStyle.Fill };
         public RadContextMenu drawerMenu = new RadContextMenu();
         private readonly MenuStrip mMenu = new MenuStrip();
@@ -248,6 +248,7 @@ namespace storybox
         private void fileDrawer_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
         {
             mEditingLabel = false;
+            fileDrawer.LabelEdit = false;
             if (e.Label == null || e.Label.Trim().Length == 0) { e.CancelEdit = true; return; }
             SBDocument doc = Program.Project.OpenDocument(Convert.ToInt32(e.Node.Name));
             doc.Title = e.Label;
@@ -261,6 +262,7 @@ namespace storybox
         {
             if (fileDrawer.SelectedNode == null || fileDrawer.SelectedNode.Parent == null) return;
             mEditingLabel = true;
+            fileDrawer.LabelEdit = true;
             fileDrawer.SelectedNode.BeginEdit();
         }
 

@@ -132,7 +132,7 @@ namespace Telerik.WinControls.UI
         {
             get { return mItems ?? (mItems = new RadItemOwnerCollection(() => MenuStrip.DropDownItems)); }
         }
-        public RadDropDownMenu DropDown { get { return new RadDropDownMenu(MenuStrip.DropDown, MenuStrip.ShowDropDown); } }
+        public RadDropDownMenu DropDown { get { return new RadDropDownMenu(MenuStrip.DropDown, ShowChildItems); } }
         public bool IsChecked { get { return MenuStrip.Checked; } set { MenuStrip.Checked = value; } }
         public bool CheckOnClick { get { return MenuStrip.CheckOnClick; } set { MenuStrip.CheckOnClick = value; } }
         public string HintText { get { return MenuStrip.ShortcutKeyDisplayString; } set { MenuStrip.ShortcutKeyDisplayString = value; } }
@@ -140,7 +140,7 @@ namespace Telerik.WinControls.UI
         public string DescriptionText { get; set; }
 
         /// <summary>Opens the submenu as a user's hover would, raising DropDownOpening.</summary>
-        public void ShowChildItems() { MenuStrip.ShowDropDown(); }
+        public void ShowChildItems() { if (MenuStrip.Owner != null && MenuStrip.Owner.Visible) MenuStrip.ShowDropDown(); }
     }
 
     public class RadMenuSeparatorItem : RadMenuItemBase

@@ -1,0 +1,187 @@
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Telerik.WinControls;
+using Telerik.WinControls.UI;
+using Xunit;
+
+namespace storybox.Tests
+{
+    /// <summary>The text context menu's commands, clicked as the user clicks them.</summary>
+    public class EditingCommandsTests : ProgramFixture
+    {
+        private DocumentView mView;
+        private RichTextBoxEx mEditor;
+
+        private void OpenScene(string text)
+        {
+            Form.NewProject(ProjectFile);
+            Form.Show();
+            mView = Form.OpenDocument(Doc("Scene 1").ID);
+            mEditor = Editor(mView);
+            mEditor.Text = text;
+            mEditor.Focus();
+        }
+
+        private T Field<T>(string name)
+        {
+            return (T)typeof(DocumentView).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mView);
+        }
+
+        /// <summary>Opens the text context menu (its Opening handler runs) and clicks the entry.</summary>
+        private void Click(string item)
+        {
+            var menu = Field<RadContextMenu>("radContextMenu1");
+            menu.Strip.Show(mEditor, Point.Empty);
+            menu.Strip.Close();
+            Field<RadItem>(item).PerformClick();
+        }
+
+        private RadMenuItem Submenu(string item)
+        {
+            Field<RadContextMenu>("radContextMenu1").Strip.Show(mEditor, Point.Empty);
+            var menu = Field<RadMenuItem>(item);
+            menu.ShowChildItems();
+            return menu;
+        }
+
+        private void Select(string word)
+        {
+            mEditor.Select(mEditor.Text.IndexOf(word), word.Length);
+        }
+
+        private RichTextBoxEx Reopened()
+        {
+            Form.CloseProject();
+            Form.OpenProject(ProjectFile);
+            mView = Form.OpenDocument(Doc("Scene 1").ID);
+            return mEditor = Editor(mView);
+        }
+
+        [Fact]
+        public void J13_FormattingCommandsChangeTheSelectionAndAreKept()
+        {
+            OpenScene("Bold words here.\nCentred line.");
+            Select("words");
+            Click("boldToolStripMenuItem");
+            Select("here");
+            Click("strikethroughToolStripMenuItem");
+            Select("Centred");
+            Click("centerToolStripMenuItem");
+            Select("Bold");
+            Click("copyToolStripMenuItem");
+            mEditor.Select(mEditor.TextLength, 0);
+            Click("pasteToolStripMenuItem");
+
+            Assert.Equal(HorizontalAlignment.Center, mEditor.SelectionAlignment);
+
+            string firstReopen = Reopened().Text;
+            RichTextBoxEx editor = Reopened();
+            Assert.Equal(firstReopen, editor.Text);
+            Assert.EndsWith("Centred line.Bold", editor.Text.TrimEnd('\n'));
+            Select("words");
+            Assert.True(editor.SelectionFont.Bold);
+            Select("here");
+            Assert.True(editor.SelectionFont.Strikeout);
+            Assert.False(editor.SelectionFont.Bold);
+        }
+
+        [Fact]
+        public void J13_BoldOnAMixedSelectionMakesAllBoldThenTogglesOff()
+        {
+            OpenScene("one two");
+            Select("one");
+            Click("boldToolStripMenuItem");
+            mEditor.SelectAll();
+            Click("boldToolStripMenuItem");
+            Assert.All(new[] { "one", "two" }, w => { Select(w); Assert.True(mEditor.SelectionFont.Bold); });
+            mEditor.SelectAll();
+            Click("boldToolStripMenuItem");
+            Assert.All(new[] { "one", "two" }, w => { Select(w); Assert.False(mEditor.SelectionFont.Bold); });
+        }
+
+        [Fact]
+        public void J14_ZoomItemsZoomEveryViewAndTheZoomIsKept()
+        {
+            OpenScene("Zoom me");
+            Click("miZ150");
+            Assert.Equal(1.5f, mEditor.ZoomFactor, 2);
+            Click("miZoomOut");
+            Assert.Equal(1.4f, mEditor.ZoomFactor, 2);
+
+            Assert.Equal(1.4f, Reopened().ZoomFactor, 2);
+        }
+
+        [Fact]
+        public void J15_InsertImageLinkMacroAndTemplate()
+        {
+            OpenScene("");
+            Form.fileDrawer.SelectedNode = (RadTreeNode)FindNode("Chapter 1");
+            SBDocument picture = Form.AddNewDocumentToParent("Map", SBDocument.DocumentTypes.Picture, Doc("Chapter 1"));
+            Program.WriteSetting("macros", "sig=Yours truly");
+            Program.TemplatePath = Folder;
+            System.IO.File.WriteAllText(System.IO.Path.Combine(Folder, "Letter.rtf"), @"{\rtf1 Dear Sir,\par}");
+            Form.OpenDocument(Doc("Scene 1").ID);
+
+            Submenu("insertMenuItem");
+            Field<RadMenuItem>("miInsertImageLink").Items.Cast<RadItem>().Single().PerformClick();
+            Field<RadMenuItem>("miInsertMacro").Items.Cast<RadItem>().Single(i => i.Text == "sig").PerformClick();
+            Field<RadMenuItem>("miInsertTemplate").Items.Cast<RadItem>().Single(i => i.Text == "Letter").PerformClick();
+            Field<RadContextMenu>("radContextMenu1").Strip.Close();
+
+            Assert.Contains("[picture=" + picture.ID + "]Yours truly", mEditor.Text);
+            Assert.Contains("Dear Sir,", mEditor.Text);
+        }
+
+        [Fact]
+        public void J16_FilingTheSelectionAddsTagCharacterAndNotes()
+        {
+            OpenScene("Mira lit the lantern.");
+            Select("lantern");
+            Click("addTagToolStripMenuItem");
+            Select("Mira");
+            Click("addCharacterToolStripMenuItem");
+            Select("lit the lantern");
+            var menu = Field<RadContextMenu>("radContextMenu1");
+            menu.Strip.Show(mEditor, Point.Empty);
+            menu.Strip.Close();
+            Field<RadMenuItem>("addToCharacterToolStripMenuItem").Items.Cast<RadItem>().Single(i => i.Text.EndsWith("Mira")).PerformClick();
+            Form.CloseProject();
+            Form.OpenProject(ProjectFile);
+
+            Assert.Equal("lantern", Doc("Scene 1").Tags);
+            Assert.Contains("lantern", Program.Project.GlobalTags);
+            Assert.Equal("Characters", FindNode("Mira").Parent.Text);
+            using (var rtb = new RichTextBox { Rtf = Doc("Mira").Notes })
+                Assert.Contains("---\nlit the lantern", rtb.Text);
+        }
+
+        [Fact]
+        public void J21_SplitMakesTheNextDocumentWithTheRestOfTheText()
+        {
+            OpenScene("First part. The Cellar Second part.");
+            Select("The Cellar");
+            Click("miSplitSelectionAsTitle");
+            Reopened();
+
+            Assert.Equal(new[] { "Scene 1", "The Cellar" }, FindNode("Chapter 1").Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal("First part. ", mEditor.Text.TrimEnd('\n'));
+            using (var rtb = new RichTextBox { Rtf = Doc("The Cellar").Body })
+                Assert.Equal(" Second part.", rtb.Text.TrimEnd('\n'));
+        }
+
+        [Fact]
+        public void J22_TheLockIconMakesTheDocumentReadOnlyAndItStaysLocked()
+        {
+            OpenScene("Finished.");
+            PictureBox lockIcon = Field<PictureBox>("pbLock");
+            Assert.NotNull(lockIcon.Image);
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lockIcon, new object[] { System.EventArgs.Empty });
+            Assert.True(mEditor.ReadOnly);
+
+            Assert.True(Reopened().ReadOnly);
+            Assert.True(Doc("Scene 1").Locked);
+        }
+    }
+}
