@@ -121,7 +121,8 @@ namespace storybox
             if (!mDragging) return;
             mDragging = false;
             Cursor = Cursors.Default;
-            Point p = PointToClient(((Control)sender).PointToScreen(e.Location));
+            // Mono reports a captured pointer's place off by the title's height, so the drop point comes from the screen.
+            Point p = PointToClient(MousePosition);
             if (Math.Abs(p.X - mDragStart.X) < 4 && Math.Abs(p.Y - mDragStart.Y) < 4)
             {
                 IsSelected = !IsSelected;

@@ -216,9 +216,20 @@ namespace storybox
         {
             SBDocument doc = Program.Project.OpenDocument(id);
             var node = new RadTreeNode(doc.Title) { Name = id.ToString() };
+            doc.TitleChanged -= Document_TitleChanged;
+            doc.TitleChanged += Document_TitleChanged;
             foreach (int child in Program.Project.GetChildrenOf(id))
                 node.Nodes.Add(MakeNode(child));
             return node;
+        }
+
+        /// <summary>A title changed elsewhere (the outline, a card) shows in the tree and on the tab.</summary>
+        private void Document_TitleChanged(SBDocument doc)
+        {
+            RadTreeNode node = FindDocNode(doc.ID);
+            if (node != null) node.Text = doc.Title;
+            foreach (TabPage page in docTabs.TabPages)
+                if (((DocumentView)page.Tag).BaseDocument == doc) page.Text = doc.Title;
         }
 
         public RadTreeNode FindDocNode(int id)
@@ -302,6 +313,8 @@ namespace storybox
             SetStoryIds(moved);
             fileDrawer.SelectedNode = moved;
             Program.Project.UpdateTrashList();
+            foreach (DocumentView view in OpenViews)
+                if (view.BaseDocument.ID == oldParent || view.BaseDocument.ID == newParent) view.UpdateViews();
         }
 
         /// <summary>A moved subtree takes the story of its new place.</summary>
@@ -429,6 +442,7 @@ namespace storybox
             if (parentNode != null)
             {
                 var node = new RadTreeNode(doc.Title) { Name = doc.ID.ToString() };
+                doc.TitleChanged += Document_TitleChanged;
                 parentNode.Nodes.Add(node);
                 parentNode.Expand();
                 fileDrawer.SelectedNode = node;

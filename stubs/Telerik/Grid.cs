@@ -379,7 +379,11 @@ namespace Telerik.WinControls.UI
         public RootRadElement RootElement { get; } = new RootRadElement();
         public string ThemeName { get; set; }
         public bool AutoGenerateHierarchy { get; set; }
-        public bool AutoSizeRows { get; set; }
+        public bool AutoSizeRows
+        {
+            get { return Grid.AutoSizeRowsMode != DataGridViewAutoSizeRowsMode.None; }
+            set { Grid.AutoSizeRowsMode = value ? DataGridViewAutoSizeRowsMode.AllCells : DataGridViewAutoSizeRowsMode.None; }
+        }
         public bool EnableCustomGrouping { get; set; }
         public bool EnableGrouping { get; set; }
         public bool ShowGroupPanel { get; set; }
@@ -571,8 +575,13 @@ namespace Telerik.WinControls.UI
             };
             if (ViewCellFormatting != null) ViewCellFormatting(this, new CellFormattingEventArgs(element));
             if (CellFormatting != null) CellFormatting(this, new CellFormattingEventArgs(element));
-            e.CellStyle.Font = element.Font;
+            // Mono's combo cell paints nothing in a font other than the grid's.
+            if (!(Grid.Columns[e.ColumnIndex] is DataGridViewComboBoxColumn)) e.CellStyle.Font = element.Font;
             e.CellStyle.Padding = element.Padding;
+            // Mono draws no wrapped text at all in a row too low for one line, so the row grows to the font.
+            DataGridViewRow viewRow = Grid.Rows[e.RowIndex];
+            int height = (element.Font ?? Font).Height + element.Padding.Vertical + 6;
+            if (viewRow.Height < height) viewRow.Height = height;
         }
         private void Grid_RowPrePaint(object sender, DataGridViewRowPrePaintEventArgs e)
         {

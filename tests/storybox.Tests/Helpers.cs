@@ -66,6 +66,32 @@ namespace storybox.Tests
             timer.Dispose();
         }
 
+        /// <summary>Runs the action, choosing the file in the file dialog it shows.</summary>
+        protected static void AnswerFileDialog(string path, Action action)
+        {
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                if (box == null) return;
+                timer.Stop();
+                All(box.Controls).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                All(box.Controls).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save").PerformClick();
+            };
+            timer.Start();
+            action();
+            timer.Dispose();
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control.ControlCollection controls)
+        {
+            foreach (Control c in controls)
+            {
+                yield return c;
+                foreach (Control d in All(c.Controls)) yield return d;
+            }
+        }
+
         public void Dispose()
         {
             Form.CloseProject();

@@ -1,0 +1,125 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Telerik.WinControls.UI;
+using Xunit;
+
+namespace storybox.Tests
+{
+    /// <summary>The storyboard, outline and picture pages of a document view.</summary>
+    public class ViewsTests : ProgramFixture
+    {
+        private DocumentView mView;
+
+        private T Field<T>(string name)
+        {
+            return (T)typeof(DocumentView).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mView);
+        }
+
+        private static void Raise(Control control, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
+        /// <summary>A chapter with three scenes, opened on the given page.</summary>
+        private void OpenChapter(string page)
+        {
+            Form.NewProject(ProjectFile);
+            Form.Show();
+            Form.AddNewDocumentToParent("Scene 2", SBDocument.DocumentTypes.Scene, Doc("Chapter 1"));
+            Form.AddNewDocumentToParent("Scene 3", SBDocument.DocumentTypes.Scene, Doc("Chapter 1"));
+            mView = Form.OpenDocument(Doc("Chapter 1").ID);
+            Field<RadPageView>("tabDocViews").SelectedPage = Field<RadPageViewPage>(page);
+        }
+
+        private DataGridViewCell OutlineCell(string title, string column)
+        {
+            var grid = Field<RadGridView>("gvOutline");
+            GridViewRowInfo row = grid.Rows.Cast<GridViewRowInfo>().Single(r => (string)r.Cells["colTitle"].Value == title);
+            return grid.Controls.OfType<DataGridView>().Single().Rows[row.Index].Cells[column];
+        }
+
+        /// <summary>Types into an outline cell as a user does: begin the edit, type, leave the cell.</summary>
+        private bool EditOutline(string title, string column, string text)
+        {
+            DataGridViewCell cell = OutlineCell(title, column);
+            DataGridView grid = cell.DataGridView;
+            grid.CurrentCell = cell;
+            Raise(grid, "OnKeyDown", new KeyEventArgs(Keys.F2));
+            if (!grid.IsCurrentCellInEditMode) return false;
+            grid.EditingControl.Text = text;
+            grid.EndEdit();
+            return true;
+        }
+
+        [Fact]
+        public void J23_StoryboardShowsACardPerChildAndADraggedCardReordersTheChapter()
+        {
+            OpenChapter("tabStoryboard");
+            IndexCard[] cards = Field<Panel>("pnlStoryboard").Controls.Cast<IndexCard>().ToArray();
+            Assert.Equal(new[] { "Scene 1", "Scene 2", "Scene 3" }, cards.Select(c => c.Document.Title));
+
+            IndexCard third = cards[2], first = cards[0];
+            Raise(third, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+            Cursor.Position = first.PointToScreen(new Point(10, 10));
+            Raise(third, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, first.Left - third.Left + 10, first.Top - third.Top + 10, 0));
+            Form.CloseProject();
+            Form.OpenProject(ProjectFile);
+
+            Assert.Equal(new[] { "Scene 3", "Scene 1", "Scene 2" }, FindNode("Chapter 1").Nodes.Cast<TreeNode>().Select(n => n.Text));
+        }
+
+        [Fact]
+        public void J24_OutlineShowsTheTreeAndEditsReachTheDocuments()
+        {
+            OpenChapter("tabOutline");
+            var grid = Field<RadGridView>("gvOutline");
+            Assert.Equal(new[] { "Chapter 1", "Scene 1", "Scene 2", "Scene 3" }, grid.Rows.Cast<GridViewRowInfo>().Select(r => (string)r.Cells["colTitle"].Value));
+            Assert.Equal(Doc("Chapter 1").ID, Convert.ToInt32(grid.Rows[1].Cells["colParent"].Value));
+
+            Assert.True(EditOutline("Scene 2", "colSynopsis", "They meet at the inn."));
+            Assert.True(EditOutline("Scene 3", "colTitle", "The Inn"));
+            string html = Path.Combine(Folder, "Chapter 1_outline.htm");
+            AnswerFileDialog(html, () => Field<Telerik.WinControls.RadItem>("miOutlineExport").PerformClick());
+            Assert.Contains("They meet at the inn.", File.ReadAllText(html));
+            Form.CloseProject();
+            Form.OpenProject(ProjectFile);
+
+            Assert.Equal("They meet at the inn.", Doc("Scene 2").Synopsis);
+            Assert.Equal("The Inn", FindNode("The Inn").Text);
+        }
+
+        [Fact]
+        public void J24_OutlineRefusesEditsOnceTheTrialHasRunOut()
+        {
+            Program.WriteSetting("firststart", DateTime.Today.AddDays(-40).ToString("yyyy-MM-dd"));
+            OpenChapter("tabOutline");
+
+            Assert.False(EditOutline("Scene 2", "colSynopsis", "Not kept."));
+            Assert.Equal("", Doc("Scene 2").Synopsis);
+        }
+
+        [Fact]
+        public void J25_AnImportedPictureIsStoredAndShownAfterReopening()
+        {
+            Form.NewProject(ProjectFile);
+            Form.Show();
+            SBDocument picture = Form.AddNewDocumentToParent("Map", SBDocument.DocumentTypes.Picture, Doc("Chapter 1"));
+            mView = Form.OpenDocument(picture.ID);
+            string png = Path.Combine(Folder, "map.png");
+            using (var bmp = new Bitmap(30, 20)) { bmp.SetPixel(3, 4, Color.Red); bmp.Save(png); }
+
+            AnswerFileDialog(png, () => Field<Telerik.WinControls.RadItem>("mnuPicImport").PerformClick());
+            Form.CloseProject();
+            Form.OpenProject(ProjectFile);
+            mView = Form.OpenDocument(Doc("Map").ID);
+
+            var shown = (Bitmap)Field<PictureBox>("pictureBox1").Image;
+            Assert.Equal(new Size(30, 20), shown.Size);
+            Assert.Equal(Color.Red.ToArgb(), shown.GetPixel(3, 4).ToArgb());
+        }
+    }
+}
