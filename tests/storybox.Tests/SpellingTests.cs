@@ -1,0 +1,108 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using NHunspell;
+using Telerik.WinControls;
+using Telerik.WinControls.UI;
+using Xunit;
+
+namespace storybox.Tests
+{
+    /// <summary>The spelling panel and the Synonyms submenu of a document view.</summary>
+    public class SpellingTests : ProgramFixture
+    {
+        private DocumentView mView;
+        private RichTextBoxEx mEditor;
+
+        private T Field<T>(string name)
+        {
+            return (T)typeof(DocumentView).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mView);
+        }
+
+        private void OpenScene(string text)
+        {
+            Form.NewProject(ProjectFile);
+            Form.Show();
+            mView = Form.OpenDocument(Doc("Scene 1").ID);
+            mEditor = Editor(mView);
+            mEditor.Text = text;
+        }
+
+        private static void SetThesaurus(object value)
+        {
+            typeof(Program).GetField("mThesaurus", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+            typeof(Program).GetField("mThesaurusTried", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        }
+
+        [Fact]
+        public void J18_SpellingPanelChangesAWordAndTheProjectDictionaryKeepsAnother()
+        {
+            OpenScene("The lantrn swung over Mirabelle.");
+            Field<RadItem>("spellCheckMenuItem").PerformClick();
+
+            Assert.True(Field<Control>("pnlSpellCheck").Visible);
+            Assert.Equal("lantrn", mEditor.SelectedText);
+            Assert.Equal("lantern", Field<RadListControl>("lstSuggestions").SelectedItem.Text);
+            Field<RadButton>("btnChangeSpellingWord").PerformClick();
+            Assert.Equal("Mirabelle", mEditor.SelectedText);
+            Answer(DialogResult.OK, () => Field<RadButton>("btnAddProject").PerformClick());
+
+            Assert.StartsWith("The lantern swung", mEditor.Text);
+            Assert.False(Field<Control>("pnlSpellCheck").Visible);
+            Form.CloseProject();
+            Assert.False(Program.CheckSpelling("Mirabelle"));
+            Form.OpenProject(ProjectFile);
+            Assert.True(Program.CheckSpelling("Mirabelle"));
+        }
+
+        [Fact]
+        public void J19_SynonymsSubmenuListsMeaningsOfAnInflectedWordAndReplacesIt()
+        {
+            OpenScene("She sprinted home.");
+            mEditor.Select(mEditor.Text.IndexOf("sprinted") + 2, 0);
+            var menu = Field<RadContextMenu>("radContextMenu1");
+            menu.Strip.Show(mEditor, Point.Empty);
+            menu.Strip.Close();
+
+            RadMenuItem synonyms = Field<RadMenuItem>("synonymsMenuItem");
+            Assert.Equal("sprinted", synonyms.Items[0].Text);
+            RadMenuItem[] meanings = synonyms.Items.Skip(2).Cast<RadMenuItem>().ToArray();
+            Assert.NotEmpty(meanings);
+            meanings.SelectMany(m => m.Items).First(i => i.Text.StartsWith("dash")).PerformClick();
+
+            Assert.Equal("She dashed home.", mEditor.Text.TrimEnd('\n'));
+            Assert.Contains(Program.GetSynonyms("happy").Meanings, m => m.Synonyms.Contains("glad"));
+        }
+
+        [Fact]
+        public void J35_AMyThesFileIsConvertedOnceAndThenLoaded()
+        {
+            string dat = Path.Combine(Folder, "th_test_" + Guid.NewGuid().ToString("N") + ".dat");
+            string thes = Path.Combine(Application.CommonAppDataPath, Path.GetFileName(dat).Replace(".dat", ".thes"));
+            File.WriteAllText(dat, "UTF-8\nlantern|2\n(noun)|lamp|light (generic term)\n(noun)|beacon\nzebra|1\n(noun)|equine\n");
+            Program.ThesaurusFile = dat;
+            try
+            {
+                SetThesaurus(null);
+                Assert.True(Program.ThesaurusLoaded);
+                Assert.True(File.Exists(thes));
+                File.Delete(dat);
+                SetThesaurus(null);
+
+                Assert.True(Program.ThesaurusLoaded);
+                ThesResult lantern = Program.GetSynonyms("lantern");
+                Assert.Equal(new[] { "lamp", "beacon" }, lantern.Meanings.Select(m => m.Description));
+                Assert.Equal(new[] { "lamp", "light (generic term)" }, lantern.Meanings[0].Synonyms);
+                Assert.Equal("equine", Program.GetSynonyms("zebra").Meanings.Single().Description);
+            }
+            finally
+            {
+                SetThesaurus(null);
+                File.Delete(thes);
+            }
+        }
+    }
+}
