@@ -86,6 +86,23 @@ namespace storybox
         }
 
         /// <summary>Loads RTF, or plain text; "" clears the box. Text that claims to be RTF but is broken throws.</summary>
+        /// <summary>Finds the text and selects it, as Windows does; Mono's box only gives the place.</summary>
+        public new int Find(string str, int start, int end, RichTextBoxFinds options)
+        {
+            return SelectFound(base.Find(str, start, end, options), str);
+        }
+
+        public new int Find(string str, int start, RichTextBoxFinds options)
+        {
+            return SelectFound(base.Find(str, start, options), str);
+        }
+
+        private int SelectFound(int index, string str)
+        {
+            if (index >= 0) Select(index, str.Length);
+            return index;
+        }
+
         public void SetRTF(string text)
         {
             if (string.IsNullOrEmpty(text))

@@ -33,6 +33,15 @@ namespace storybox
         public ToolStripProgressBar pbDailyGoal = new ToolStripProgressBar { ToolTipText = "Daily goal" };
         public ToolStripProgressBar pbStoryDailyGoal = new ToolStripProgressBar { ToolTipText = "Story daily goal" };
         private readonly ToolStripMenuItem mCloseItem = new ToolStripMenuItem("&Close");
+        public TextBox txtSearch = new TextBox { Width = 180 };
+        public ComboBox cboSearchScope = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 110 };
+        public CheckBox chkMatchCase = new CheckBox { Text = "Match case", AutoSize = true };
+        public CheckBox chkWholeWord = new CheckBox { Text = "Whole word", AutoSize = true };
+        public CheckBox chkShowReplace = new CheckBox { Text = "Replace with:", AutoSize = true };
+        public TextBox txtReplace = new TextBox { Width = 150 };
+        public ListBox lstSearchResults = new ListBox { Dock = DockStyle.Bottom, Height = 150, Visible = false, DisplayMember = "Title", ValueMember = "ID" };
+        private readonly FlowLayoutPanel mSearchBar = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, WrapContents = false };
+        private string mSearchTerm = "";
         private FormWindowState mWindowState;
         private bool mFullScreen;
 
@@ -55,9 +64,12 @@ namespace storybox
 
             mStatus.Items.AddRange(new ToolStripItem[] { lblProjectWords, lblStoryWords, lblDailyWords, pbDailyGoal, pbStoryDailyGoal, lblSessionWords });
             mSplit.Panel1.Controls.Add(fileDrawer);
+            mSplit.Panel1.Controls.Add(lstSearchResults);
+            BuildSearchBar();
             mSplit.Panel2.Controls.Add(docTabs);
             Controls.Add(mSplit);
             Controls.Add(mStatus);
+            Controls.Add(mSearchBar);
             Controls.Add(mMenu);
             MainMenuStrip = mMenu;
 
@@ -190,6 +202,8 @@ namespace storybox
             Program.CurrentProjectFileName = "";
             Program.ResetSpeller();
             fileDrawer.Nodes.Clear();
+            lstSearchResults.DataSource = null;
+            lstSearchResults.Visible = false;
             Text = "StoryBox";
             UpdateProjectMenus();
         }
@@ -681,6 +695,38 @@ namespace storybox
         public string ReplaceText { get; set; } = "";
         public string GetReplaceText() { return ReplaceText; }
 
+        /// <summary>The search box, its scope and match options, and the replace text the find bars use.</summary>
+        private void BuildSearchBar()
+        {
+            cboSearchScope.Items.AddRange(new object[] { "Current Story", "Everything" });
+            cboSearchScope.SelectedIndex = 0;
+            var go = new Button { Text = "Search", AutoSize = true };
+            go.Click += (s, e) => Search(txtSearch.Text, (SearchType)cboSearchScope.SelectedIndex, false);
+            txtSearch.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) { go.PerformClick(); e.SuppressKeyPress = true; } };
+            EventHandler options = (s, e) => SearchOptions = (chkMatchCase.Checked ? RichTextBoxFinds.MatchCase : 0) | (chkWholeWord.Checked ? RichTextBoxFinds.WholeWord : 0);
+            chkMatchCase.CheckedChanged += options;
+            chkWholeWord.CheckedChanged += options;
+            txtReplace.TextChanged += (s, e) => ReplaceText = txtReplace.Text;
+            chkShowReplace.Checked = txtReplace.Visible = Program.ShowReplace;
+            chkShowReplace.CheckedChanged += (s, e) =>
+            {
+                Program.ShowReplace = txtReplace.Visible = chkShowReplace.Checked;
+                foreach (DocumentView view in OpenViews) view.UpdateReplaceMenuItems();
+            };
+            mSearchBar.Controls.AddRange(new Control[] { txtSearch, cboSearchScope, chkMatchCase, chkWholeWord, go, chkShowReplace, txtReplace });
+            lstSearchResults.DoubleClick += (s, e) => OpenSearchResult();
+            lstSearchResults.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) OpenSearchResult(); };
+        }
+
+        /// <summary>Opens the chosen result and shows the term in its find bar.</summary>
+        private void OpenSearchResult()
+        {
+            var doc = lstSearchResults.SelectedItem as SBDocument;
+            if (doc == null) return;
+            DocumentView view = OpenDocument(doc.ID);
+            if (view != null) view.StartSearch(mSearchTerm);
+        }
+
         /// <summary>The documents whose text holds the term: in the active story or the whole project.</summary>
         public List<int> Search(string text, SearchType scope, bool openFirst)
         {
@@ -708,6 +754,9 @@ namespace storybox
                 if (body.IndexOf(text, cmp) >= 0 || doc.Title.IndexOf(text, cmp) >= 0)
                     found.Add(doc.ID);
             }
+            mSearchTerm = txtSearch.Text = text;
+            lstSearchResults.DataSource = found.Select(id => Program.Project.OpenDocument(id)).ToList();
+            lstSearchResults.Visible = true;
             if (openFirst && found.Count > 0)
             {
                 DocumentView view = OpenDocument(found[0]);

@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Telerik.WinControls;
+using Xunit;
+
+namespace storybox.Tests
+{
+    /// <summary>The main window's search box and results, the find bar, and the web lookups.</summary>
+    public class SearchTests : ProgramFixture
+    {
+        /// <summary>The system browser is a host program: this window keeps the addresses it would be handed.</summary>
+        private class BrowserRecordingForm : mainForm
+        {
+            public readonly List<string> Urls = new List<string>();
+            public override void ShowBrowser(string url, bool external) { Urls.Add(url); }
+        }
+
+        private static T Field<T>(DocumentView view, string name)
+        {
+            return (T)typeof(DocumentView).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+        }
+
+        private void Write(string title, string text)
+        {
+            SBDocument doc = Title(title) ?? Form.AddNewDocumentToParent(title, SBDocument.DocumentTypes.Scene, Doc("Chapter 1"));
+            Editor(Form.OpenDocument(doc.ID)).Text = text;
+            Form.CloseDocument(doc.ID);
+        }
+
+        private SBDocument Title(string title)
+        {
+            return All(Form.fileDrawer.Nodes).Any(n => n.Text == title) ? Doc(title) : null;
+        }
+
+        [Fact]
+        public void J17_SearchListsTheDocumentsWithTheTermAndReplaceAllChangesEveryMatch()
+        {
+            Form.NewProject(ProjectFile);
+            Form.Show();
+            Write("Scene 1", "The lantern swung. Another lantern.");
+            Write("Scene 2", "Dark and cold.");
+            Write("Scene 3", "A LANTERN glowed.");
+
+            Form.txtSearch.Text = "lantern";
+            Form.cboSearchScope.SelectedIndex = (int)mainForm.SearchType.Everything;
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form.txtSearch, new object[] { new KeyEventArgs(Keys.Enter) });
+            Assert.Equal(new[] { "Scene 1", "Scene 3" }, Form.lstSearchResults.Items.Cast<SBDocument>().Select(d => d.Title));
+
+            Form.lstSearchResults.SelectedIndex = 0;
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form.lstSearchResults, new object[] { EventArgs.Empty });
+            DocumentView view = Form.ActiveDocView;
+            Assert.Equal("Scene 1", view.BaseDocument.Title);
+            Assert.Equal("lantern", Editor(view).SelectedText);
+            Assert.True(Field<Control>(view, "menuSearch").Visible);
+
+            Form.chkShowReplace.Checked = true;
+            Form.txtReplace.Text = "lamp";
+            Field<RadItem>(view, "mnuReplaceAll").PerformClick();
+            Form.CloseProject();
+            Form.OpenProject(ProjectFile);
+
+            Assert.Equal("The lamp swung. Another lamp.", Editor(Form.OpenDocument(Doc("Scene 1").ID)).Text.TrimEnd('\n'));
+            Form.chkMatchCase.Checked = true;
+            Assert.Equal(new[] { Doc("Scene 3").ID }, Form.Search("LANTERN", mainForm.SearchType.Everything, false));
+        }
+
+        [Fact]
+        public void J20_LookupsAndLinksHandTheBuiltAddressToTheBrowser()
+        {
+            Form.Dispose();
+            var form = new BrowserRecordingForm();
+            Program.appForm = form;
+            form.NewProject(ProjectFile);
+            form.Show();
+            DocumentView view = form.OpenDocument(Doc("Scene 1").ID);
+            RichTextBoxEx editor = Editor(view);
+            editor.Text = "the old lighthouse keeper";
+            editor.Select(4, 14);
+
+            Field<RadItem>(view, "lookupGoogleMenuItem").PerformClick();
+            Field<RadItem>(view, "lookupWikipedia").PerformClick();
+            Field<RadItem>(view, "lookupDictionaryComMenuItem").PerformClick();
+            typeof(RichTextBox).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { new LinkClickedEventArgs("http://example.org/a%20b") });
+
+            Assert.Equal(new[] {
+                "https://www.google.com/#q=old+lighthouse",
+                "http://wikipedia.org/wiki/Special:Search/old_lighthouse",
+                "http://dictionary.reference.com/browse/old",
+                "http://example.org/a b" }, form.Urls);
+        }
+    }
+}
