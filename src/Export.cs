@@ -1181,7 +1181,7 @@ namespace storybox
                 {
                     case SceneSeparators.Custom:
 
-                        item.Value = Program.LastCustomSceneSeparator;
+                        item.Value = Program.LastSceneSeparator;
                         item.Enabled = true;
                         break;
 

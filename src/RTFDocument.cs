@@ -348,6 +348,31 @@ namespace storybox
 
         public void RemoveStruckText()
         {
+            RemoveStruckText(mRoot, false);
+        }
+
+        /// <summary>
+        /// Empties the text written while \strike is on; a group keeps the state it starts with
+        /// and its own changes end with it.
+        /// </summary>
+        private static bool RemoveStruckText(RTFGroup group, bool struck)
+        {
+            for (int i = 0; i < group.SectionCount; i++)
+            {
+                RTFSection s = group.Section(i);
+                if (s.IsGroupMarker)
+                {
+                    RTFGroup g = group.Group(s.GroupID);
+                    if (g != null) RemoveStruckText(g, struck);
+                }
+                else if (s.Name == @"\strike")
+                    struck = s.Value != "0";
+                else if (s.Name == @"\plain")
+                    struck = false;
+                else if (s.Name == "" && struck)
+                    s.Value = "";
+            }
+            return struck;
         }
 
         public void Save(Stream fs)

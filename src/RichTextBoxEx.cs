@@ -85,7 +85,6 @@ namespace storybox
             }
         }
 
-        /// <summary>Loads RTF, or plain text; "" clears the box. Text that claims to be RTF but is broken throws.</summary>
         /// <summary>Finds the text and selects it, as Windows does; Mono's box only gives the place.</summary>
         public new int Find(string str, int start, int end, RichTextBoxFinds options)
         {
@@ -103,6 +102,7 @@ namespace storybox
             return index;
         }
 
+        /// <summary>Loads RTF, or plain text; "" clears the box. Text that claims to be RTF but is broken throws.</summary>
         public void SetRTF(string text)
         {
             if (string.IsNullOrEmpty(text))

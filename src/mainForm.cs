@@ -422,6 +422,20 @@ namespace storybox
             }
             if (doc.RealDocType == SBDocument.DocumentTypes.Trash)
                 AddDrawerCommand("Empty Trash", emptyTrashItem_Click);
+            else
+            {
+                drawerMenu.Items.Add(new RadMenuSeparatorItem());
+                AddDrawerCommand("Export...", (s, e) => ShowExport(doc.ID, Export.ExportType.ExportTypeExport));
+                AddDrawerCommand("Print...", (s, e) => ShowExport(doc.ID, Export.ExportType.ExportTypePrint));
+            }
+        }
+
+        /// <summary>The Export dialog for the document and its children, exporting or printing.</summary>
+        public void ShowExport(int rootId, Export.ExportType exportTo)
+        {
+            foreach (DocumentView view in OpenViews) view.SaveDocument();
+            using (var dialog = new Export { RootID = rootId, ExportTo = exportTo })
+                dialog.ShowDialog(this);
         }
 
         private void AddDrawerCommand(string text, EventHandler handler)

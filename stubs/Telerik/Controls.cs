@@ -266,6 +266,8 @@ namespace Telerik.WinControls.UI
     {
         private readonly ComboBox mCombo = new ComboBox { Dock = DockStyle.Fill };
         public event Telerik.WinControls.UI.Data.PositionChangedEventHandler SelectedIndexChanged;
+        public bool DropDownAnimationEnabled { get; set; }
+        public bool ShowImageInEditorArea { get; set; }
         public RadDropDownList()
         {
             Controls.Add(mCombo);

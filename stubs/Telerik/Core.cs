@@ -44,7 +44,7 @@ namespace Telerik.WinControls
         public void ResetValue(object property, ValueResetFlags flags) { }
     }
 
-    public class RootRadElement : RadElement { }
+    public class RootRadElement : RadElement { public bool ApplyShapeToControl { get; set; } }
 
     public class ToolTipTextNeededEventArgs : EventArgs
     {

@@ -27,6 +27,9 @@ namespace Telerik.WinControls.UI
         public bool IsVisible { get { return mVisible; } set { mVisible = value; if (Owner != null) Owner.ApplyColumn(this); } }
         public bool ReadOnly { get; set; }
         public bool EnableExpressionEditor { get; set; }
+        public bool AllowGroup { get; set; }
+        public bool AllowSort { get; set; }
+        public bool VisibleInColumnChooser { get; set; }
         public bool AutoEllipsis { get; set; }
         public bool WrapText { get; set; }
         public ContentAlignment TextAlignment { get; set; }

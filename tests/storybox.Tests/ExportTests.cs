@@ -1,0 +1,170 @@
+using System;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using Ionic.Zip;
+using Telerik.WinControls.UI;
+using Xunit;
+
+namespace storybox.Tests
+{
+    /// <summary>The Export dialog and DocCompiler: text, RTF, ePub, profiles and printing.</summary>
+    public class ExportTests : ProgramFixture
+    {
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        private void Write(string title, string parent, string text)
+        {
+            SBDocument doc = All(Form.fileDrawer.Nodes).Any(n => n.Text == title) ? Doc(title)
+                : Form.AddNewDocumentToParent(title, parent.StartsWith("Chapter") ? SBDocument.DocumentTypes.Scene : SBDocument.DocumentTypes.Chapter, Doc(parent));
+            DocumentView view = Form.OpenDocument(doc.ID);
+            RichTextBoxEx editor = Editor(view);
+            editor.Text = text;
+            int struck = text.IndexOf("gone ");
+            if (struck >= 0) { editor.Select(struck, 5); editor.SetFontStyle(FontStyle.Strikeout); }
+            Form.CloseDocument(doc.ID);
+        }
+
+        /// <summary>Two chapters of two scenes each.</summary>
+        private void MakeBook()
+        {
+            Form.NewProject(ProjectFile);
+            Form.Show();
+            Program.Project.Title = "The Lantern";
+            Program.Project.Author = "A. Writer";
+            Write("Scene 1", "Chapter 1", "\"Come in,\" she said -- and waited...");
+            Write("Scene 2", "Chapter 1", "The door gone opened.");
+            Write("Chapter 2", "Story", "");
+            Write("Scene 3", "Chapter 2", "Morning came.");
+            Write("Scene 4", "Chapter 2", "They left.");
+        }
+
+        /// <summary>Opens the dialog on the Story, sets the options by their labels and clicks Export, choosing the file.</summary>
+        private Export ExportStory(string file, params object[] labelsAndValues)
+        {
+            var dialog = new Export { RootID = Doc("Story").ID, ExportTo = Export.ExportType.ExportTypeExport };
+            dialog.Show();
+            var grid = Field<RadPropertyGrid>(dialog, "radPropertyGrid1");
+            for (int i = 0; i < labelsAndValues.Length; i += 2)
+                grid.Items.Single(item => item.Label == (string)labelsAndValues[i]).Value = labelsAndValues[i + 1];
+            AnswerFileDialog(file, () => Field<RadButton>(dialog, "btnExport").PerformClick());
+            return dialog;
+        }
+
+        [Fact]
+        public void J27_ExportWritesTextRtfAndEpubOfTheStoryInOrder()
+        {
+            MakeBook();
+            string txt = Path.Combine(Folder, "book.txt"), rtf = Path.Combine(Folder, "book.rtf"), epub = Path.Combine(Folder, "book.epub");
+
+            ExportStory(txt, "Output Format", Export.ExportFileFormats.Text, "Remove Strikeout Text", true);
+            Assert.Equal("Story\nChapter 1\n\u201CCome in,\u201D she said \u2014 and waited\u2026\n* * *\nThe door opened.\nChapter 2\nMorning came.\n* * *\nThey left.\n",
+                File.ReadAllText(txt).Replace(Environment.NewLine, "\n"));
+            Assert.Contains("Export Complete", Form.radDesktopAlert1.CaptionText);
+
+            ExportStory(rtf, "Output Format", Export.ExportFileFormats.Rtf, "Scene Separator", Export.SceneSeparators.TripleHash, "Remove Strikeout Text", false);
+            string rtfText = File.ReadAllText(rtf);
+            Assert.Contains(@"\page", rtfText);
+            using (var box = new RichTextBox { Rtf = rtfText })
+                Assert.Contains("# # #\nThe door gone opened.", box.Text);
+
+            ExportStory(epub, "Output Format", Export.ExportFileFormats.ePub);
+            using (ZipFile zip = ZipFile.Read(epub))
+            {
+                Assert.Equal("mimetype", zip.Entries.First().FileName);
+                Assert.Equal(CompressionMethod.None, zip.Entries.First().CompressionMethod);
+                string opf = Read(zip, "OEBPS/content.opf");
+                Assert.Contains("<dc:title>The Lantern</dc:title>", opf);
+                Assert.Contains("OEBPS/content.opf", Read(zip, "META-INF/container.xml"));
+                Assert.Contains("navPoint", Read(zip, "OEBPS/toc.ncx"));
+                string[] pages = zip.EntryFileNames.Where(n => n.StartsWith("OEBPS/page")).OrderBy(n => n.Length).ThenBy(n => n).ToArray();
+                Assert.Equal(7, pages.Length);
+                foreach (string page in pages) new XmlDocument { XmlResolver = null }.LoadXml(Read(zip, page));
+                Assert.Contains("Morning came.", Read(zip, pages[5]));
+            }
+        }
+
+        private static string Read(ZipFile zip, string name)
+        {
+            using (var s = new MemoryStream()) { zip[name].Extract(s); return System.Text.Encoding.UTF8.GetString(s.ToArray()); }
+        }
+
+        [Fact]
+        public void J27_ChaptersToSeparateFilesAndTheCustomSeparatorComesBack()
+        {
+            MakeBook();
+            string txt = Path.Combine(Folder, "book.txt");
+            ExportStory(txt, "Output Format", Export.ExportFileFormats.Text, "Scene Separator", Export.SceneSeparators.Custom,
+                "Scene Separator Text", "~ ~", "Export Chapters To Separate Files", true);
+
+            Assert.Contains("Morning came.\n~ ~\nThey left.", File.ReadAllText(Path.Combine(Folder, "book(Chapter 2).txt")).Replace(Environment.NewLine, "\n"));
+            Assert.DoesNotContain("Morning", File.ReadAllText(Path.Combine(Folder, "book(Chapter 1).txt")));
+            var again = new Export { RootID = Doc("Story").ID };
+            again.Show();
+            Assert.Equal("~ ~", Field<RadPropertyGrid>(again, "radPropertyGrid1").Items.Single(i => i.Label == "Scene Separator Text").Value);
+            again.Close();
+        }
+
+        [Fact]
+        public void J28_ASavedProfileComesBackWithItsOptionsAndDocumentChoices()
+        {
+            MakeBook();
+            var dialog = new Export { RootID = Doc("Story").ID };
+            dialog.Show();
+            Field<RadPropertyGrid>(dialog, "radPropertyGrid1").Items.Single(i => i.Label == "Output Format").Value = Export.ExportFileFormats.Rtf;
+            Field<RadGridView>(dialog, "gridDocs").Rows[3].Cells["colIncluded"].Value = false;
+            var profiles = Field<RadDropDownList>(dialog, "lstProfile");
+            profiles.Text = "Manuscript";
+            Field<RadButton>(dialog, "btnSaveProfile").PerformClick();
+            dialog.Close();
+
+            var again = new Export { RootID = Doc("Story").ID };
+            again.Show();
+            var list = Field<RadDropDownList>(again, "lstProfile");
+            Assert.Equal("Manuscript", list.Items.Single().Text);
+            list.SelectedItem = list.Items[0];
+            Assert.Equal(Export.ExportFileFormats.Rtf, Field<RadPropertyGrid>(again, "radPropertyGrid1").Items.Single(i => i.Label == "Output Format").Value);
+            Assert.False(Convert.ToBoolean(Field<RadGridView>(again, "gridDocs").Rows[3].Cells["colIncluded"].Value));
+
+            Answer(DialogResult.Yes, () => Field<RadButton>(again, "btnDeleteProfile").PerformClick());
+            Assert.Empty(Program.Project.GetExportProfiles(Doc("Story").ID));
+        }
+
+        [Fact]
+        public void J29_ThePrintPathPaginatesTheCompiledRtf()
+        {
+            MakeBook();
+            var compiler = new DocCompiler { SceneSeparator = "* * *" };
+            string rtf = compiler.MakeRTF(new[] { "Story", "Chapter 1", "Scene 1", "Scene 2" }
+                .Select(t => new Export.ExportDocument { Document = Doc(t), Include = true }).ToList(), "");
+            using (var box = new RichTextBoxEx())
+            using (var bitmap = new Bitmap(200, 200))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            {
+                box.SetRTF(rtf);
+                var doc = new PrintDocument();
+                box.PrintDocument = doc;
+                MethodInfo begin = typeof(PrintDocument).GetMethod("OnBeginPrint", BindingFlags.NonPublic | BindingFlags.Instance);
+                MethodInfo page = typeof(PrintDocument).GetMethod("OnPrintPage", BindingFlags.NonPublic | BindingFlags.Instance);
+                begin.Invoke(doc, new object[] { new PrintEventArgs() });
+                int pages = 0;
+                PrintPageEventArgs args;
+                do
+                {
+                    args = new PrintPageEventArgs(g, new Rectangle(10, 10, 180, 30), new Rectangle(0, 0, 200, 200), new PageSettings());
+                    page.Invoke(doc, new object[] { args });
+                    pages++;
+                } while (args.HasMorePages && pages < 1000);
+                Assert.InRange(pages, 3, 999);
+                Assert.Contains("The door gone opened.", box.Text);
+            }
+        }
+    }
+}
