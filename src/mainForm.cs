@@ -33,6 +33,7 @@ namespace storybox
         public ToolStripProgressBar pbDailyGoal = new ToolStripProgressBar { ToolTipText = "Daily goal" };
         public ToolStripProgressBar pbStoryDailyGoal = new ToolStripProgressBar { ToolTipText = "Story daily goal" };
         private readonly ToolStripMenuItem mCloseItem = new ToolStripMenuItem("&Close");
+        private readonly ToolStripMenuItem mProjectMenu = new ToolStripMenuItem("&Project");
         public TextBox txtSearch = new TextBox { Width = 180 };
         public ComboBox cboSearchScope = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 110 };
         public CheckBox chkMatchCase = new CheckBox { Text = "Match case", AutoSize = true };
@@ -58,6 +59,12 @@ namespace storybox
             file.DropDownItems.Add(new ToolStripSeparator());
             file.DropDownItems.Add("E&xit", null, (s, e) => Close());
             mMenu.Items.Add(file);
+            mProjectMenu.DropDownItems.Add("Save &Version...", null, (s, e) => SaveVersion());
+            mProjectMenu.DropDownItems.Add("V&ersions...", null, (s, e) => ShowVersions());
+            mProjectMenu.DropDownItems.Add(new ToolStripSeparator());
+            mProjectMenu.DropDownItems.Add("&Statistics", null, (s, e) => ShowPage("statistics", () => Program.Project.GetStatisticsPage()));
+            mProjectMenu.DropDownItems.Add("&Word Usage", null, (s, e) => ShowPage("wordusage", () => Program.Project.GetWordUsagePage((SelectedDocument ?? Program.Project.OpenDocument((int)SBProject.Folders.Story)).ID)));
+            mMenu.Items.Add(mProjectMenu);
             var view = new ToolStripMenuItem("&View");
             view.DropDownItems.Add(new ToolStripMenuItem("&Full Screen", null, (s, e) => ShowFullScreen(), Keys.F11));
             mMenu.Items.Add(view);
@@ -211,6 +218,7 @@ namespace storybox
         private void UpdateProjectMenus()
         {
             mCloseItem.Enabled = Program.Project != null;
+            mProjectMenu.Enabled = Program.Project != null;
             mSplit.Visible = Program.Project != null;
         }
 
@@ -687,6 +695,70 @@ namespace storybox
                 };
                 menu.Items.Add(item);
             }
+        }
+
+        // ---- versions and statistics ----
+
+        /// <summary>Saves the open documents and a version of the project under the name the dialog gives.</summary>
+        public void SaveVersion()
+        {
+            foreach (DocumentView view in OpenViews) view.SaveDocument();
+            using (var dialog = new SaveVersion())
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    Program.Project.SaveVersion(dialog.VersionName, dialog.VersionComment, dialog.Retain);
+        }
+
+        /// <summary>The project's versions (date, name, comment) with Restore and Delete.</summary>
+        public void ShowVersions()
+        {
+            using (var form = new Form { Text = "Versions", Size = new Size(520, 360), StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, MaximizeBox = false })
+            {
+                var list = new ListView { Name = "lstVersions", Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, MultiSelect = false, HideSelection = false };
+                list.Columns.Add("Date", 140);
+                list.Columns.Add("Name", 140);
+                list.Columns.Add("Comment", 210);
+                var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
+                var close = new Button { Text = "Close", DialogResult = DialogResult.Cancel };
+                var delete = new Button { Text = "Delete" };
+                var restore = new Button { Text = "Restore" };
+                buttons.Controls.AddRange(new Control[] { close, delete, restore });
+                form.Controls.Add(list);
+                form.Controls.Add(buttons);
+                form.CancelButton = close;
+                Action fill = () =>
+                {
+                    list.Items.Clear();
+                    foreach (SBProject.DocumentVersion v in Program.Project.GetVersions())
+                        list.Items.Add(new ListViewItem(new[] { v.Date.ToString("g"), v.Name, v.Comment }) { Tag = v.ID });
+                };
+                fill();
+                restore.Click += (s, e) => { if (list.SelectedItems.Count > 0) { RestoreVersion((int)list.SelectedItems[0].Tag); form.Close(); } };
+                delete.Click += (s, e) => { if (list.SelectedItems.Count > 0) { Program.Project.DeleteVersion((int)list.SelectedItems[0].Tag); fill(); } };
+                form.ShowDialog(this);
+            }
+        }
+
+        /// <summary>Brings a version's documents back; the drawer and the documents that were open show them.</summary>
+        public void RestoreVersion(int versionId)
+        {
+            List<int> open = OpenViews.Select(v => v.BaseDocument.ID).ToList();
+            int active = ActiveId;
+            foreach (DocumentView view in OpenViews) view.Unload();
+            docTabs.TabPages.Clear();
+            Program.Project.RestoreVersion(versionId);
+            LoadFileDrawer();
+            foreach (int id in open.Concat(new[] { active }))
+                if (FindDocNode(id) != null) OpenDocument(id);
+            UpdateWordCounts();
+        }
+
+        /// <summary>Hands an HTML page the project makes from the saved documents to the browser, written to a file.</summary>
+        private void ShowPage(string name, Func<string> page)
+        {
+            foreach (DocumentView view in OpenViews) view.SaveDocument();
+            string file = Path.Combine(Program.DataFolder, name + ".htm");
+            File.WriteAllText(file, page());
+            ShowBrowser(file, true);
         }
 
         // ---- browser ----

@@ -50,46 +50,59 @@ namespace storybox.Tests
             }
         }
 
-        /// <summary>Runs the action, answering the message box it shows with the given button.</summary>
-        protected static void Answer(DialogResult answer, Action action)
+        /// <summary>Runs the action; once the modal window it opens shows, does what the user does there.</summary>
+        protected static void WithModal(Action<Form> user, Action action)
         {
             var timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
                 if (box == null) return;
                 timer.Stop();
-                box.DialogResult = answer;
+                user(box);
             };
             timer.Start();
             action();
             timer.Dispose();
+        }
+
+        /// <summary>Runs the action, answering the message box it shows with the given button.</summary>
+        protected static void Answer(DialogResult answer, Action action)
+        {
+            WithModal(box => box.DialogResult = answer, action);
         }
 
         /// <summary>Runs the action, choosing the file in the file dialog it shows.</summary>
         protected static void AnswerFileDialog(string path, Action action)
         {
-            var timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
+            WithModal(box =>
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
-                if (box == null) return;
-                timer.Stop();
                 All(box.Controls).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
                 All(box.Controls).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save").PerformClick();
-            };
-            timer.Start();
-            action();
-            timer.Dispose();
+            }, action);
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> All(Control.ControlCollection controls)
+        protected static System.Collections.Generic.IEnumerable<Control> All(Control.ControlCollection controls)
         {
             foreach (Control c in controls)
             {
                 yield return c;
                 foreach (Control d in All(c.Controls)) yield return d;
             }
+        }
+
+        /// <summary>The system browser is a host program: this window keeps the addresses it would be handed.</summary>
+        protected class BrowserRecordingForm : mainForm
+        {
+            public readonly System.Collections.Generic.List<string> Urls = new System.Collections.Generic.List<string>();
+            public override void ShowBrowser(string url, bool external) { Urls.Add(url); }
+        }
+
+        /// <summary>Clicks an entry of the main window's menu bar.</summary>
+        protected void MenuClick(string menu, string item)
+        {
+            var top = Form.MainMenuStrip.Items.Cast<ToolStripItem>().OfType<ToolStripMenuItem>().Single(m => m.Text.Replace("&", "") == menu);
+            top.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text.Replace("&", "") == item).PerformClick();
         }
 
         public void Dispose()

@@ -11,13 +11,6 @@ namespace storybox.Tests
     /// <summary>The main window's search box and results, the find bar, and the web lookups.</summary>
     public class SearchTests : ProgramFixture
     {
-        /// <summary>The system browser is a host program: this window keeps the addresses it would be handed.</summary>
-        private class BrowserRecordingForm : mainForm
-        {
-            public readonly List<string> Urls = new List<string>();
-            public override void ShowBrowser(string url, bool external) { Urls.Add(url); }
-        }
-
         private static T Field<T>(DocumentView view, string name)
         {
             return (T)typeof(DocumentView).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
