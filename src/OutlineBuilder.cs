@@ -343,6 +343,12 @@ namespace storybox
         {
             int pos1 = m_entries.IndexOf(obe1);
             int pos2 = m_entries.IndexOf(obe2);
+            if (pos1 < 0 || pos2 < 0) return;
+            m_entries[pos1] = obe2;
+            m_entries[pos2] = obe1;
+            int order = obe1.Order;
+            obe1.Order = obe2.Order;
+            obe2.Order = order;
         }
 
         #region Properties

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
+using Telerik.WinControls.UI.Localization;
 
 namespace storybox
 {
@@ -34,6 +35,11 @@ namespace storybox
         public ToolStripProgressBar pbStoryDailyGoal = new ToolStripProgressBar { ToolTipText = "Story daily goal" };
         private readonly ToolStripMenuItem mCloseItem = new ToolStripMenuItem("&Close");
         private readonly ToolStripMenuItem mProjectMenu = new ToolStripMenuItem("&Project");
+        public ToolStripDropDownButton btnTimer = new ToolStripDropDownButton("Timer");
+        public ToolStripStatusLabel lblTimer = new ToolStripStatusLabel();
+        private readonly Timer mTimer = new Timer { Interval = 1000 };
+        private TimeSpan mTimerLength = TimeSpan.FromMinutes(15), mTimeLeft;
+        private DateTime mTimerEnd;
         public TextBox txtSearch = new TextBox { Width = 180 };
         public ComboBox cboSearchScope = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 110 };
         public CheckBox chkMatchCase = new CheckBox { Text = "Match case", AutoSize = true };
@@ -67,9 +73,18 @@ namespace storybox
             mMenu.Items.Add(mProjectMenu);
             var view = new ToolStripMenuItem("&View");
             view.DropDownItems.Add(new ToolStripMenuItem("&Full Screen", null, (s, e) => ShowFullScreen(), Keys.F11));
+            view.DropDownItems.Add("&Tasks", null, (s, e) => ShowTasks());
+            view.DropDownItems.Add("&Outline Builder", null, (s, e) => ShowOutlineBuilder());
             mMenu.Items.Add(view);
 
-            mStatus.Items.AddRange(new ToolStripItem[] { lblProjectWords, lblStoryWords, lblDailyWords, pbDailyGoal, pbStoryDailyGoal, lblSessionWords });
+            mStatus.Items.AddRange(new ToolStripItem[] { lblProjectWords, lblStoryWords, lblDailyWords, pbDailyGoal, pbStoryDailyGoal, lblSessionWords, btnTimer, lblTimer });
+            btnTimer.DropDownItems.Add("Set Time...", null, (s, e) => SetTimer());
+            btnTimer.DropDownItems.Add("Start", null, (s, e) => StartTimer());
+            btnTimer.DropDownItems.Add("Pause", null, (s, e) => PauseTimer());
+            btnTimer.DropDownItems.Add("Resume", null, (s, e) => ResumeTimer());
+            btnTimer.DropDownItems.Add("End", null, (s, e) => EndTimer());
+            mTimer.Tick += (s, e) => { if (TimeLeft <= TimeSpan.Zero) EndTimer(); else ShowTimeLeft(); };
+            RadGridLocalizationProvider.CurrentProvider = new MyRadGridLocalizationProvider();
             mSplit.Panel1.Controls.Add(fileDrawer);
             mSplit.Panel1.Controls.Add(lstSearchResults);
             BuildSearchBar();
@@ -695,6 +710,178 @@ namespace storybox
                 };
                 menu.Items.Add(item);
             }
+        }
+
+        // ---- timer ----
+
+        private TimeSpan TimeLeft { get { return mTimer.Enabled ? mTimerEnd - DateTime.Now : mTimeLeft; } }
+
+        /// <summary>Asks the sprint's length ("HH:MM:SS") with TimerConfig.</summary>
+        public void SetTimer()
+        {
+            using (var config = new TimerConfig { Time = mTimerLength.ToString(@"hh\:mm\:ss") })
+                if (config.ShowDialog(this) == DialogResult.OK)
+                {
+                    string[] parts = config.Time.Split(':');
+                    mTimerLength = new TimeSpan(Convert.ToInt32(parts[0]), Convert.ToInt32(parts[1]), Convert.ToInt32(parts[2]));
+                }
+        }
+
+        /// <summary>Starts the countdown and the project's timed word count.</summary>
+        public void StartTimer()
+        {
+            if (Program.Project == null) return;
+            Program.Project.StartTimedWordCount();
+            mTimeLeft = mTimerLength;
+            ResumeCountdown();
+        }
+
+        public void PauseTimer()
+        {
+            if (!mTimer.Enabled) return;
+            mTimeLeft = TimeLeft;
+            mTimer.Stop();
+            Program.Project.PauseTimedWordCount();
+            ShowTimeLeft();
+        }
+
+        public void ResumeTimer()
+        {
+            if (mTimer.Enabled || mTimeLeft <= TimeSpan.Zero || Program.Project == null) return;
+            Program.Project.ResumeTimedWordCount();
+            ResumeCountdown();
+        }
+
+        private void ResumeCountdown()
+        {
+            mTimerEnd = DateTime.Now + mTimeLeft;
+            mTimer.Start();
+            ShowTimeLeft();
+        }
+
+        /// <summary>Stops the countdown; the status bar shows the words written in the sprint.</summary>
+        public void EndTimer()
+        {
+            mTimer.Stop();
+            mTimeLeft = TimeSpan.Zero;
+            if (Program.Project == null) return;
+            int words = Program.Project.TimedWordCount;
+            Program.Project.EndTimedWordCount();
+            lblTimer.Text = "Sprint: " + words + " words";
+        }
+
+        private void ShowTimeLeft()
+        {
+            TimeSpan left = TimeSpan.FromSeconds(Math.Max(0, Math.Ceiling(TimeLeft.TotalSeconds)));
+            lblTimer.Text = left.ToString(@"hh\:mm\:ss") + (mTimer.Enabled ? "" : " (paused)");
+        }
+
+        // ---- tasks and outline builder ----
+
+        /// <summary>A tool window holding a grid whose last line adds a row, with the given buttons under it.</summary>
+        private static Form ToolWindow(string title, RadGridView grid, params Button[] buttons)
+        {
+            var form = new Form { Text = title, Size = new Size(420, 360), ShowInTaskbar = false, StartPosition = FormStartPosition.CenterParent };
+            grid.Dock = DockStyle.Fill;
+            grid.AllowAddNewRow = true;
+            grid.MasterTemplate.AutoSizeColumnsMode = GridViewAutoSizeColumnsMode.Fill;
+            var panel = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
+            panel.Controls.AddRange(buttons);
+            form.Controls.Add(grid);
+            form.Controls.Add(panel);
+            return form;
+        }
+
+        /// <summary>The project's tasks: type on the last line to add one, tick it done, Delete removes it.</summary>
+        public Form ShowTasks()
+        {
+            if (Program.Project == null) return null;
+            var grid = new RadGridView { Name = "gvTasks" };
+            grid.Columns.AddRange(new GridViewCheckBoxColumn { Name = "colDone", HeaderText = "Done", Width = 40 },
+                new GridViewTextBoxColumn { Name = "colTask", HeaderText = "Task", Width = 240 },
+                new GridViewTextBoxColumn { Name = "colDate", HeaderText = "Completed", ReadOnly = true, Width = 90 });
+            var delete = new Button { Text = "Delete" };
+            Form form = ToolWindow("Tasks", grid, delete);
+            Action fill = () =>
+            {
+                grid.Rows.Clear();
+                foreach (TaskListEntry t in Program.Project.Tasks.Items)
+                    grid.Rows[grid.Rows.Add(t.Completed, t.Text, t.DateCompleted.HasValue ? t.DateCompleted.Value.ToShortDateString() : "")].Tag = t;
+            };
+            fill();
+            grid.UserAddedRow += (s, e) => { Program.Project.Tasks.AddTask(Convert.ToString(e.Row.Cells["colTask"].Value)); fill(); };
+            grid.CellValueChanged += (s, e) =>
+            {
+                var task = e.Row.Tag as TaskListEntry;
+                if (task == null) return;
+                if (e.Column.Name == "colDone") { task.Completed = Convert.ToBoolean(e.Value); fill(); }
+                else if (e.Column.Name == "colTask") task.Text = Convert.ToString(e.Value);
+                task.Save();
+            };
+            delete.Click += (s, e) =>
+            {
+                foreach (GridViewRowInfo row in grid.SelectedRows)
+                    if (row.Tag is TaskListEntry) Program.Project.Tasks.DeleteTask((TaskListEntry)row.Tag);
+                fill();
+            };
+            form.Show(this);
+            return form;
+        }
+
+        /// <summary>The project's outline entries in order: add on the last line, edit, mark used, move, delete.</summary>
+        public Form ShowOutlineBuilder()
+        {
+            if (Program.Project == null) return null;
+            OutlineBuilder outline = Program.Project.Outline;
+            var grid = new RadGridView { Name = "gvOutlineBuilder" };
+            grid.Columns.AddRange(new GridViewCheckBoxColumn { Name = "colUsed", HeaderText = "Used", Width = 40 },
+                new GridViewTextBoxColumn { Name = "colText", HeaderText = "Entry", Width = 330 });
+            Button up = new Button { Text = "Move Up" }, down = new Button { Text = "Move Down" }, delete = new Button { Text = "Delete" };
+            Form form = ToolWindow("Outline Builder", grid, up, down, delete);
+            Action<OutlineBuilderEntry> fill = selected =>
+            {
+                outline.Sort();
+                grid.Rows.Clear();
+                foreach (OutlineBuilderEntry entry in outline.Items)
+                {
+                    GridViewRowInfo row = grid.Rows[grid.Rows.Add(entry.Used, entry.Text)];
+                    row.Tag = entry;
+                    row.IsSelected = entry == selected;
+                }
+            };
+            fill(null);
+            grid.UserAddedRow += (s, e) =>
+            {
+                outline.AddEntry(Convert.ToString(e.Row.Cells["colText"].Value), outline.Items.Count == 0 ? 0 : outline.Items.Max(i => i.Order) + 1);
+                fill(null);
+            };
+            grid.CellValueChanged += (s, e) =>
+            {
+                var entry = e.Row.Tag as OutlineBuilderEntry;
+                if (entry == null) return;
+                if (e.Column.Name == "colUsed") entry.Used = Convert.ToBoolean(e.Value);
+                else entry.Text = Convert.ToString(e.Value);
+                entry.Save();
+            };
+            Action<int> move = step =>
+            {
+                var entry = grid.SelectedRows.Select(r => r.Tag).OfType<OutlineBuilderEntry>().FirstOrDefault();
+                int index = outline.Items.IndexOf(entry) + step;
+                if (entry == null || index < 0 || index >= outline.Items.Count) return;
+                outline.Swap(entry, outline.Items[index]);
+                outline.Save();
+                fill(entry);
+            };
+            up.Click += (s, e) => move(-1);
+            down.Click += (s, e) => move(1);
+            delete.Click += (s, e) =>
+            {
+                foreach (GridViewRowInfo row in grid.SelectedRows)
+                    if (row.Tag is OutlineBuilderEntry) outline.DeleteEntry(((OutlineBuilderEntry)row.Tag).ID);
+                fill(null);
+            };
+            form.Show(this);
+            return form;
         }
 
         // ---- versions and statistics ----

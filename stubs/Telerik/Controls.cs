@@ -293,7 +293,19 @@ namespace Telerik.WinControls.UI
     /// <summary>A masked text box; the mask's prompt character fills the empty places.</summary>
     public class RadMaskedEditBox : MaskedTextBox, ISupportInitialize, IThemedControl
     {
+        /// <summary>Text keeps the prompt character in empty slots, where the caller reads '_' as '0'.</summary>
+        public RadMaskedEditBox() { TextMaskFormat = MaskFormat.IncludePromptAndLiterals; InsertKeyMode = InsertKeyMode.Overwrite; }
         public MaskType MaskType { get; set; }
+        public bool AcceptsReturn { get; set; }
+        public char PlaceHolder { get; set; }
+        /// <summary>Kept apart from the box's own prompt ('_'): a digit prompt would turn typed zeros into blanks.</summary>
+        public new char PromptChar { get; set; }
+        /// <summary>With AcceptsReturn, Enter and Escape reach the box's KeyDown instead of the form.</summary>
+        protected override bool IsInputKey(Keys keyData)
+        {
+            return (AcceptsReturn && (keyData == Keys.Return || keyData == Keys.Escape)) || base.IsInputKey(keyData);
+        }
+        public object Value { get; set; }
         public RootRadElement RootElement { get; } = new RootRadElement();
         public string ThemeName { get; set; }
         public void BeginInit() { }

@@ -363,6 +363,7 @@ namespace Telerik.WinControls.UI
             Grid.RowPrePaint += Grid_RowPrePaint;
             Grid.CellContentClick += (s, e) => { if (Grid.IsCurrentCellDirty) Grid.CommitEdit(DataGridViewDataErrorContexts.Commit); };
             Grid.CurrentCellDirtyStateChanged += (s, e) => { if (Grid.CurrentCell is DataGridViewCheckBoxCell) Grid.CommitEdit(DataGridViewDataErrorContexts.Commit); };
+            Grid.CellMouseUp += (s, e) => { if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && Grid.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn) Grid.EndEdit(); };
             Grid.CellValueChanged += Grid_CellValueChanged;
             Grid.UserDeletingRow += Grid_UserDeletingRow;
             Grid.DataError += (s, e) => { e.ThrowException = false; };
@@ -489,6 +490,37 @@ namespace Telerik.WinControls.UI
                 }
             }
             finally { mBuilding = false; }
+            if (AllowAddNewRow) AddNewRowLine();
+        }
+
+        /// <summary>The last line, with the localization provider's prompt: typing into it adds a row and raises UserAddedRow.</summary>
+        private void AddNewRowLine()
+        {
+            mBuilding = true;
+            var line = new DataGridViewRow();
+            line.CreateCells(Grid);
+            int column = NewRowColumn();
+            if (column >= 0) line.Cells[column].Value = global::Telerik.WinControls.UI.Localization.RadGridLocalizationProvider.CurrentProvider.GetLocalizedString("AddNewRowString");
+            line.DefaultCellStyle.ForeColor = SystemColors.GrayText;
+            Grid.Rows.Add(line);
+            mBuilding = false;
+        }
+        private int NewRowColumn()
+        {
+            foreach (GridViewDataColumn c in Columns) if (c.IsVisible && !c.ReadOnly && c is GridViewTextBoxColumn) return c.Index;
+            return -1;
+        }
+        private void NewRowLine_EndEdit(DataGridViewCellEventArgs e)
+        {
+            object value = Grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
+            if (value == null || value.ToString().Trim().Length == 0) { BeginInvoke((Action)Rebuild); return; }
+            BeginInvoke((Action)(() =>
+            {
+                var values = new object[Columns.Count];
+                values[e.ColumnIndex] = value;
+                int index = Rows.Add(values);
+                if (UserAddedRow != null) UserAddedRow(this, new GridViewRowEventArgs(Rows[index]));
+            }));
         }
         private int FirstVisibleColumn()
         {
@@ -527,6 +559,12 @@ namespace Telerik.WinControls.UI
         private void Grid_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
         {
             var row = (GridViewRowInfo)Grid.Rows[e.RowIndex].Tag;
+            if (row == null)
+            {
+                e.Cancel = e.ColumnIndex != NewRowColumn();
+                if (!e.Cancel) Grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = null;
+                return;
+            }
             var args = new GridViewCellCancelEventArgs(row, Columns[e.ColumnIndex]);
             if (CellBeginEdit != null) CellBeginEdit(this, args);
             e.Cancel = args.Cancel;
@@ -541,7 +579,7 @@ namespace Telerik.WinControls.UI
         }
         private void Grid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
-            if (mBuilding || e.RowIndex < 0) return;
+            if (mBuilding || e.RowIndex < 0 || Grid.Rows[e.RowIndex].Tag == null) return;
             var row = (GridViewRowInfo)Grid.Rows[e.RowIndex].Tag;
             object value = Grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
             if (Equals(row.Values[e.ColumnIndex], value)) return;
@@ -551,14 +589,16 @@ namespace Telerik.WinControls.UI
         private void Grid_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
             ActiveEditor = null;
+            if (Grid.Rows[e.RowIndex].Tag == null) { NewRowLine_EndEdit(e); return; }
             if (CellEndEdit != null) CellEndEdit(this, CellArgs(e.RowIndex, e.ColumnIndex));
         }
         private void Grid_UserDeletingRow(object sender, DataGridViewRowCancelEventArgs e)
         {
             var row = (GridViewRowInfo)e.Row.Tag;
+            e.Cancel = true;
+            if (row == null) return;
             var args = new GridViewRowCancelEventArgs(row);
             if (UserDeletingRow != null) UserDeletingRow(this, args);
-            e.Cancel = true;
             if (!args.Cancel) Rows.Remove(row);
         }
         internal void RaiseValueChanged(GridViewRowInfo row, int column)
