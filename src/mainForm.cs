@@ -38,6 +38,7 @@ namespace storybox
         public ToolStripDropDownButton btnTimer = new ToolStripDropDownButton("Timer");
         public ToolStripStatusLabel lblTimer = new ToolStripStatusLabel();
         private readonly Timer mTimer = new Timer { Interval = 1000 };
+        private readonly Timer mToolBarWatch = new Timer { Interval = 300 };
         private TimeSpan mTimerLength = TimeSpan.FromMinutes(15), mTimeLeft;
         private DateTime mTimerEnd;
         public TextBox txtSearch = new TextBox { Width = 180 };
@@ -50,6 +51,7 @@ namespace storybox
         private readonly FlowLayoutPanel mSearchBar = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, WrapContents = false };
         private string mSearchTerm = "";
         private FormWindowState mWindowState;
+        private Rectangle mWindowBounds;
         private bool mFullScreen;
 
         public mainForm()
@@ -83,6 +85,7 @@ namespace storybox
             btnTimer.DropDownItems.Add("Pause", null, (s, e) => PauseTimer());
             btnTimer.DropDownItems.Add("Resume", null, (s, e) => ResumeTimer());
             btnTimer.DropDownItems.Add("End", null, (s, e) => EndTimer());
+            mToolBarWatch.Tick += ToolBarWatch_Tick;
             mTimer.Tick += (s, e) => { if (TimeLeft <= TimeSpan.Zero) EndTimer(); else ShowTimeLeft(); };
             RadGridLocalizationProvider.CurrentProvider = new MyRadGridLocalizationProvider();
             mSplit.Panel1.Controls.Add(fileDrawer);
@@ -1087,32 +1090,77 @@ namespace storybox
             if (mFullScreen)
             {
                 mWindowState = WindowState;
-                mMenu.Visible = mStatus.Visible = false;
+                mWindowBounds = Bounds;
+                mMenu.Visible = mStatus.Visible = mSearchBar.Visible = false;
                 mSplit.Panel1Collapsed = true;
                 FormBorderStyle = FormBorderStyle.None;
                 WindowState = FormWindowState.Normal;
-                WindowState = FormWindowState.Maximized;
+                Bounds = Screen.FromControl(this).Bounds;
                 docTabs.Appearance = TabAppearance.FlatButtons;
                 docTabs.ItemSize = new Size(0, 1);
                 docTabs.SizeMode = TabSizeMode.Fixed;
             }
             else
             {
-                mMenu.Visible = mStatus.Visible = true;
+                mMenu.Visible = mStatus.Visible = mSearchBar.Visible = true;
+                if (mToolBar != null) mToolBar.Hide();
                 mSplit.Panel1Collapsed = false;
                 FormBorderStyle = FormBorderStyle.Sizable;
+                Bounds = mWindowBounds;
                 WindowState = mWindowState;
                 docTabs.Appearance = TabAppearance.Normal;
                 docTabs.SizeMode = TabSizeMode.Normal;
                 docTabs.ItemSize = new Size(0, 18);
             }
             ResumeLayout();
+            mToolBarWatch.Enabled = mFullScreen;
             foreach (DocumentView view in OpenViews)
             {
                 view.UpdateFullScreen();
                 view.UpdateDocumentColors();
                 view.UpdateZoom();
             }
+        }
+
+        /// <summary>The main commands for full screen, shown when the pointer reaches the bottom of the screen.</summary>
+        public ToolBarPopup ToolBar
+        {
+            get
+            {
+                if (mToolBar == null)
+                {
+                    mToolBar = new ToolBarPopup { StartPosition = FormStartPosition.Manual };
+                    AddToolBarButton("Leave Full Screen", (s, e) => ShowFullScreen());
+                    AddToolBarButton("Save", (s, e) => { foreach (DocumentView view in OpenViews) view.SaveDocument(); });
+                    AddToolBarButton("Timer Start", (s, e) => StartTimer());
+                    AddToolBarButton("Timer End", (s, e) => { EndTimer(); ShowMessageBox(lblTimer.Text, "Timer", MessageBoxButtons.OK); });
+                }
+                return mToolBar;
+            }
+        }
+        private ToolBarPopup mToolBar;
+
+        private void AddToolBarButton(string text, EventHandler click)
+        {
+            var button = new CommandBarButton { Text = text, DisplayName = text };
+            button.Click += click;
+            button.Click += (s, e) => mToolBar.Hide();
+            mToolBar.AddButton(button);
+        }
+
+        /// <summary>Shows the tool bar centred above the point (its bottom centre).</summary>
+        public void ShowToolBar(Point bottomCentre)
+        {
+            if (ToolBar.Visible) return;
+            ToolBar.Location = bottomCentre;
+            ToolBar.Show(this);
+        }
+
+        private void ToolBarWatch_Tick(object sender, EventArgs e)
+        {
+            Rectangle screen = Screen.FromControl(this).Bounds;
+            if (Cursor.Position.Y >= screen.Bottom - 2)
+                ShowToolBar(new Point(screen.Left + screen.Width / 2, screen.Bottom));
         }
 
         public void SetFullScreenBackground(bool image)
