@@ -220,8 +220,14 @@ namespace storybox
             set { WriteSetting("linespacingrule", (int)value); if (DefaultLineSpacingChanged != null) DefaultLineSpacingChanged(value); }
         }
         public static int DefaultLineSpacingY { get { return ReadInt("linespacingy", 0); } set { WriteSetting("linespacingy", value); } }
-        public static int DefaultParagraphSpacingBefore { get { return ReadInt("paragraphspacingbefore", 0); } set { WriteSetting("paragraphspacingbefore", value); } }
-        public static int DefaultParagraphSpacingAfter { get { return ReadInt("paragraphspacingafter", 0); } set { WriteSetting("paragraphspacingafter", value); } }
+        public static int DefaultParagraphSpacingBefore { get { return ReadInt("paragraphspacingbefore", 0); } }
+        public static int DefaultParagraphSpacingAfter { get { return ReadInt("paragraphspacingafter", 0); } }
+        public static void SetDefaultParagraphSpacing(int before, int after)
+        {
+            WriteSetting("paragraphspacingbefore", before);
+            WriteSetting("paragraphspacingafter", after);
+            if (DefaultParagraphSpacingChanged != null) DefaultParagraphSpacingChanged();
+        }
         public static float windowedZoom { get { return ReadFloat("windowedzoom", 1f); } set { WriteSetting("windowedzoom", value); } }
         public static float fullScreenZoom { get { return ReadFloat("fullscreenzoom", 1f); } set { WriteSetting("fullscreenzoom", value); } }
         public static Control LastTextFocus;
@@ -263,8 +269,14 @@ namespace storybox
             return table.Count - 1;
         }
 
+        /// <summary>The user's macros, kept as name=value lines in the "macros" setting.</summary>
         public static List<Macro> SBMacros
         {
+            set
+            {
+                mMacros = value;
+                WriteSetting("macros", string.Join("\n", value.Select(m => m.Name + "=" + m.Value)));
+            }
             get
             {
                 if (mMacros == null)
@@ -286,6 +298,10 @@ namespace storybox
         public static int DefaultDocumentView(SBDocument.DocumentTypes docType)
         {
             return ReadInt("defaultview" + (int)docType, 0);
+        }
+        public static void SetDefaultDocumentView(SBDocument.DocumentTypes docType, int view)
+        {
+            WriteSetting("defaultview" + (int)docType, view);
         }
         public static bool OutlineGridLines { get { return ReadBool("outlinegridlines", true); } set { WriteSetting("outlinegridlines", value); } }
         public static bool OutlineChapterTitleBold

@@ -67,12 +67,17 @@ namespace storybox
             file.DropDownItems.Add(new ToolStripSeparator());
             file.DropDownItems.Add("E&xit", null, (s, e) => Close());
             mMenu.Items.Add(file);
+            mProjectMenu.DropDownItems.Add("S&ettings...", null, (s, e) => ShowProjectSettings());
+            mProjectMenu.DropDownItems.Add(new ToolStripSeparator());
             mProjectMenu.DropDownItems.Add("Save &Version...", null, (s, e) => SaveVersion());
             mProjectMenu.DropDownItems.Add("V&ersions...", null, (s, e) => ShowVersions());
             mProjectMenu.DropDownItems.Add(new ToolStripSeparator());
             mProjectMenu.DropDownItems.Add("&Statistics", null, (s, e) => ShowPage("statistics", () => Program.Project.GetStatisticsPage()));
             mProjectMenu.DropDownItems.Add("&Word Usage", null, (s, e) => ShowPage("wordusage", () => Program.Project.GetWordUsagePage((SelectedDocument ?? Program.Project.OpenDocument((int)SBProject.Folders.Story)).ID)));
             mMenu.Items.Add(mProjectMenu);
+            var tools = new ToolStripMenuItem("&Tools");
+            tools.DropDownItems.Add("&Preferences...", null, (s, e) => ShowPreferences());
+            mMenu.Items.Add(tools);
             var view = new ToolStripMenuItem("&View");
             view.DropDownItems.Add(new ToolStripMenuItem("&Full Screen", null, (s, e) => ShowFullScreen(), Keys.F11));
             view.DropDownItems.Add("&Tasks", null, (s, e) => ShowTasks());
@@ -614,12 +619,12 @@ namespace storybox
 
         // ---- word counts ----
 
-        private int ActiveId { get { return ActiveDocView == null ? 0 : ActiveDocView.BaseDocument.ID; } }
+        private int ActiveId { get { return ActiveDocView == null || ActiveDocView.BaseDocument == null ? 0 : ActiveDocView.BaseDocument.ID; } }
 
         private void UpdateWordCounts()
         {
             if (Program.Project == null) return;
-            int wc = ActiveDocView != null && ActiveDocView.BaseDocument.Include ? ActiveDocView.WordCount : 0;
+            int wc = ActiveId != 0 && ActiveDocView.BaseDocument.Include ? ActiveDocView.WordCount : 0;
             UpdateProjectWordCountWithActiveWC(wc);
             UpdateStoryWordCountWithActiveWC(wc);
             UpdateDailyWordCountBar();
@@ -649,7 +654,7 @@ namespace storybox
             get
             {
                 if (Program.Project == null) return null;
-                int storyId = ActiveDocView != null ? ActiveDocView.BaseDocument.StoryID : Program.Project.LastStoryID;
+                int storyId = ActiveId != 0 ? ActiveDocView.BaseDocument.StoryID : Program.Project.LastStoryID;
                 return Program.Project.Stories[storyId];
             }
         }
@@ -713,6 +718,31 @@ namespace storybox
                 };
                 menu.Items.Add(item);
             }
+        }
+
+        // ---- settings ----
+
+        /// <summary>Edits the project's properties; OK commits them and the title and goals follow.</summary>
+        public void ShowProjectSettings()
+        {
+            var settings = new ProjectSettings(Program.Project);
+            if (!Preferences.Edit(this, "Project Settings", settings)) return;
+            settings.Apply(Program.Project);
+            Text = "StoryBox - " + Program.Project.Title + " (" + Path.GetFileName(Program.CurrentProjectFileName) + ")";
+            UpdateWordCounts();
+        }
+
+        /// <summary>Edits the program settings; a new document font is put on the open documents at once.</summary>
+        public void ShowPreferences()
+        {
+            var preferences = new Preferences();
+            if (!Preferences.Edit(this, "Preferences", preferences)) return;
+            if (preferences.Apply())
+                foreach (DocumentView view in OpenViews)
+                {
+                    view.SaveDocument();
+                    view.SetDocument(view.BaseDocument);
+                }
         }
 
         // ---- timer ----

@@ -1,0 +1,74 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Telerik.WinControls;
+using Telerik.WinControls.UI;
+using Xunit;
+
+namespace storybox.Tests
+{
+    /// <summary>Project > Settings and Tools > Preferences.</summary>
+    public class SettingsTests : ProgramFixture
+    {
+        /// <summary>Opens the menu entry's dialog, edits its settings object as the grid does and clicks OK.</summary>
+        private void EditSettings<T>(string menu, string item, Action<T> edit)
+        {
+            WithModal(dialog =>
+            {
+                edit((T)All(dialog.Controls).OfType<PropertyGrid>().Single().SelectedObject);
+                All(dialog.Controls).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+            }, () => MenuClick(menu, item));
+        }
+
+        [Fact]
+        public void J5_TitleAndDailyGoalSetInTheSettingsAreKept()
+        {
+            Form.NewProject(ProjectFile);
+            Form.Show();
+            EditSettings<ProjectSettings>("Project", "Settings...", s => { s.Title = "The Lantern"; s.CalculateGoals = false; s.DailyWordCountGoal = 500; });
+            Form.CloseProject();
+            Form.OpenProject(ProjectFile);
+
+            Assert.Equal("The Lantern", Program.Project.Title);
+            Assert.Equal(500, Program.Project.DailyWordCountGoal);
+            Assert.Equal(500, Form.pbDailyGoal.Maximum);
+            Assert.StartsWith("StoryBox - The Lantern", Form.Text);
+        }
+
+        [Fact]
+        public void J6_PreferencesReachTheOpenViewsAndTheMacroMenu()
+        {
+            Form.NewProject(ProjectFile);
+            Form.Show();
+            DocumentView view = Form.OpenDocument(Doc("Scene 1").ID);
+            Editor(view).Text = "Some words here.";
+            int indentSent = 0;
+            Program.DefaultIndentChangedHandler listener = value => indentSent = value;
+            Program.DefaultIndentChanged += listener;
+            EditSettings<Preferences>("Tools", "Preferences...", p =>
+            {
+                p.FirstLineIndent = 45;
+                p.DocumentFont = new Font("DejaVu Sans", 14f);
+                p.Macros = "sig=Yours truly";
+            });
+            Program.DefaultIndentChanged -= listener;
+
+            Assert.Equal(45, indentSent);
+            Assert.Equal(45, Program.FirstLineIndent);
+            RichTextBoxEx editor = Editor(view);
+            editor.SelectAll();
+            Assert.Equal("DejaVu Sans", editor.SelectionFont.FontFamily.Name);
+            Assert.Equal(14f, editor.SelectionFont.Size);
+            DocumentView other = Form.OpenDocument(Doc("Chapter 1").ID);
+            var menu = (RadContextMenu)typeof(DocumentView).GetField("radContextMenu1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(other);
+            menu.Strip.Show(Editor(other), Point.Empty);
+            var insert = (RadMenuItem)typeof(DocumentView).GetField("insertMenuItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(other);
+            insert.ShowChildItems();
+            var macros = (RadMenuItem)typeof(DocumentView).GetField("miInsertMacro", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(other);
+            menu.Strip.Close();
+            Assert.Equal(new[] { "sig" }, macros.Items.Cast<RadItem>().Select(i => i.Text));
+        }
+    }
+}
