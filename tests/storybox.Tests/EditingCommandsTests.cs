@@ -24,24 +24,19 @@ namespace storybox.Tests
             mEditor.Focus();
         }
 
-        private T Field<T>(string name)
-        {
-            return (T)typeof(DocumentView).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mView);
-        }
-
         /// <summary>Opens the text context menu (its Opening handler runs) and clicks the entry.</summary>
         private void Click(string item)
         {
-            var menu = Field<RadContextMenu>("radContextMenu1");
+            var menu = Field<RadContextMenu>(mView, "radContextMenu1");
             menu.Strip.Show(mEditor, Point.Empty);
             menu.Strip.Close();
-            Field<RadItem>(item).PerformClick();
+            Field<RadItem>(mView, item).PerformClick();
         }
 
         private RadMenuItem Submenu(string item)
         {
-            Field<RadContextMenu>("radContextMenu1").Strip.Show(mEditor, Point.Empty);
-            var menu = Field<RadMenuItem>(item);
+            Field<RadContextMenu>(mView, "radContextMenu1").Strip.Show(mEditor, Point.Empty);
+            var menu = Field<RadMenuItem>(mView, item);
             menu.ShowChildItems();
             return menu;
         }
@@ -125,10 +120,10 @@ namespace storybox.Tests
             Form.OpenDocument(Doc("Scene 1").ID);
 
             Submenu("insertMenuItem");
-            Field<RadMenuItem>("miInsertImageLink").Items.Cast<RadItem>().Single().PerformClick();
-            Field<RadMenuItem>("miInsertMacro").Items.Cast<RadItem>().Single(i => i.Text == "sig").PerformClick();
-            Field<RadMenuItem>("miInsertTemplate").Items.Cast<RadItem>().Single(i => i.Text == "Letter").PerformClick();
-            Field<RadContextMenu>("radContextMenu1").Strip.Close();
+            Field<RadMenuItem>(mView, "miInsertImageLink").Items.Cast<RadItem>().Single().PerformClick();
+            Field<RadMenuItem>(mView, "miInsertMacro").Items.Cast<RadItem>().Single(i => i.Text == "sig").PerformClick();
+            Field<RadMenuItem>(mView, "miInsertTemplate").Items.Cast<RadItem>().Single(i => i.Text == "Letter").PerformClick();
+            Field<RadContextMenu>(mView, "radContextMenu1").Strip.Close();
 
             Assert.Contains("[picture=" + picture.ID + "]Yours truly", mEditor.Text);
             Assert.Contains("Dear Sir,", mEditor.Text);
@@ -143,10 +138,10 @@ namespace storybox.Tests
             Select("Mira");
             Click("addCharacterToolStripMenuItem");
             Select("lit the lantern");
-            var menu = Field<RadContextMenu>("radContextMenu1");
+            var menu = Field<RadContextMenu>(mView, "radContextMenu1");
             menu.Strip.Show(mEditor, Point.Empty);
             menu.Strip.Close();
-            Field<RadMenuItem>("addToCharacterToolStripMenuItem").Items.Cast<RadItem>().Single(i => i.Text.EndsWith("Mira")).PerformClick();
+            Field<RadMenuItem>(mView, "addToCharacterToolStripMenuItem").Items.Cast<RadItem>().Single(i => i.Text.EndsWith("Mira")).PerformClick();
             Form.CloseProject();
             Form.OpenProject(ProjectFile);
 
@@ -175,9 +170,9 @@ namespace storybox.Tests
         public void J22_TheLockIconMakesTheDocumentReadOnlyAndItStaysLocked()
         {
             OpenScene("Finished.");
-            PictureBox lockIcon = Field<PictureBox>("pbLock");
+            PictureBox lockIcon = Field<PictureBox>(mView, "pbLock");
             Assert.NotNull(lockIcon.Image);
-            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lockIcon, new object[] { System.EventArgs.Empty });
+            Raise(lockIcon, "OnClick", System.EventArgs.Empty);
             Assert.True(mEditor.ReadOnly);
 
             Assert.True(Reopened().ReadOnly);

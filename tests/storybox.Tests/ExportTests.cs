@@ -15,11 +15,6 @@ namespace storybox.Tests
     /// <summary>The Export dialog and DocCompiler: text, RTF, ePub, profiles and printing.</summary>
     public class ExportTests : ProgramFixture
     {
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         private void Write(string title, string parent, string text)
         {
             SBDocument doc = All(Form.fileDrawer.Nodes).Any(n => n.Text == title) ? Doc(title)

@@ -91,8 +91,7 @@ namespace storybox.Tests
             Form.CloseDocument(Doc("Scene 1").ID);
             TreeNode chapter = FindNode("Chapter 1");
             Rectangle r = chapter.Bounds;
-            typeof(Control).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(Form.fileDrawer, new object[] { new MouseEventArgs(MouseButtons.None, 0, r.X + 2, r.Y + 2, 0) });
+            Raise(Form.fileDrawer, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, r.X + 2, r.Y + 2, 0));
 
             Assert.Contains("Word Count: 0(4)", chapter.ToolTipText);
             Assert.Contains("Status: ", chapter.ToolTipText);

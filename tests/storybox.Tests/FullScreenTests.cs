@@ -10,16 +10,6 @@ namespace storybox.Tests
 {
     public class FullScreenTests : ProgramFixture
     {
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        private static void Raise(Control control, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
-        }
-
         [Fact]
         public void J26_FullScreenLaysOutTheColumnByTheSettingsAndKeepsWidthAndColour()
         {

@@ -50,6 +50,18 @@ namespace storybox.Tests
             }
         }
 
+        /// <summary>A private control or field of a form or view, as the user reaches it on screen.</summary>
+        protected static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>Raises a control's input event (OnMouseDown, OnKeyDown...) as the user's action does.</summary>
+        protected static void Raise(Control control, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
         /// <summary>Runs the action; once the modal window it opens shows, does what the user does there.</summary>
         protected static void WithModal(Action<Form> user, Action action)
         {

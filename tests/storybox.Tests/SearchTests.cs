@@ -11,11 +11,6 @@ namespace storybox.Tests
     /// <summary>The main window's search box and results, the find bar, and the web lookups.</summary>
     public class SearchTests : ProgramFixture
     {
-        private static T Field<T>(DocumentView view, string name)
-        {
-            return (T)typeof(DocumentView).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
-        }
-
         private void Write(string title, string text)
         {
             SBDocument doc = Title(title) ?? Form.AddNewDocumentToParent(title, SBDocument.DocumentTypes.Scene, Doc("Chapter 1"));
@@ -39,11 +34,11 @@ namespace storybox.Tests
 
             Form.txtSearch.Text = "lantern";
             Form.cboSearchScope.SelectedIndex = (int)mainForm.SearchType.Everything;
-            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form.txtSearch, new object[] { new KeyEventArgs(Keys.Enter) });
+            Raise(Form.txtSearch, "OnKeyDown", new KeyEventArgs(Keys.Enter));
             Assert.Equal(new[] { "Scene 1", "Scene 3" }, Form.lstSearchResults.Items.Cast<SBDocument>().Select(d => d.Title));
 
             Form.lstSearchResults.SelectedIndex = 0;
-            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form.lstSearchResults, new object[] { EventArgs.Empty });
+            Raise(Form.lstSearchResults, "OnDoubleClick", EventArgs.Empty);
             DocumentView view = Form.ActiveDocView;
             Assert.Equal("Scene 1", view.BaseDocument.Title);
             Assert.Equal("lantern", Editor(view).SelectedText);

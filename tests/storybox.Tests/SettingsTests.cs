@@ -62,11 +62,11 @@ namespace storybox.Tests
             Assert.Equal("DejaVu Sans", editor.SelectionFont.FontFamily.Name);
             Assert.Equal(14f, editor.SelectionFont.Size);
             DocumentView other = Form.OpenDocument(Doc("Chapter 1").ID);
-            var menu = (RadContextMenu)typeof(DocumentView).GetField("radContextMenu1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(other);
+            var menu = Field<RadContextMenu>(other, "radContextMenu1");
             menu.Strip.Show(Editor(other), Point.Empty);
-            var insert = (RadMenuItem)typeof(DocumentView).GetField("insertMenuItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(other);
+            var insert = Field<RadMenuItem>(other, "insertMenuItem");
             insert.ShowChildItems();
-            var macros = (RadMenuItem)typeof(DocumentView).GetField("miInsertMacro", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(other);
+            var macros = Field<RadMenuItem>(other, "miInsertMacro");
             menu.Strip.Close();
             Assert.Equal(new[] { "sig" }, macros.Items.Cast<RadItem>().Select(i => i.Text));
         }

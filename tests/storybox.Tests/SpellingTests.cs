@@ -17,11 +17,6 @@ namespace storybox.Tests
         private DocumentView mView;
         private RichTextBoxEx mEditor;
 
-        private T Field<T>(string name)
-        {
-            return (T)typeof(DocumentView).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mView);
-        }
-
         private void OpenScene(string text)
         {
             Form.NewProject(ProjectFile);
@@ -41,17 +36,17 @@ namespace storybox.Tests
         public void J18_SpellingPanelChangesAWordAndTheProjectDictionaryKeepsAnother()
         {
             OpenScene("The lantrn swung over Mirabelle.");
-            Field<RadItem>("spellCheckMenuItem").PerformClick();
+            Field<RadItem>(mView, "spellCheckMenuItem").PerformClick();
 
-            Assert.True(Field<Control>("pnlSpellCheck").Visible);
+            Assert.True(Field<Control>(mView, "pnlSpellCheck").Visible);
             Assert.Equal("lantrn", mEditor.SelectedText);
-            Assert.Equal("lantern", Field<RadListControl>("lstSuggestions").SelectedItem.Text);
-            Field<RadButton>("btnChangeSpellingWord").PerformClick();
+            Assert.Equal("lantern", Field<RadListControl>(mView, "lstSuggestions").SelectedItem.Text);
+            Field<RadButton>(mView, "btnChangeSpellingWord").PerformClick();
             Assert.Equal("Mirabelle", mEditor.SelectedText);
-            Answer(DialogResult.OK, () => Field<RadButton>("btnAddProject").PerformClick());
+            Answer(DialogResult.OK, () => Field<RadButton>(mView, "btnAddProject").PerformClick());
 
             Assert.StartsWith("The lantern swung", mEditor.Text);
-            Assert.False(Field<Control>("pnlSpellCheck").Visible);
+            Assert.False(Field<Control>(mView, "pnlSpellCheck").Visible);
             Form.CloseProject();
             Assert.False(Program.CheckSpelling("Mirabelle"));
             Form.OpenProject(ProjectFile);
@@ -63,11 +58,11 @@ namespace storybox.Tests
         {
             OpenScene("She sprinted home.");
             mEditor.Select(mEditor.Text.IndexOf("sprinted") + 2, 0);
-            var menu = Field<RadContextMenu>("radContextMenu1");
+            var menu = Field<RadContextMenu>(mView, "radContextMenu1");
             menu.Strip.Show(mEditor, Point.Empty);
             menu.Strip.Close();
 
-            RadMenuItem synonyms = Field<RadMenuItem>("synonymsMenuItem");
+            RadMenuItem synonyms = Field<RadMenuItem>(mView, "synonymsMenuItem");
             Assert.Equal("sprinted", synonyms.Items[0].Text);
             RadMenuItem[] meanings = synonyms.Items.Skip(2).Cast<RadMenuItem>().ToArray();
             Assert.NotEmpty(meanings);

@@ -10,11 +10,6 @@ namespace storybox.Tests
     /// <summary>The timer's timed word count, the task list and the outline builder.</summary>
     public class ToolsTests : ProgramFixture
     {
-        private static void Raise(Control control, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
-        }
-
         private static DataGridView Cells(Form window)
         {
             return All(window.Controls).OfType<DataGridView>().Single();

@@ -14,16 +14,6 @@ namespace storybox.Tests
     {
         private DocumentView mView;
 
-        private T Field<T>(string name)
-        {
-            return (T)typeof(DocumentView).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mView);
-        }
-
-        private static void Raise(Control control, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
-        }
-
         /// <summary>A chapter with three scenes, opened on the given page.</summary>
         private void OpenChapter(string page)
         {
@@ -32,12 +22,12 @@ namespace storybox.Tests
             Form.AddNewDocumentToParent("Scene 2", SBDocument.DocumentTypes.Scene, Doc("Chapter 1"));
             Form.AddNewDocumentToParent("Scene 3", SBDocument.DocumentTypes.Scene, Doc("Chapter 1"));
             mView = Form.OpenDocument(Doc("Chapter 1").ID);
-            Field<RadPageView>("tabDocViews").SelectedPage = Field<RadPageViewPage>(page);
+            Field<RadPageView>(mView, "tabDocViews").SelectedPage = Field<RadPageViewPage>(mView, page);
         }
 
         private DataGridViewCell OutlineCell(string title, string column)
         {
-            var grid = Field<RadGridView>("gvOutline");
+            var grid = Field<RadGridView>(mView, "gvOutline");
             GridViewRowInfo row = grid.Rows.Cast<GridViewRowInfo>().Single(r => (string)r.Cells["colTitle"].Value == title);
             return grid.Controls.OfType<DataGridView>().Single().Rows[row.Index].Cells[column];
         }
@@ -59,7 +49,7 @@ namespace storybox.Tests
         public void J23_StoryboardShowsACardPerChildAndADraggedCardReordersTheChapter()
         {
             OpenChapter("tabStoryboard");
-            IndexCard[] cards = Field<Panel>("pnlStoryboard").Controls.Cast<IndexCard>().ToArray();
+            IndexCard[] cards = Field<Panel>(mView, "pnlStoryboard").Controls.Cast<IndexCard>().ToArray();
             Assert.Equal(new[] { "Scene 1", "Scene 2", "Scene 3" }, cards.Select(c => c.Document.Title));
 
             IndexCard third = cards[2], first = cards[0];
@@ -76,14 +66,14 @@ namespace storybox.Tests
         public void J24_OutlineShowsTheTreeAndEditsReachTheDocuments()
         {
             OpenChapter("tabOutline");
-            var grid = Field<RadGridView>("gvOutline");
+            var grid = Field<RadGridView>(mView, "gvOutline");
             Assert.Equal(new[] { "Chapter 1", "Scene 1", "Scene 2", "Scene 3" }, grid.Rows.Cast<GridViewRowInfo>().Select(r => (string)r.Cells["colTitle"].Value));
             Assert.Equal(Doc("Chapter 1").ID, Convert.ToInt32(grid.Rows[1].Cells["colParent"].Value));
 
             Assert.True(EditOutline("Scene 2", "colSynopsis", "They meet at the inn."));
             Assert.True(EditOutline("Scene 3", "colTitle", "The Inn"));
             string html = Path.Combine(Folder, "Chapter 1_outline.htm");
-            AnswerFileDialog(html, () => Field<Telerik.WinControls.RadItem>("miOutlineExport").PerformClick());
+            AnswerFileDialog(html, () => Field<Telerik.WinControls.RadItem>(mView, "miOutlineExport").PerformClick());
             Assert.Contains("They meet at the inn.", File.ReadAllText(html));
             Form.CloseProject();
             Form.OpenProject(ProjectFile);
@@ -112,12 +102,12 @@ namespace storybox.Tests
             string png = Path.Combine(Folder, "map.png");
             using (var bmp = new Bitmap(30, 20)) { bmp.SetPixel(3, 4, Color.Red); bmp.Save(png); }
 
-            AnswerFileDialog(png, () => Field<Telerik.WinControls.RadItem>("mnuPicImport").PerformClick());
+            AnswerFileDialog(png, () => Field<Telerik.WinControls.RadItem>(mView, "mnuPicImport").PerformClick());
             Form.CloseProject();
             Form.OpenProject(ProjectFile);
             mView = Form.OpenDocument(Doc("Map").ID);
 
-            var shown = (Bitmap)Field<PictureBox>("pictureBox1").Image;
+            var shown = (Bitmap)Field<PictureBox>(mView, "pictureBox1").Image;
             Assert.Equal(new Size(30, 20), shown.Size);
             Assert.Equal(Color.Red.ToArgb(), shown.GetPixel(3, 4).ToArgb());
         }
