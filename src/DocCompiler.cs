@@ -51,7 +51,7 @@ namespace storybox
                 using (var box = new RichTextBoxEx())
                 {
                     box.SetRTF(page.Rtf);
-                    text.Append(box.Text.TrimEnd('\n').Replace("\f", "").Replace("[ri]", "").Replace("[/ri]", "").Replace("[RI]", "").Replace("[/RI]", "")).Append('\n');
+                    text.Append(RaisedInitials(box.Text.TrimEnd('\n').Replace("\f", ""), "", "")).Append('\n');
                 }
             return text.ToString().Replace("\r\n", "\n").Replace("\n", Environment.NewLine);
         }
@@ -63,7 +63,13 @@ namespace storybox
             foreach (Page page in Compile(docs, true))
                 merger.AddDocument(page.Rtf);
             if (merger.Document == null) merger.AddDocument(Header + "}");
-            return merger.GetDocument().Replace("[ri]", @"{\b\fs48 ").Replace("[/ri]", "}").Replace("[RI]", @"{\b\fs48 ").Replace("[/RI]", "}");
+            return RaisedInitials(merger.GetDocument(), @"{\b\fs48 ", "}");
+        }
+
+        /// <summary>The [ri]...[/ri] markers (either case) put as open and close.</summary>
+        private static string RaisedInitials(string text, string open, string close)
+        {
+            return text.Replace("[ri]", open).Replace("[/ri]", close).Replace("[RI]", open).Replace("[/RI]", close);
         }
 
         /// <summary>
@@ -203,18 +209,16 @@ namespace storybox
                 rtf.Append("}");
                 var merger = new RTFMerger();
                 merger.AddDocument(rtf.ToString());
-                if (IncludeBody && Body(doc.Body) != null)
+                RTFDocument body = IncludeBody ? Body(doc.Body) : null;
+                if (body != null && TextOf(body.Root).Trim().Length > 0)
                 {
-                    RTFDocument body = Body(doc.Body);
-                    if (TextOf(body.Root).Trim().Length > 0)
-                    {
-                        if (NoFirstParagraphIndent) FirstIndentToZero(body.Root);
-                        StartText(body.Root, scene ? CapsFirstWords : 0, RaisedInitial && capsNext);
-                        capsNext = false;
-                        merger.Document.Append(body);
-                    }
+                    if (NoFirstParagraphIndent) FirstIndentToZero(body.Root);
+                    StartText(body.Root, scene ? CapsFirstWords : 0, RaisedInitial && capsNext);
+                    capsNext = false;
+                    merger.Document.Append(body);
                 }
-                if (IncludeNotes && Body(doc.Notes) != null) merger.Document.Append(Body(doc.Notes));
+                RTFDocument notes = IncludeNotes ? Body(doc.Notes) : null;
+                if (notes != null) merger.Document.Append(notes);
                 RTFDocument page = merger.Document;
                 if (ExcludeStrikeoutText) page.RemoveStruckText();
                 page.Replace("[chnum]", chapter.ToString());

@@ -355,7 +355,7 @@ namespace storybox
         /// Empties the text written while \strike is on; a group keeps the state it starts with
         /// and its own changes end with it.
         /// </summary>
-        private static bool RemoveStruckText(RTFGroup group, bool struck)
+        private static void RemoveStruckText(RTFGroup group, bool struck)
         {
             for (int i = 0; i < group.SectionCount; i++)
             {
@@ -372,7 +372,6 @@ namespace storybox
                 else if (s.Name == "" && struck)
                     s.Value = "";
             }
-            return struck;
         }
 
         public void Save(Stream fs)

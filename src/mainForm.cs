@@ -309,8 +309,6 @@ namespace storybox
             SBDocument doc = Program.Project.OpenDocument(Convert.ToInt32(e.Node.Name));
             doc.Title = e.Label;
             doc.SaveDocument();
-            foreach (TabPage page in docTabs.TabPages)
-                if (((DocumentView)page.Tag).BaseDocument == doc) page.Text = e.Label;
         }
 
         /// <summary>Starts editing the selected node's label.</summary>
@@ -1172,7 +1170,7 @@ namespace storybox
 
         private void AddToolBarButton(string text, EventHandler click)
         {
-            var button = new CommandBarButton { Text = text, DisplayName = text };
+            var button = new CommandBarButton { Text = text };
             button.Click += click;
             button.Click += (s, e) => mToolBar.Hide();
             mToolBar.AddButton(button);

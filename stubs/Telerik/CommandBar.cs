@@ -84,8 +84,6 @@ namespace Telerik.WinControls.UI
         protected override ToolStripItem CreateStripItem() { return new ToolStripButton(); }
         /// <summary>The room the button takes in its strip, margins included.</summary>
         public Size Size { get { return new Size(StripItem.Width + StripItem.Margin.Horizontal, StripItem.Height + StripItem.Margin.Vertical); } }
-        public string DisplayName { get; set; }
-        public bool DrawText { get { return StripItem.DisplayStyle != ToolStripItemDisplayStyle.Image; } set { StripItem.DisplayStyle = value ? ToolStripItemDisplayStyle.ImageAndText : ToolStripItemDisplayStyle.Image; } }
     }
 
     public class CommandBarButton : RadCommandBarBaseItem { }

@@ -135,7 +135,6 @@ namespace Telerik.WinControls.UI
     {
         public object Value { get; set; }
         public event EventHandler ValueChanged;
-        protected void OnValueChanged() { if (ValueChanged != null) ValueChanged(this, EventArgs.Empty); }
     }
     public class PropertyGridDropDownListEditor : BaseInputEditor { }
 

@@ -11,19 +11,6 @@ namespace storybox.Tests
     /// <summary>The text context menu's commands, clicked as the user clicks them.</summary>
     public class EditingCommandsTests : ProgramFixture
     {
-        private DocumentView mView;
-        private RichTextBoxEx mEditor;
-
-        private void OpenScene(string text)
-        {
-            Form.NewProject(ProjectFile);
-            Form.Show();
-            mView = Form.OpenDocument(Doc("Scene 1").ID);
-            mEditor = Editor(mView);
-            mEditor.Text = text;
-            mEditor.Focus();
-        }
-
         /// <summary>Opens the text context menu (its Opening handler runs) and clicks the entry.</summary>
         private void Click(string item)
         {

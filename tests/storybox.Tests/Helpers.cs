@@ -26,6 +26,20 @@ namespace storybox.Tests
 
         protected mainForm Form { get { return Program.appForm; } }
 
+        protected DocumentView mView;
+        protected RichTextBoxEx mEditor;
+
+        /// <summary>A new project with Scene 1 open, holding the text, its editor focused.</summary>
+        protected void OpenScene(string text)
+        {
+            Form.NewProject(ProjectFile);
+            Form.Show();
+            mView = Form.OpenDocument(Doc("Scene 1").ID);
+            mEditor = Editor(mView);
+            mEditor.Text = text;
+            mEditor.Focus();
+        }
+
         protected static RichTextBoxEx Editor(DocumentView view)
         {
             return (RichTextBoxEx)view.Controls.Find("rtDocument", true).Single();

@@ -14,18 +14,6 @@ namespace storybox.Tests
     /// <summary>The spelling panel and the Synonyms submenu of a document view.</summary>
     public class SpellingTests : ProgramFixture
     {
-        private DocumentView mView;
-        private RichTextBoxEx mEditor;
-
-        private void OpenScene(string text)
-        {
-            Form.NewProject(ProjectFile);
-            Form.Show();
-            mView = Form.OpenDocument(Doc("Scene 1").ID);
-            mEditor = Editor(mView);
-            mEditor.Text = text;
-        }
-
         private static void SetThesaurus(object value)
         {
             typeof(Program).GetField("mThesaurus", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
