@@ -12,7 +12,6 @@ namespace storybox.Tests
     /// <summary>The storyboard, outline and picture pages of a document view.</summary>
     public class ViewsTests : ProgramFixture
     {
-
         /// <summary>A chapter with three scenes, opened on the given page.</summary>
         private void OpenChapter(string page)
         {
