@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Telerik.WinControls.UI;
 
@@ -82,6 +84,67 @@ namespace storybox
                     mPrintDocument.BeginPrint += Print_BeginPrint;
                     mPrintDocument.PrintPage += Print_PrintPage;
                 }
+            }
+        }
+
+        /// <summary>The box's RTF, with each character above U+00FF written as \uN? (Mono writes \'XXXX, which reads back as \'XX and letters).</summary>
+        public new string Rtf
+        {
+            get { return WriteWideCharacters(base.Rtf, Text); }
+            set { base.Rtf = value; }
+        }
+
+        public new string SelectedRtf
+        {
+            get { return WriteWideCharacters(base.SelectedRtf, SelectedText); }
+            set { base.SelectedRtf = value; }
+        }
+
+        /// <summary>Each \' escape stands for the next character of text above U+007F, in order; those above U+00FF become \uN?.</summary>
+        private static string WriteWideCharacters(string rtf, string text)
+        {
+            var wide = new Queue<char>(text.Where(c => c > '\x7F'));
+            return Regex.Replace(rtf, @"\\'([0-9A-F]+)", m =>
+            {
+                if (wide.Count == 0) return m.Value;
+                char c = wide.Dequeue();
+                string hex = ((int)c).ToString("X2");
+                if (c <= '\xFF' || !m.Groups[1].Value.StartsWith(hex)) return m.Value;
+                return "\\u" + (short)c + "?" + m.Groups[1].Value.Substring(hex.Length);
+            });
+        }
+
+        /// <summary>Mono counts each line break in the selection twice; the selected text has the right length.</summary>
+        public override int SelectionLength
+        {
+            get { return SelectedText.Length; }
+            set { base.SelectionLength = value; }
+        }
+
+        /// <summary>Selects the whole text; Mono's SelectAll selects nothing right after RTF is loaded.</summary>
+        public new void SelectAll()
+        {
+            Select(0, TextLength);
+        }
+
+        /// <summary>Mono re-fonts the whole text when ForeColor changes: each run keeps its font and style.</summary>
+        public override Color ForeColor
+        {
+            get { return base.ForeColor; }
+            set
+            {
+                if (TextLength == 0 || !IsHandleCreated) { base.ForeColor = value; return; }
+                string rtf = Rtf;
+                int start = SelectionStart, length = SelectionLength;
+                bool suppress = SuppressTextChangeEvents;
+                SuppressTextChangeEvents = true;
+                try
+                {
+                    base.ForeColor = value;
+                    SetRTF(rtf);
+                    Select(start, length);
+                }
+                finally { SuppressTextChangeEvents = suppress; }
             }
         }
 
@@ -205,13 +268,16 @@ namespace storybox
             SuppressTextChangeEvents = true;
             try
             {
+                // A run that holds a line break restyles the next line's first letter under Mono: breaks are left out.
+                string text = Text;
                 int runStart = start;
                 while (runStart < start + length)
                 {
+                    if (runStart >= text.Length || text[runStart] == '\n') { runStart++; continue; }
                     Select(runStart, 1);
                     Font font = SelectionFont ?? Font;
                     int runEnd = runStart + 1;
-                    while (runEnd < start + length)
+                    while (runEnd < start + length && runEnd < text.Length && text[runEnd] != '\n')
                     {
                         Select(runEnd, 1);
                         if (!font.Equals(SelectionFont)) break;

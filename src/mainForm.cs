@@ -118,6 +118,8 @@ namespace storybox
             fileDrawer.DragOver += (s, e) => e.Effect = DragDropEffects.Move;
             fileDrawer.DragDrop += fileDrawer_DragDrop;
             fileDrawer.MouseMove += fileDrawer_MouseMove;
+            // The totals read the stored counts of the documents not in the active tab.
+            docTabs.Deselecting += (s, e) => { if (e.TabPage != null) ((DocumentView)e.TabPage.Tag).SaveDocument(); };
             docTabs.SelectedIndexChanged += (s, e) => UpdateWordCounts();
             UpdateProjectMenus();
         }
@@ -596,6 +598,8 @@ namespace storybox
             view.SetDocument(doc);
             docTabs.TabPages.Add(tab);
             docTabs.SelectedTab = tab;
+            // Mono scrolls to the caret once the tab shows.
+            view.UpdateDocumentScrollPosition();
             UpdateWordCounts();
             return view;
         }

@@ -211,6 +211,8 @@ namespace Telerik.WinControls.UI
             combo.TextChanged += (s, e) => { if (TextChanged != null) TextChanged(this, e); };
             combo.SelectedIndexChanged += (s, e) =>
             {
+                // Mono raises no TextChanged when a drop-down list's item is picked.
+                if (combo.DropDownStyle == ComboBoxStyle.DropDownList && TextChanged != null) TextChanged(this, e);
                 if (SelectedIndexChanged != null) SelectedIndexChanged(this, new Telerik.WinControls.UI.Data.PositionChangedEventArgs(combo.SelectedIndex));
             };
         }

@@ -44,29 +44,52 @@ namespace storybox.Tests
         [Fact]
         public void J13_FormattingCommandsChangeTheSelectionAndAreKept()
         {
-            OpenScene("Bold words here.\nCentred line.");
-            Select("words");
+            const string quoted = "\u201CRun,\u201D she said -- it\u2019s over.\n";
+            OpenScene(quoted + "Bold words here.\nCentred line.");
+            Select("Bold");
             Click("boldToolStripMenuItem");
             Select("here");
             Click("strikethroughToolStripMenuItem");
             Select("Centred");
             Click("centerToolStripMenuItem");
+            Assert.Equal(HorizontalAlignment.Center, mEditor.SelectionAlignment);
             Select("Bold");
             Click("copyToolStripMenuItem");
             mEditor.Select(mEditor.TextLength, 0);
             Click("pasteToolStripMenuItem");
-
-            Assert.Equal(HorizontalAlignment.Center, mEditor.SelectionAlignment);
+            mEditor.SelectAll();
+            Click("miApplyDefaultFont");
 
             string firstReopen = Reopened().Text;
             RichTextBoxEx editor = Reopened();
             Assert.Equal(firstReopen, editor.Text);
-            Assert.EndsWith("Centred line.Bold", editor.Text.TrimEnd('\n'));
-            Select("words");
+            Assert.StartsWith(quoted + "Bold words here.\nCentred line.Bold", editor.Text);
+            Select("Bold");
             Assert.True(editor.SelectionFont.Bold);
+            Select(" words");
+            Assert.False(editor.SelectionFont.Bold);
             Select("here");
             Assert.True(editor.SelectionFont.Strikeout);
             Assert.False(editor.SelectionFont.Bold);
+            Select(".\nCentred");
+            Assert.False(editor.SelectionFont.Strikeout);
+        }
+
+        [Fact]
+        public void J13_FontListsOfTheFormatMenuChangeTheSelection()
+        {
+            OpenScene("Some plain words.");
+            Select("plain");
+            Submenu("formatToolStripMenuItem");
+            Field<RadMenuItem>(mView, "fontSelectionMenuItem").ShowChildItems();
+            RadDropDownListElement families = Field<RadMenuComboItem>(mView, "miFontSelectCombo").ComboBoxElement;
+            families.SelectedItem = families.Items.Cast<RadListDataItem>().First(i => i.Text == "DejaVu Sans Mono");
+            RadDropDownListElement sizes = Field<RadMenuComboItem>(mView, "miFontSizeCbo").ComboBoxElement;
+            sizes.SelectedItem = sizes.Items.Cast<RadListDataItem>().First(i => i.Text == "20");
+
+            Select("plain");
+            Assert.Equal("DejaVu Sans Mono", mEditor.SelectionFont.FontFamily.Name);
+            Assert.Equal(20f, mEditor.SelectionFont.Size);
         }
 
         [Fact]

@@ -16,6 +16,10 @@ namespace storybox.Tests
             Form.NewProject(ProjectFile);
             Form.Show();
             DocumentView view = Form.OpenDocument(Doc("Scene 1").ID);
+            RichTextBoxEx editor = Editor(view);
+            editor.Text = "Bold and plain";
+            editor.Select(0, 4);
+            editor.SelectionFont = new Font(editor.Font, FontStyle.Bold);
             Rectangle window = Form.Bounds;
             MenuClick("View", "Full Screen");
 
@@ -38,8 +42,10 @@ namespace storybox.Tests
             Form.SetFullScreenBackgroundColor();
             Assert.Equal(Color.DarkBlue.ToArgb(), backdrop.BackColor.ToArgb());
 
-            Raise(Editor(view), "OnKeyDown", new KeyEventArgs(Keys.Escape));
+            Raise(editor, "OnKeyDown", new KeyEventArgs(Keys.Escape));
             Assert.False(Form.IsInFullScreen);
+            editor.Select(0, 4);
+            Assert.True(editor.SelectionFont.Bold);
             Assert.Equal(window, Form.Bounds);
             Assert.True(Form.MainMenuStrip.Visible);
 

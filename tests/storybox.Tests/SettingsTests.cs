@@ -43,7 +43,12 @@ namespace storybox.Tests
             Form.NewProject(ProjectFile);
             Form.Show();
             DocumentView view = Form.OpenDocument(Doc("Scene 1").ID);
-            Editor(view).Text = "Some words here.";
+            Editor(view).Text = "Some words here.\nMore words.";
+            Editor(view).Select(0, 4);
+            Editor(view).SelectionFont = new Font(Editor(view).Font, FontStyle.Bold);
+            Form.CloseProject();
+            Form.OpenProject(ProjectFile);
+            view = Form.ActiveDocView;
             int indentSent = 0;
             Program.DefaultIndentChangedHandler listener = value => indentSent = value;
             Program.DefaultIndentChanged += listener;
@@ -58,9 +63,12 @@ namespace storybox.Tests
             Assert.Equal(45, indentSent);
             Assert.Equal(45, Program.FirstLineIndent);
             RichTextBoxEx editor = Editor(view);
-            editor.SelectAll();
+            editor.Select(5, 5);
             Assert.Equal("DejaVu Sans", editor.SelectionFont.FontFamily.Name);
             Assert.Equal(14f, editor.SelectionFont.Size);
+            editor.Select(0, 4);
+            Assert.True(editor.SelectionFont.Bold);
+            Assert.Equal("DejaVu Sans", editor.SelectionFont.FontFamily.Name);
             DocumentView other = Form.OpenDocument(Doc("Chapter 1").ID);
             var menu = Field<RadContextMenu>(other, "radContextMenu1");
             menu.Strip.Show(Editor(other), Point.Empty);
