@@ -9,8 +9,10 @@ namespace storybox
     /// <summary>The open project's properties as Project > Settings shows them; Apply writes them and commits.</summary>
     public class ProjectSettings
     {
-        public ProjectSettings(SBProject project)
+        public ProjectSettings(SBProject project, Story story)
         {
+            StoryWordCountGoal = story == null ? 0 : story.WordCountGoal;
+            StoryDailyWordCountGoal = story == null ? 0 : story.DailyWordCountGoal;
             Title = project.Title;
             Author = project.Author;
             Publisher = project.Publisher;
@@ -27,13 +29,22 @@ namespace storybox
         [Category("Project")] public string Publisher { get; set; }
         [Category("Goals"), DisplayName("Word Count Goal")] public int WordCountGoal { get; set; }
         [Category("Goals"), DisplayName("Daily Word Count Goal")] public int DailyWordCountGoal { get; set; }
+        [Category("Goals"), DisplayName("Story Word Count Goal"), Description("The goal of the current story; with Calculate Goals the project's goals are the sums of the stories' goals.")]
+        public int StoryWordCountGoal { get; set; }
+        [Category("Goals"), DisplayName("Story Daily Word Count Goal")] public int StoryDailyWordCountGoal { get; set; }
         [Category("Goals"), DisplayName("Calculate Goals")] public bool CalculateGoals { get; set; }
         [Category("Editing"), DisplayName("Smart Quotes")] public bool SmartQuotes { get; set; }
         [Category("Editing"), DisplayName("Remember Last View")] public bool RememberLastView { get; set; }
         [Category("Editing"), DisplayName("Several Documents Open")] public bool MultiDoc { get; set; }
 
-        public void Apply(SBProject project)
+        public void Apply(SBProject project, Story story)
         {
+            if (story != null)
+            {
+                story.WordCountGoal = StoryWordCountGoal;
+                story.DailyWordCountGoal = StoryDailyWordCountGoal;
+                story.Commit();
+            }
             project.Title = Title;
             project.Author = Author;
             project.Publisher = Publisher;

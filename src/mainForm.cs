@@ -33,6 +33,9 @@ namespace storybox
         public ToolStripStatusLabel lblSessionWords = new ToolStripStatusLabel();
         public ToolStripProgressBar pbDailyGoal = new ToolStripProgressBar { ToolTipText = "Daily goal" };
         public ToolStripProgressBar pbStoryDailyGoal = new ToolStripProgressBar { ToolTipText = "Story daily goal" };
+        public ToolStripComboBox cboStatus = new ToolStripComboBox { DropDownStyle = ComboBoxStyle.DropDownList, ToolTipText = "Status", Enabled = false };
+        private bool mFillingStatus;
+        private readonly List<Form> mToolWindows = new List<Form>();
         private readonly ToolStripMenuItem mCloseItem = new ToolStripMenuItem("&Close");
         private readonly ToolStripMenuItem mProjectMenu = new ToolStripMenuItem("&Project");
         public ToolStripDropDownButton btnTimer = new ToolStripDropDownButton("Timer");
@@ -84,7 +87,8 @@ namespace storybox
             view.DropDownItems.Add("&Outline Builder", null, (s, e) => ShowOutlineBuilder());
             mMenu.Items.Add(view);
 
-            mStatus.Items.AddRange(new ToolStripItem[] { lblProjectWords, lblStoryWords, lblDailyWords, pbDailyGoal, pbStoryDailyGoal, lblSessionWords, btnTimer, lblTimer });
+            mStatus.Items.AddRange(new ToolStripItem[] { lblProjectWords, lblStoryWords, lblDailyWords, pbDailyGoal, pbStoryDailyGoal, lblSessionWords, cboStatus, btnTimer, lblTimer });
+            cboStatus.SelectedIndexChanged += (s, e) => SetActiveStatus();
             btnTimer.DropDownItems.Add("Set Time...", null, (s, e) => SetTimer());
             btnTimer.DropDownItems.Add("Start", null, (s, e) => StartTimer());
             btnTimer.DropDownItems.Add("Pause", null, (s, e) => PauseTimer());
@@ -120,7 +124,7 @@ namespace storybox
             fileDrawer.MouseMove += fileDrawer_MouseMove;
             // The totals read the stored counts of the documents not in the active tab.
             docTabs.Deselecting += (s, e) => { if (e.TabPage != null) ((DocumentView)e.TabPage.Tag).SaveDocument(); };
-            docTabs.SelectedIndexChanged += (s, e) => UpdateWordCounts();
+            docTabs.SelectedIndexChanged += (s, e) => { UpdateWordCounts(); UpdateStatusCombo(); };
             UpdateProjectMenus();
         }
 
@@ -188,6 +192,11 @@ namespace storybox
         /// <summary>Opens a project file: its tree, its counters and the documents that were open last time.</summary>
         public bool OpenProject(string fileName)
         {
+            if (!File.Exists(fileName))
+            {
+                ShowMessageBox("The project file " + fileName + " can't be found.", "Open", MessageBoxButtons.OK);
+                return false;
+            }
             CloseProject();
             var project = new SBProject();
             Program.Project = project;
@@ -234,6 +243,10 @@ namespace storybox
             Program.CurrentProjectFileName = "";
             Program.ResetSpeller();
             fileDrawer.Nodes.Clear();
+            foreach (Form window in mToolWindows.ToList()) window.Close();
+            lblProjectWords.Text = lblStoryWords.Text = lblDailyWords.Text = lblSessionWords.Text = "";
+            pbDailyGoal.Visible = pbStoryDailyGoal.Visible = false;
+            UpdateStatusCombo();
             lstSearchResults.DataSource = null;
             lstSearchResults.Visible = false;
             Text = "StoryBox";
@@ -601,6 +614,7 @@ namespace storybox
             // Mono scrolls to the caret once the tab shows.
             view.UpdateDocumentScrollPosition();
             UpdateWordCounts();
+            UpdateStatusCombo();
             return view;
         }
 
@@ -683,7 +697,28 @@ namespace storybox
             bar.Value = Math.Max(0, Math.Min(value, bar.Maximum));
         }
 
-        public void UpdateStatusCombo() { }
+        /// <summary>Lists the project's statuses and shows the active document's.</summary>
+        public void UpdateStatusCombo()
+        {
+            mFillingStatus = true;
+            cboStatus.Items.Clear();
+            if (Program.Project != null)
+                cboStatus.Items.AddRange(Program.Project.StatusList.Select(st => (object)st.text).ToArray());
+            cboStatus.Enabled = ActiveId != 0;
+            if (ActiveId != 0)
+                cboStatus.SelectedIndex = Program.Project.StatusList.FindIndex(st => st.id == ActiveDocView.BaseDocument.Status);
+            mFillingStatus = false;
+        }
+
+        /// <summary>Gives the active document the status picked in the combo; the outlines show it.</summary>
+        private void SetActiveStatus()
+        {
+            if (mFillingStatus || ActiveId == 0 || cboStatus.SelectedIndex < 0) return;
+            SBDocument doc = ActiveDocView.BaseDocument;
+            doc.Status = Program.Project.StatusList[cboStatus.SelectedIndex].id;
+            doc.SaveSettings();
+            foreach (DocumentView view in OpenViews) view.UpdateViews();
+        }
 
         // ---- icons, templates ----
 
@@ -727,9 +762,9 @@ namespace storybox
         /// <summary>Edits the project's properties; OK commits them and the title and goals follow.</summary>
         public void ShowProjectSettings()
         {
-            var settings = new ProjectSettings(Program.Project);
+            var settings = new ProjectSettings(Program.Project, ActiveStory);
             if (!Preferences.Edit(this, "Project Settings", settings)) return;
-            settings.Apply(Program.Project);
+            settings.Apply(Program.Project, ActiveStory);
             Text = "StoryBox - " + Program.Project.Title + " (" + Path.GetFileName(Program.CurrentProjectFileName) + ")";
             UpdateWordCounts();
         }
@@ -814,9 +849,11 @@ namespace storybox
         // ---- tasks and outline builder ----
 
         /// <summary>A tool window holding a grid whose last line adds a row, with the given buttons under it.</summary>
-        private static Form ToolWindow(string title, RadGridView grid, params Button[] buttons)
+        private Form ToolWindow(string title, RadGridView grid, params Button[] buttons)
         {
             var form = new Form { Text = title, Size = new Size(420, 360), ShowInTaskbar = false, StartPosition = FormStartPosition.CenterParent };
+            mToolWindows.Add(form);
+            form.FormClosed += (s, e) => mToolWindows.Remove(form);
             grid.Dock = DockStyle.Fill;
             grid.AllowAddNewRow = true;
             grid.MasterTemplate.AutoSizeColumnsMode = GridViewAutoSizeColumnsMode.Fill;

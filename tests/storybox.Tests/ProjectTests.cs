@@ -8,6 +8,21 @@ namespace storybox.Tests
     public class ProjectTests : ProgramFixture
     {
         [Fact]
+        public void J1_StartingWithAPathOpensThatProjectAndAMissingOneIsRefused()
+        {
+            Form.NewProject(ProjectFile);
+            Form.CloseProject();
+            Form.StartupFile = ProjectFile;
+            Form.Show();
+            Assert.Equal(ProjectFile, Program.CurrentProjectFileName);
+            Assert.Equal("Story", Form.fileDrawer.Nodes[0].Text);
+
+            string missing = Path.Combine(Folder, "missing.sbx");
+            Answer(System.Windows.Forms.DialogResult.OK, () => Assert.False(Form.OpenProject(missing)));
+            Assert.False(File.Exists(missing));
+        }
+
+        [Fact]
         public void J2_NewProjectHasTheRootsAndAFirstChapterInTheFileDrawer()
         {
             Assert.True(Form.NewProject(ProjectFile));
@@ -55,7 +70,11 @@ namespace storybox.Tests
             Assert.Equal(5, Doc("Scene 1").WordCount);
             Assert.Equal(5, Program.Project.TotalWordCount);
             Assert.Equal("True", Program.Project.LoadValue("open", ""));
+            Form.Show();
+            System.Windows.Forms.Form tasks = Form.ShowTasks(), builder = Form.ShowOutlineBuilder();
             Form.CloseProject();
+            Assert.False(tasks.Visible || builder.Visible);
+            Assert.Equal("", Form.lblProjectWords.Text + Form.lblStoryWords.Text + Form.lblDailyWords.Text + Form.lblSessionWords.Text);
             using (var c = new SQLiteConnection("Data Source=" + ProjectFile))
             {
                 c.Open();

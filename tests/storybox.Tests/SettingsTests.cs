@@ -35,6 +35,16 @@ namespace storybox.Tests
             Assert.Equal(500, Program.Project.DailyWordCountGoal);
             Assert.Equal(500, Form.pbDailyGoal.Maximum);
             Assert.StartsWith("StoryBox - The Lantern", Form.Text);
+
+            EditSettings<ProjectSettings>("Project", "Settings...", s => { s.CalculateGoals = true; s.StoryWordCountGoal = 1000; s.StoryDailyWordCountGoal = 50; });
+            Assert.Equal("Story: 0 / 1000", Form.lblStoryWords.Text);
+            Form.CloseProject();
+            Form.OpenProject(ProjectFile);
+            Editor(Form.OpenDocument(Doc("Scene 1").ID)).Text = "Ten words " + string.Join(" ", Enumerable.Repeat("more", 8));
+            Assert.Equal("Story: 10 / 1000", Form.lblStoryWords.Text);
+            Assert.Equal(50, Program.Project.DailyWordCountGoal);
+            Assert.Equal(10, Form.pbStoryDailyGoal.Value);
+            Assert.True(Form.pbStoryDailyGoal.Visible);
         }
 
         [Fact]

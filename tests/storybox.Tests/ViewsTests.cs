@@ -81,6 +81,21 @@ namespace storybox.Tests
         }
 
         [Fact]
+        public void J24_TheStatusPickedInTheMainWindowAndTheOutlineShowInBoth()
+        {
+            OpenChapter("tabOutline");
+            Assert.Equal("Not Set", Form.cboStatus.Text);
+            Form.cboStatus.SelectedItem = "First Draft";
+            Assert.Equal("First Draft", OutlineCell("Chapter 1", "colStatus").Value);
+
+            Assert.True(EditOutline("Chapter 1", "colStatus", "Done"));
+            Assert.Equal("Done", Form.cboStatus.Text);
+            Form.CloseProject();
+            Form.OpenProject(ProjectFile);
+            Assert.Equal(Program.Project.IDForStatusText("Done"), Doc("Chapter 1").Status);
+        }
+
+        [Fact]
         public void J24_OutlineRefusesEditsOnceTheTrialHasRunOut()
         {
             Program.WriteSetting("firststart", DateTime.Today.AddDays(-40).ToString("yyyy-MM-dd"));
