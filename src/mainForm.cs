@@ -1028,9 +1028,16 @@ namespace storybox
             ShowBrowser(url, false);
         }
 
-        public virtual void ShowBrowser(string url, bool external)
+        public void ShowBrowser(string url, bool external)
         {
-            try { Process.Start(url); }
+            try
+            {
+                // Under Mono, Process.Start of a URL or file never reaches the desktop's opener.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    Process.Start(new ProcessStartInfo(Program.FindExePath("xdg-open"), "\"" + url.Replace("\"", "\\\"") + "\"") { UseShellExecute = false });
+                else
+                    Process.Start(url);
+            }
             catch (Exception ex) { Program.HandleException(ex, "Opening " + url); }
         }
 

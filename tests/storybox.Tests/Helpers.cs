@@ -117,11 +117,22 @@ namespace storybox.Tests
             }
         }
 
-        /// <summary>The system browser is a host program: this window keeps the addresses it would be handed.</summary>
-        protected class BrowserRecordingForm : mainForm
+        /// <summary>
+        /// Runs the action with an xdg-open first on PATH (the desktop's opener is a host program) that
+        /// keeps what it is handed; gives the addresses once count of them came.
+        /// </summary>
+        protected string[] OpenedInBrowser(int count, Action action)
         {
-            public readonly System.Collections.Generic.List<string> Urls = new System.Collections.Generic.List<string>();
-            public override void ShowBrowser(string url, bool external) { Urls.Add(url); }
+            string bin = Path.Combine(Folder, "bin"), log = Path.Combine(Folder, "opened.txt"), opener = Path.Combine(bin, "xdg-open");
+            Directory.CreateDirectory(bin);
+            File.WriteAllText(opener, "#!/bin/sh\nprintf '%s\\n' \"$1\" >> '" + log + "'\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + Path.PathSeparator + path);
+            try { action(); }
+            finally { Environment.SetEnvironmentVariable("PATH", path); }
+            for (int i = 0; i < 100 && (!File.Exists(log) || File.ReadAllLines(log).Length < count); i++) System.Threading.Thread.Sleep(50);
+            return File.Exists(log) ? File.ReadAllLines(log) : new string[0];
         }
 
         /// <summary>Clicks an entry of the main window's menu bar.</summary>

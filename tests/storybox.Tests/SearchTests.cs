@@ -58,26 +58,22 @@ namespace storybox.Tests
         [Fact]
         public void J20_LookupsAndLinksHandTheBuiltAddressToTheBrowser()
         {
-            Form.Dispose();
-            var form = new BrowserRecordingForm();
-            Program.appForm = form;
-            form.NewProject(ProjectFile);
-            form.Show();
-            DocumentView view = form.OpenDocument(Doc("Scene 1").ID);
-            RichTextBoxEx editor = Editor(view);
-            editor.Text = "the old lighthouse keeper";
-            editor.Select(4, 14);
+            OpenScene("the old lighthouse keeper");
+            mEditor.Select(4, 14);
 
-            Field<RadItem>(view, "lookupGoogleMenuItem").PerformClick();
-            Field<RadItem>(view, "lookupWikipedia").PerformClick();
-            Field<RadItem>(view, "lookupDictionaryComMenuItem").PerformClick();
-            typeof(RichTextBox).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { new LinkClickedEventArgs("http://example.org/a%20b") });
+            string[] urls = OpenedInBrowser(4, () =>
+            {
+                Field<RadItem>(mView, "lookupGoogleMenuItem").PerformClick();
+                Field<RadItem>(mView, "lookupWikipedia").PerformClick();
+                Field<RadItem>(mView, "lookupDictionaryComMenuItem").PerformClick();
+                typeof(RichTextBox).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mEditor, new object[] { new LinkClickedEventArgs("http://example.org/a%20b") });
+            });
 
             Assert.Equal(new[] {
-                "https://www.google.com/#q=old+lighthouse",
-                "http://wikipedia.org/wiki/Special:Search/old_lighthouse",
                 "http://dictionary.reference.com/browse/old",
-                "http://example.org/a b" }, form.Urls);
+                "http://example.org/a b",
+                "http://wikipedia.org/wiki/Special:Search/old_lighthouse",
+                "https://www.google.com/#q=old+lighthouse" }, urls.OrderBy(u => u, StringComparer.Ordinal));
         }
     }
 }

@@ -53,21 +53,21 @@ namespace storybox.Tests
         [Fact]
         public void J31_StatisticsAndWordUsagePagesGoToTheBrowser()
         {
-            Form.Dispose();
-            var form = new BrowserRecordingForm();
-            Program.appForm = form;
-            form.NewProject(ProjectFile);
-            form.Show();
-            Editor(form.OpenDocument(Doc("Scene 1").ID)).Text = "lamp lamp lamp oil";
-            form.fileDrawer.SelectedNode = (Telerik.WinControls.UI.RadTreeNode)FindNode("Chapter 1");
+            Form.NewProject(ProjectFile);
+            Form.Show();
+            Editor(Form.OpenDocument(Doc("Scene 1").ID)).Text = "lamp lamp lamp oil";
+            Form.fileDrawer.SelectedNode = (Telerik.WinControls.UI.RadTreeNode)FindNode("Chapter 1");
 
-            MenuClick("Project", "Statistics");
-            MenuClick("Project", "Word Usage");
+            string[] pages = OpenedInBrowser(2, () =>
+            {
+                MenuClick("Project", "Statistics");
+                MenuClick("Project", "Word Usage");
+            });
 
-            string statistics = File.ReadAllText(form.Urls[0]);
+            string statistics = File.ReadAllText(pages.Single(p => p.EndsWith("statistics.htm")));
             Assert.Contains(DateTime.Today.ToShortDateString(), statistics);
             Assert.Contains(">4<", statistics.Replace(" ", ""));
-            string usage = File.ReadAllText(form.Urls[1]);
+            string usage = File.ReadAllText(pages.Single(p => p.EndsWith("wordusage.htm")));
             Assert.Matches("lamp</td><td[^>]*>3<", usage);
             Assert.Matches("oil</td><td[^>]*>1<", usage);
         }
