@@ -595,7 +595,7 @@ namespace storybox
             insertMenuItem.Enabled = !(m_sbDocument.Locked);
             miSplit.Enabled = !(m_sbDocument.Locked);
             spellCheckMenuItem.Enabled = !(m_sbDocument.Locked);
-            synonymsMenuItem.Enabled = !(m_sbDocument.Locked);
+            synonymsMenuItem.Enabled = synonymsMenuItem.Enabled && !(m_sbDocument.Locked);
 
             if (m_sbDocument.PreserveFormat == false)
             {

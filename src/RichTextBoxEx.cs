@@ -391,6 +391,17 @@ namespace storybox
             if (caret.Y > target) ScrollToChar(top);
         }
 
+        /// <summary>A right-click outside the selection puts the caret at the clicked character, so the menu works on the word under the pointer.</summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right)
+            {
+                int index = GetCharIndexFromPosition(e.Location);
+                if (index < SelectionStart || index >= SelectionStart + SelectionLength) Select(index, 0);
+            }
+            base.OnMouseDown(e);
+        }
+
         protected override void OnMouseWheel(MouseEventArgs e)
         {
             if ((ModifierKeys & Keys.Control) == Keys.Control)

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
@@ -1084,6 +1085,7 @@ namespace storybox
         {
             var found = new List<int>();
             if (Program.Project == null || text.Length == 0) return found;
+            foreach (DocumentView view in OpenViews) view.SaveDocument();
             var docs = new List<SBDocument>();
             if (scope == SearchType.CurrentStory && ActiveDocView != null)
             {
@@ -1093,7 +1095,9 @@ namespace storybox
             }
             else
                 Program.Project.BuildDocummentArrayFromRoot(0, docs, true);
-            StringComparison cmp = (SearchOptions & RichTextBoxFinds.MatchCase) != 0 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            bool whole = (SearchOptions & RichTextBoxFinds.WholeWord) != 0;
+            var term = new Regex((whole ? @"(?<!\w)" : "") + Regex.Escape(text) + (whole ? @"(?!\w)" : ""),
+                (SearchOptions & RichTextBoxFinds.MatchCase) != 0 ? RegexOptions.None : RegexOptions.IgnoreCase);
             foreach (SBDocument doc in docs)
             {
                 if (Program.Project.IsInTrash(doc.ID)) continue;
@@ -1103,7 +1107,7 @@ namespace storybox
                     try { rtb.SetRTF(doc.Body); } catch (ArgumentException) { rtb.Text = doc.Body; }
                     body = rtb.Text;
                 }
-                if (body.IndexOf(text, cmp) >= 0 || doc.Title.IndexOf(text, cmp) >= 0)
+                if (term.IsMatch(body) || term.IsMatch(doc.Title))
                     found.Add(doc.ID);
             }
             mSearchTerm = txtSearch.Text = text;

@@ -35,13 +35,22 @@ namespace NHunspell
             return mAdded.Add(word);
         }
 
-        /// <summary>The dictionary roots the word is formed from.</summary>
+        /// <summary>The dictionary words the word is formed from: the checker's own root, and each word
+        /// that one of the affix file's suffix rules turns into it ("passed": passe, pass).</summary>
         public List<string> Stem(string word)
         {
             var stems = new List<string>();
             var details = mWords.CheckDetails(word);
             if (details.Correct && !string.IsNullOrEmpty(details.Root) && details.Root != word)
                 stems.Add(details.Root);
+            foreach (AffixGroup<SuffixEntry> group in mWords.Affix.Suffixes)
+                foreach (SuffixEntry suffix in group)
+                {
+                    if (word.Length <= suffix.Append.Length || !word.EndsWith(suffix.Append, StringComparison.Ordinal)) continue;
+                    string root = word.Substring(0, word.Length - suffix.Append.Length) + suffix.Strip;
+                    if (root != word && !stems.Contains(root) && suffix.Conditions.IsEndingMatch(root.AsSpan()) && mWords.ContainsEntriesForRootWord(root))
+                        stems.Add(root);
+                }
             return stems;
         }
 
@@ -49,6 +58,9 @@ namespace NHunspell
         /// the word (with the usual doubling, dropped e and y to i) and the forms that spell are kept.</summary>
         public List<string> Generate(string word, string sample)
         {
+            // MyThes writes a note after a synonym, as in "move (generic term)": the word before it is formed and the note stays.
+            int note = word.IndexOf(" (", StringComparison.Ordinal);
+            if (note > 0) return Generate(word.Substring(0, note), sample).Select(w => w + word.Substring(note)).ToList();
             var result = new List<string>();
             foreach (string root in Stem(sample))
             {

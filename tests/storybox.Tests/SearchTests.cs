@@ -56,6 +56,22 @@ namespace storybox.Tests
         }
 
         [Fact]
+        public void J17_WholeWordAndTextNotYetSavedCount()
+        {
+            Form.NewProject(ProjectFile);
+            Form.Show();
+            Write("Scene 2", "Two lanterns.");
+            Write("Scene 3", "A Lantern.");
+            Editor(Form.OpenDocument(Doc("Scene 1").ID)).Text = "One lantern.";
+            Form.chkWholeWord.Checked = true;
+
+            Assert.Equal(new[] { Doc("Scene 1").ID, Doc("Scene 3").ID }, Form.Search("lantern", mainForm.SearchType.Everything, false));
+            Assert.Empty(Form.Search("lant", mainForm.SearchType.Everything, false));
+            Editor(Form.ActiveDocView).Text = "One lamp.";
+            Assert.Equal(new[] { Doc("Scene 3").ID }, Form.Search("lantern", mainForm.SearchType.Everything, false));
+        }
+
+        [Fact]
         public void J20_LookupsAndLinksHandTheBuiltAddressToTheBrowser()
         {
             OpenScene("the old lighthouse keeper");

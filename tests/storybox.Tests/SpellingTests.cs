@@ -44,19 +44,27 @@ namespace storybox.Tests
         [Fact]
         public void J19_SynonymsSubmenuListsMeaningsOfAnInflectedWordAndReplacesIt()
         {
-            OpenScene("She sprinted home.");
-            mEditor.Select(mEditor.Text.IndexOf("sprinted") + 2, 0);
+            OpenScene("She walked home -- at last.");
             var menu = Field<RadContextMenu>(mView, "radContextMenu1");
-            menu.Strip.Show(mEditor, Point.Empty);
-            menu.Strip.Close();
-
             RadMenuItem synonyms = Field<RadMenuItem>(mView, "synonymsMenuItem");
-            Assert.Equal("sprinted", synonyms.Items[0].Text);
-            RadMenuItem[] meanings = synonyms.Items.Skip(2).Cast<RadMenuItem>().ToArray();
-            Assert.NotEmpty(meanings);
-            meanings.SelectMany(m => m.Items).First(i => i.Text.StartsWith("dash")).PerformClick();
+            Action<int> rightClick = index =>
+            {
+                Point at = mEditor.GetPositionFromCharIndex(index);
+                Raise(mEditor, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, at.X + 2, at.Y + 2, 0));
+                menu.Strip.Show(mEditor, at);
+                menu.Strip.Close();
+            };
+            rightClick(mEditor.Text.IndexOf("walked") + 2);
 
-            Assert.Equal("She dashed home.", mEditor.Text.TrimEnd('\n'));
+            Assert.Equal("walked", synonyms.Items[0].Text);
+            RadItem[] forms = synonyms.Items.Skip(2).Cast<RadMenuItem>().SelectMany(m => m.Items).ToArray();
+            Assert.Contains(forms, i => i.Text == "passed");
+            Assert.Contains(forms, i => i.Text == "moved (generic term)");
+            forms.First(i => i.Text == "moved (generic term)").PerformClick();
+            Assert.Equal("She moved home -- at last.", mEditor.Text.TrimEnd('\n'));
+
+            rightClick(mEditor.Text.IndexOf("--"));
+            Assert.False(synonyms.Enabled);
             Assert.Contains(Program.GetSynonyms("happy").Meanings, m => m.Synonyms.Contains("glad"));
         }
 
