@@ -21,6 +21,8 @@ namespace storybox
             Controls.AddRange(new Control[] {
                 new Label { Text = "Text:", Location = new Point(8, 13), AutoSize = true }, mDescription,
                 new Label { Text = "Address:", Location = new Point(8, 43), AutoSize = true }, mAddress, ok, cancel });
+            // With no address there is no link to give.
+            mAddress.TextChanged += (s, e) => ok.Enabled = Address.Length > 0;
             AcceptButton = ok;
             CancelButton = cancel;
         }

@@ -2637,6 +2637,7 @@ namespace storybox
             newDoc.Status = doc.Status;
             newDoc.Synopsis = doc.Synopsis;
             newDoc.Tags = doc.Tags;
+            newDoc.WordCount = doc.WordCount;
             return newDoc;
         }
 

@@ -22,7 +22,7 @@ namespace storybox
 
         public RadDesktopAlert radDesktopAlert1 = new RadDesktopAlert();
         public string StartupFile;
-        public RadTreeView fileDrawer = new RadTreeView { Dock = DockStyle.Fill, HideSelection = false, ShowNodeToolTips = true };
+        public RadTreeView fileDrawer = new RadTreeView { Dock = DockStyle.Fill, HideSelection = false, ShowNodeToolTips = false };
         public TabControl docTabs = new TabControl { Dock = DockStyle.Fill };
         public RadContextMenu drawerMenu = new RadContextMenu();
         private readonly MenuStrip mMenu = new MenuStrip();
@@ -123,6 +123,7 @@ namespace storybox
             fileDrawer.DragOver += (s, e) => e.Effect = DragDropEffects.Move;
             fileDrawer.DragDrop += fileDrawer_DragDrop;
             fileDrawer.MouseMove += fileDrawer_MouseMove;
+            fileDrawer.MouseLeave += (s, e) => { mTipNode = null; mDrawerTip.Hide(fileDrawer); };
             // The totals read the stored counts of the documents not in the active tab.
             docTabs.Deselecting += (s, e) => { if (e.TabPage != null) ((DocumentView)e.TabPage.Tag).SaveDocument(); };
             docTabs.SelectedIndexChanged += (s, e) => { UpdateWordCounts(); UpdateStatusCombo(); };
@@ -400,12 +401,17 @@ namespace storybox
         }
 
         private RadTreeNode mTipNode;
+        private readonly ToolTip mDrawerTip = new ToolTip();
+
+        /// <summary>The form shows the drawer's tooltip itself: Mono's TreeView shows a node's own before this sets it.</summary>
         private void fileDrawer_MouseMove(object sender, MouseEventArgs e)
         {
             var node = fileDrawer.GetNodeAt(e.Location) as RadTreeNode;
             if (node == mTipNode || Program.Project == null) return;
             mTipNode = node;
-            if (node != null) node.ToolTipText = Program.Project.GetDocumentStatsString(node.Name);
+            if (node == null) { mDrawerTip.Hide(fileDrawer); return; }
+            node.ToolTipText = Program.Project.GetDocumentStatsString(node.Name);
+            mDrawerTip.Show(node.ToolTipText, fileDrawer, e.X + 12, e.Y + 18);
         }
 
         /// <summary>A menu entry that makes a document of the type (Tag: the type, or "dated" for a note titled with today's date).</summary>
@@ -551,6 +557,7 @@ namespace storybox
             UpdatePrecedence(oldParent);
             UpdatePrecedence((int)SBProject.Folders.Trash);
             Program.Project.UpdateTrashList();
+            foreach (DocumentView view in OpenViews) view.UpdateViews();
             UpdateWordCounts();
         }
 
@@ -1130,9 +1137,15 @@ namespace storybox
             SBDocument doc = AddNewDocumentToParent(title, source.RealDocType, parent);
             if (doc == null) return null;
             doc.Body = rtf;
+            using (var box = new RichTextBoxEx())
+            {
+                box.SetRTF(rtf);
+                doc.WordCount = box.CountWords();
+            }
             doc.SaveDocument();
             RadTreeNode node = FindDocNode(doc.ID), sourceNode = FindDocNode(source.ID);
             if (node != null && sourceNode != null) ChangeNodePrecedence(doc.ID, source.ID, 1);
+            UpdateWordCounts();
             return doc;
         }
 
@@ -1142,8 +1155,8 @@ namespace storybox
         {
             if (tag.Length == 0 || ActiveDocView == null) return;
             SBDocument doc = ActiveDocView.BaseDocument;
-            var tags = new List<string>(doc.Tags.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
-            if (!tags.Contains(tag)) { tags.Add(tag); doc.Tags = string.Join(",", tags); doc.SaveDocument(); }
+            var tags = new List<string>(doc.Tags.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries));
+            if (!tags.Contains(tag)) { tags.Add(tag); doc.Tags = string.Join("|", tags); doc.SaveDocument(); }
             Program.Project.AddGlobalTag(tag);
         }
 

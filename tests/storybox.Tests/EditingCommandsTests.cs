@@ -137,6 +137,16 @@ namespace storybox.Tests
 
             Assert.Contains("[picture=" + picture.ID + "]Yours truly", mEditor.Text);
             Assert.Contains("Dear Sir,", mEditor.Text);
+
+            string before = mEditor.Text;
+            Select("Yours");
+            WithModal(dialog =>
+            {
+                All(dialog.Controls).OfType<TextBox>().Last().Text = "";
+                dialog.AcceptButton.PerformClick();
+                if (dialog.Visible) dialog.Close();
+            }, () => Field<RadItem>(mView, "miInsertHyperlink").PerformClick());
+            Assert.Equal(before, mEditor.Text);
         }
 
         [Fact]
@@ -144,6 +154,8 @@ namespace storybox.Tests
         {
             OpenScene("Mira lit the lantern.");
             Select("lantern");
+            Click("addTagToolStripMenuItem");
+            Select("lit");
             Click("addTagToolStripMenuItem");
             Select("Mira");
             Click("addCharacterToolStripMenuItem");
@@ -155,8 +167,9 @@ namespace storybox.Tests
             Form.CloseProject();
             Form.OpenProject(ProjectFile);
 
-            Assert.Equal("lantern", Doc("Scene 1").Tags);
+            Assert.Equal("lantern|lit", Doc("Scene 1").Tags);
             Assert.Contains("lantern", Program.Project.GlobalTags);
+            Assert.Contains("lit", Program.Project.GlobalTags);
             Assert.Equal("Characters", FindNode("Mira").Parent.Text);
             using (var rtb = new RichTextBox { Rtf = Doc("Mira").Notes })
                 Assert.Contains("---\nlit the lantern", rtb.Text);
@@ -168,10 +181,16 @@ namespace storybox.Tests
             OpenScene("First part. The Cellar Second part.");
             Select("The Cellar");
             Click("miSplitSelectionAsTitle");
+            Assert.Equal(2, Doc("The Cellar").WordCount);
+            Assert.Equal("Session: 4", Form.lblSessionWords.Text);
+            Select("part.");
+            Click("miSplitAtSelection");
+            Assert.Equal(1, Doc("New Scene").WordCount);
+            Assert.Equal("Session: 4", Form.lblSessionWords.Text);
             Reopened();
 
-            Assert.Equal(new[] { "Scene 1", "The Cellar" }, FindNode("Chapter 1").Nodes.Cast<TreeNode>().Select(n => n.Text));
-            Assert.Equal("First part. ", mEditor.Text.TrimEnd('\n'));
+            Assert.Equal(new[] { "Scene 1", "New Scene", "The Cellar" }, FindNode("Chapter 1").Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal("First ", mEditor.Text.TrimEnd('\n'));
             using (var rtb = new RichTextBox { Rtf = Doc("The Cellar").Body })
                 Assert.Equal(" Second part.", rtb.Text.TrimEnd('\n'));
         }

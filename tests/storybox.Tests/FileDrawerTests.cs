@@ -47,6 +47,8 @@ namespace storybox.Tests
         {
             Form.NewProject(ProjectFile);
             Form.Show();
+            Editor(Form.OpenDocument(Doc("Scene 1").ID)).Text = "Five words are in here.";
+            Form.CloseDocument(Doc("Scene 1").ID);
             DrawerCommand("Chapter 1", "New Scene");
             DrawerCommand("New Scene", "Rename");
             Assert.True(Form.IsFileDrawerInEditMode());
@@ -61,6 +63,8 @@ namespace storybox.Tests
             foreach (TreeNode chapter in chapters)
                 Assert.Equal(new[] { "The Cellar", "Scene 1" }, chapter.Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.NotEqual(chapters[0].Nodes[0].Name, chapters[1].Nodes[0].Name);
+            Assert.Equal(5, Program.Project.OpenDocument(Convert.ToInt32(chapters[1].Nodes[1].Name)).WordCount);
+            Assert.Equal(10, Program.Project.TotalWordCount);
         }
 
         [Fact]
@@ -70,6 +74,11 @@ namespace storybox.Tests
             Form.Show();
             DrawerCommand("Characters", "New Character");
             int id = Doc("New Character").ID;
+            DocumentView chapter = Form.OpenDocument(Doc("Chapter 1").ID);
+            Field<Telerik.WinControls.UI.RadPageView>(chapter, "tabDocViews").SelectedPage = Field<Telerik.WinControls.UI.RadPageViewPage>(chapter, "tabOutline");
+            DrawerCommand("Scene 1", "Delete");
+            var outline = Field<Telerik.WinControls.UI.RadGridView>(chapter, "gvOutline");
+            Assert.Equal(new[] { "Chapter 1" }, outline.Rows.Cast<Telerik.WinControls.UI.GridViewRowInfo>().Select(r => (string)r.Cells["colTitle"].Value));
             DrawerCommand("New Character", "Delete");
             Assert.Equal("Trash", FindNode("New Character").Parent.Text);
             Assert.True(Program.Project.IsInTrash(id));
@@ -92,6 +101,7 @@ namespace storybox.Tests
             TreeNode chapter = FindNode("Chapter 1");
             Rectangle r = chapter.Bounds;
             Raise(Form.fileDrawer, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, r.X + 2, r.Y + 2, 0));
+            Assert.False(Form.fileDrawer.ShowNodeToolTips);
 
             Assert.Contains("Word Count: 0(4)", chapter.ToolTipText);
             Assert.Contains("Status: ", chapter.ToolTipText);
