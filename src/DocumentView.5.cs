@@ -88,6 +88,8 @@ namespace storybox
             {
                 // doesn't seem like you can dock in the textbox while it's splitter dock is set to Fill
                 tabDocViews.Dock = DockStyle.None;
+                // Mono keeps the docked bounds and skips a placement equal to the last one: start from none.
+                tabDocViews.Bounds = Rectangle.Empty;
 
                 // Always set border to 0 while an in full-screen mode so it looks better
                 tabDocViews.ViewElement.ContentArea.BorderWidth = 0.0f;
@@ -474,9 +476,8 @@ namespace storybox
                 try
                 {
                     Program.FullScreenBackgroundImageName = (dialog.FileName);
-                    // Everything before the last backslash is kept as the folder for the next open
-                    // dialog.
-                    Program.LastImageDirectory = dialog.FileName.Substring(0, dialog.FileName.LastIndexOf("\\"));
+                    // The picture's folder is kept for the next open dialog.
+                    Program.LastImageDirectory = System.IO.Path.GetDirectoryName(dialog.FileName);
                     Program.appForm.SetFullScreenBackground(true);
                 }
                 catch

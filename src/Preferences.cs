@@ -66,6 +66,7 @@ namespace storybox
     public class Preferences
     {
         public enum OpensOn { Text, Storyboard, Outline }
+        public enum ColumnAlign { Centre, Left, Right }
 
         public Preferences()
         {
@@ -87,6 +88,8 @@ namespace storybox
             DictionaryFolder = Program.DictionaryFolder;
             ThesaurusFile = Program.ThesaurusFile;
             TemplateFolder = Program.TemplatePath;
+            FullScreenAlign = (ColumnAlign)Program.FullScreenTextBoxAlign;
+            CenterTyping = Program.CenterTypingState;
             Macros = string.Join("; ", Program.SBMacros.Where(m => m.User).Select(m => m.Name + "=" + m.Value));
         }
 
@@ -105,6 +108,9 @@ namespace storybox
         [Category("Views"), DisplayName("Story Opens On")] public OpensOn StoryView { get; set; }
         [Category("Views"), DisplayName("Act Opens On")] public OpensOn ActView { get; set; }
         [Category("Views"), DisplayName("Chapter Opens On")] public OpensOn ChapterView { get; set; }
+        [Category("Full Screen"), DisplayName("Text Column")] public ColumnAlign FullScreenAlign { get; set; }
+        [Category("Full Screen"), DisplayName("Typewriter Typing"), Description("Keeps the line being typed in the middle of the editor.")]
+        public Program.CenterTyping CenterTyping { get; set; }
         [Category("Files"), DisplayName("KindleGen Path")] public string KindleGenPath { get; set; }
         [Category("Files"), DisplayName("Dictionary Folder")] public string DictionaryFolder { get; set; }
         [Category("Files"), DisplayName("Thesaurus File")] public string ThesaurusFile { get; set; }
@@ -136,6 +142,8 @@ namespace storybox
             Program.SetDefaultDocumentView(SBDocument.DocumentTypes.Story, (int)StoryView);
             Program.SetDefaultDocumentView(SBDocument.DocumentTypes.Act, (int)ActView);
             Program.SetDefaultDocumentView(SBDocument.DocumentTypes.Chapter, (int)ChapterView);
+            Program.FullScreenTextBoxAlign = (int)FullScreenAlign;
+            Program.CenterTypingState = CenterTyping;
             Program.KindleGenPath = KindleGenPath;
             if (DictionaryFolder != Program.DictionaryFolder) { Program.DictionaryFolder = DictionaryFolder; Program.ResetSpeller(); }
             Program.ThesaurusFile = ThesaurusFile;

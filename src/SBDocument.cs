@@ -1122,7 +1122,9 @@ namespace storybox
 									{
 										// The decoded image is cached in m_image, so later reads
 										// skip the database until SetPicture clears it.
-										m_image = Image.FromStream(imageMs);
+										// Mono draws an image whose stream is closed as nothing: a copy is kept.
+										using (Image decoded = Image.FromStream(imageMs))
+											m_image = new Bitmap(decoded);
 									}
 								}
 							}

@@ -83,7 +83,8 @@ namespace storybox
             tools.DropDownItems.Add("&Preferences...", null, (s, e) => ShowPreferences());
             mMenu.Items.Add(tools);
             var view = new ToolStripMenuItem("&View");
-            view.DropDownItems.Add(new ToolStripMenuItem("&Full Screen", null, (s, e) => ShowFullScreen(), Keys.F11));
+            // Mono's constructor that takes the keys drops the shortcut.
+            view.DropDownItems.Add(new ToolStripMenuItem("&Full Screen", null, (s, e) => ShowFullScreen()) { ShortcutKeys = Keys.F11 });
             view.DropDownItems.Add("&Tasks", null, (s, e) => ShowTasks());
             view.DropDownItems.Add("&Outline Builder", null, (s, e) => ShowOutlineBuilder());
             mMenu.Items.Add(view);
@@ -1256,9 +1257,10 @@ namespace storybox
                 ShowToolBar(new Point(screen.Left + screen.Width / 2, screen.Bottom));
         }
 
-        public void SetFullScreenBackground(bool image)
+        /// <summary>Shows the chosen picture behind full screen, in the chosen layout; newImage when the picture itself was changed.</summary>
+        public void SetFullScreenBackground(bool newImage)
         {
-            Program.FullScreenBackGroundState = image ? 2 : 0;
+            Program.FullScreenBackGroundState = 2;
             foreach (DocumentView view in OpenViews) view.UpdateBackground();
         }
 

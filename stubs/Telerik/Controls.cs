@@ -29,6 +29,12 @@ namespace Telerik.WinControls.UI
                 if (ThemeNameChanged != null) ThemeNameChanged(this, new ThemeNameChangedEventArgs(old, mThemeName));
             }
         }
+        /// <summary>Mono frames a borderless form that hides its icon (3 px a side); a borderless form shows no icon anyway.</summary>
+        public new bool ShowIcon
+        {
+            get { return base.ShowIcon; }
+            set { base.ShowIcon = value || FormBorderStyle == FormBorderStyle.None; }
+        }
         public void BeginInit() { }
         public void EndInit() { }
     }
@@ -87,7 +93,17 @@ namespace Telerik.WinControls.UI
         public RadElement GetChildAt(int index) { return mRoot.GetChildAt(index); }
         public string ThemeName { get; set; }
         public bool AutoScrollToCurrentControl { get; set; }
-        public bool EnableTheming { get; set; } = true;
+        private bool mEnableTheming = true;
+        /// <summary>Turned on, the panel takes its default look back: default colours and no picture.</summary>
+        public bool EnableTheming
+        {
+            get { return mEnableTheming; }
+            set
+            {
+                mEnableTheming = value;
+                if (value) { ResetBackColor(); BackgroundImage = null; }
+            }
+        }
         public void SuspendUpdate() { SuspendLayout(); }
         public void ResumeUpdate() { ResumeLayout(); }
         protected override void OnPaintBackground(PaintEventArgs e)

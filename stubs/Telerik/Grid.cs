@@ -621,6 +621,7 @@ namespace Telerik.WinControls.UI
             // Mono's combo cell paints nothing in a font other than the grid's.
             if (!(Grid.Columns[e.ColumnIndex] is DataGridViewComboBoxColumn)) e.CellStyle.Font = element.Font;
             e.CellStyle.Padding = element.Padding;
+            Grid.CellBorderStyle = element.DrawBorder ? DataGridViewCellBorderStyle.Single : DataGridViewCellBorderStyle.None;
             // Mono draws no wrapped text at all in a row too low for one line, so the row grows to the font.
             DataGridViewRow viewRow = Grid.Rows[e.RowIndex];
             int height = (element.Font ?? Font).Height + element.Padding.Vertical + 6;

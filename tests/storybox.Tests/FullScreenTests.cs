@@ -21,13 +21,16 @@ namespace storybox.Tests
             editor.Select(0, 4);
             editor.SelectionFont = new Font(editor.Font, FontStyle.Bold);
             Rectangle window = Form.Bounds;
+            var column = Field<RadPageView>(view, "tabDocViews");
             MenuClick("View", "Full Screen");
+            Raise(editor, "OnKeyDown", new KeyEventArgs(Keys.Escape));
+            object[] f11 = { Message.Create(editor.Handle, 0x100, (IntPtr)Keys.F11, IntPtr.Zero), Keys.F11 };
+            Assert.True((bool)typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, f11));
 
             Assert.True(Form.IsInFullScreen);
             Assert.Equal(FormBorderStyle.None, Form.FormBorderStyle);
             Assert.Equal(Screen.FromControl(Form).Bounds, Form.Bounds);
             Assert.False(Form.MainMenuStrip.Visible);
-            var column = Field<RadPageView>(view, "tabDocViews");
             Assert.InRange(column.Width, Form.Width / 2 - 20, Form.Width / 2 + 20);
             Assert.InRange(column.Left + column.Width / 2, view.Width / 2 - 20, view.Width / 2 + 20);
 
@@ -54,9 +57,32 @@ namespace storybox.Tests
             Assert.Equal(Color.DarkBlue.ToArgb(), backdrop.BackColor.ToArgb());
             Form.ShowToolBar(new Point(400, 600));
             var bar = All(Form.ToolBar.Controls).OfType<ToolStrip>().Single();
+            Assert.All(bar.Items.Cast<ToolStripItem>(), i => Assert.Equal(ToolStripItemPlacement.Main, i.Placement));
             bar.Items.Cast<ToolStripItem>().Single(i => i.Text == "Leave Full Screen").PerformClick();
             Assert.False(Form.IsInFullScreen);
             Assert.False(Form.ToolBar.Visible);
+        }
+
+        [Fact]
+        public void J26_TheBackgroundPictureKeepsItsLayoutsAndTheThemeTakesItsPlace()
+        {
+            OpenScene("Words");
+            Program.FullScreenTextBoxAlign = 1;
+            MenuClick("View", "Full Screen");
+            Assert.Equal(16, Field<RadPageView>(mView, "tabDocViews").Left); // at the grip's width from the left edge
+            string png = System.IO.Path.Combine(Folder, "sky.png");
+            using (var bmp = new Bitmap(20, 20)) bmp.Save(png);
+            AnswerFileDialog(png, () => Field<RadMenuItem>(mView, "miBackgroundImage").PerformClick());
+            var backdrop = Field<Panel>(mView, "pnlPic");
+            Assert.NotNull(backdrop.BackgroundImage);
+            Assert.Equal(Folder, Program.LastImageDirectory);
+
+            Field<RadMenuItem>(mView, "miBackTile").PerformClick();
+            Assert.NotNull(backdrop.BackgroundImage);
+            Assert.Equal(ImageLayout.Tile, backdrop.BackgroundImageLayout);
+            Field<RadMenuItem>(mView, "miBackgroundColorFromTheme").PerformClick();
+            Assert.Null(backdrop.BackgroundImage);
+            Assert.Equal(Control.DefaultBackColor, backdrop.BackColor);
         }
     }
 }

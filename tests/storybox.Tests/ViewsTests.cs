@@ -68,6 +68,12 @@ namespace storybox.Tests
             Assert.Equal(new[] { "Chapter 1", "Scene 1", "Scene 2", "Scene 3" }, grid.Rows.Cast<GridViewRowInfo>().Select(r => (string)r.Cells["colTitle"].Value));
             Assert.Equal(Doc("Chapter 1").ID, Convert.ToInt32(grid.Rows[1].Cells["colParent"].Value));
 
+            var gridLines = Field<RadMenuItem>(mView, "miGridLines");
+            gridLines.IsChecked = false;
+            gridLines.PerformClick();
+            Assert.NotNull(OutlineCell("Scene 1", "colTitle").FormattedValue);
+            Assert.Equal(DataGridViewCellBorderStyle.None, OutlineCell("Scene 1", "colTitle").DataGridView.CellBorderStyle);
+
             Assert.True(EditOutline("Scene 2", "colSynopsis", "They meet at the inn."));
             Assert.True(EditOutline("Scene 3", "colTitle", "The Inn"));
             string html = Path.Combine(Folder, "Chapter 1_outline.htm");
@@ -112,17 +118,26 @@ namespace storybox.Tests
             Form.Show();
             SBDocument picture = Form.AddNewDocumentToParent("Map", SBDocument.DocumentTypes.Picture, Doc("Chapter 1"));
             mView = Form.OpenDocument(picture.ID);
-            string png = Path.Combine(Folder, "map.png");
-            using (var bmp = new Bitmap(30, 20)) { bmp.SetPixel(3, 4, Color.Red); bmp.Save(png); }
+            string png = Path.Combine(Folder, "map.jpg");
+            using (var bmp = new Bitmap(30, 20))
+            {
+                using (Graphics g = Graphics.FromImage(bmp)) g.Clear(Color.Red);
+                bmp.Save(png, System.Drawing.Imaging.ImageFormat.Jpeg);
+            }
 
             AnswerFileDialog(png, () => Field<Telerik.WinControls.RadItem>(mView, "mnuPicImport").PerformClick());
             Form.CloseProject();
             Form.OpenProject(ProjectFile);
             mView = Form.OpenDocument(Doc("Map").ID);
 
-            var shown = (Bitmap)Field<PictureBox>(mView, "pictureBox1").Image;
+            Image shown = Field<PictureBox>(mView, "pictureBox1").Image;
             Assert.Equal(new Size(30, 20), shown.Size);
-            Assert.Equal(Color.Red.ToArgb(), shown.GetPixel(3, 4).ToArgb());
+            using (var drawn = new Bitmap(30, 20))
+            {
+                using (Graphics g = Graphics.FromImage(drawn)) g.DrawImage(shown, 0, 0);
+                Assert.InRange(drawn.GetPixel(3, 4).R, 200, 255);
+                Assert.InRange(drawn.GetPixel(3, 4).G, 0, 60);
+            }
         }
     }
 }
