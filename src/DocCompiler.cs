@@ -84,7 +84,8 @@ namespace storybox
             var converter = new HTMLConverter { ExcludeStrikeoutText = ExcludeStrikeoutText };
             var pages = new List<HTMLDoc>();
             var pictures = new Dictionary<string, SBDocument>();
-            foreach (Page page in Compile(docs, true))
+            List<Page> compiled = Compile(docs, true);
+            foreach (Page page in compiled)
             {
                 var rtfd = new RTFDocument();
                 rtfd.Load(page.Rtf);
@@ -125,7 +126,9 @@ namespace storybox
                             zip.AddEntry("OEBPS/" + picture.Key, png.ToArray());
                             manifest.Append("<item id=\"img" + picture.Value.ID + "\" href=\"" + picture.Key + "\" media-type=\"image/png\"/>\n");
                         }
-                string start = OpenToFirstText && pages.Count > 0 ? "page1.xhtml" : "title.xhtml";
+                // The first chapter, or the first page with text, not the story's heading.
+                int first = compiled.FindIndex(p => p.HasText || p.Document.RealDocType == SBDocument.DocumentTypes.Chapter);
+                string start = OpenToFirstText && first >= 0 ? "page" + (first + 1) + ".xhtml" : "title.xhtml";
                 zip.AddEntry("OEBPS/content.opf", "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<package xmlns=\"http://www.idpf.org/2007/opf\" version=\"2.0\" unique-identifier=\"uid\">\n" +
                     "<metadata xmlns:dc=\"http://purl.org/dc/elements/1.1/\" xmlns:opf=\"http://www.idpf.org/2007/opf\">\n<dc:title>" + SecurityElement.Escape(title) + "</dc:title>\n<dc:creator opf:role=\"aut\">" +
                     SecurityElement.Escape(author) + "</dc:creator>\n<dc:language>en</dc:language>\n<dc:identifier id=\"uid\">" + SecurityElement.Escape(uid) + "</dc:identifier>\n</metadata>\n" +
@@ -181,6 +184,7 @@ namespace storybox
         {
             public SBDocument Document;
             public string Rtf;
+            public bool HasText;
         }
 
         /// <summary>One RTF per included document: its heading, parts and markers, in export order.</summary>
@@ -194,6 +198,7 @@ namespace storybox
                 SBDocument doc = item.Document;
                 var type = doc.RealDocType;
                 var rtf = new StringBuilder(Header);
+                bool hasText = false;
                 if (type == SBDocument.DocumentTypes.Chapter) chapter++;
                 bool scene = type == SBDocument.DocumentTypes.Scene;
                 if (scene && lastWasScene)
@@ -215,10 +220,12 @@ namespace storybox
                     if (NoFirstParagraphIndent) FirstIndentToZero(body.Root);
                     StartText(body.Root, scene ? CapsFirstWords : 0, RaisedInitial && capsNext);
                     capsNext = false;
+                    CloseLastParagraph(body.Root);
                     merger.Document.Append(body);
+                    hasText = true;
                 }
                 RTFDocument notes = IncludeNotes ? Body(doc.Notes) : null;
-                if (notes != null) merger.Document.Append(notes);
+                if (notes != null) { CloseLastParagraph(notes.Root); merger.Document.Append(notes); }
                 RTFDocument page = merger.Document;
                 if (ExcludeStrikeoutText) page.RemoveStruckText();
                 page.Replace("[chnum]", chapter.ToString());
@@ -230,7 +237,7 @@ namespace storybox
                 page.Replace("[sbscene]", Escape(SceneSeparator));
                 char previous = ' ';
                 Transform(page.Root, ref previous);
-                pages.Add(new Page { Document = doc, Rtf = page.RTF });
+                pages.Add(new Page { Document = doc, Rtf = page.RTF, HasText = hasText });
                 lastWasScene = scene;
             }
             return pages;
@@ -278,6 +285,18 @@ namespace storybox
         private static string TextOf(RTFGroup group)
         {
             return string.Concat(TextSections(group).Select(s => s.Value));
+        }
+
+        /// <summary>Mono's editor saves the last line without \par: it is closed, so what follows starts a paragraph of its own.</summary>
+        private static void CloseLastParagraph(RTFGroup root)
+        {
+            for (int i = root.SectionCount - 1; i >= 0; i--)
+            {
+                RTFSection s = root.Section(i);
+                if (s.Name == @"\par") return;
+                if (s.IsGroupMarker || (s.Name == "" && s.Value.Trim().Length > 0)) break;
+            }
+            root.AddSection(new RTFSection(@"\par", "", " "));
         }
 
         /// <summary>The first paragraph starts at the margin.</summary>

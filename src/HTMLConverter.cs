@@ -37,6 +37,8 @@ namespace storybox {
     private bool unorderedListOpen = false;
     private bool centerOpen = false;
     private bool endParagraph = false;
+    // A \uN character is followed by one fallback character for readers that lack it.
+    private bool skipUnicodeFallback = false;
     /// <summary>
     /// Index into styles for the paragraph being written; \pard and \par sections carry this index
     /// as their Value after BuildStyle runs.
@@ -494,6 +496,9 @@ namespace storybox {
           case RTFGroup.EGroupType.PICTURE_GROUP:
             // Picture data is skipped entirely since images are not exported.
             return;
+          case RTFGroup.EGroupType.IGNORABLE:
+            // {\* ...} groups, such as the generator's name, are not part of the text.
+            return;
           case RTFGroup.EGroupType.PLAIN_TEXT:
             if(orderedListOpen || unorderedListOpen) {
               sb.Append("<li>");
@@ -899,6 +904,11 @@ namespace storybox {
           return "&#8217;";
         case "\\'":
           return RTFEscapeToHTML(section.Value);
+        case "\\u": {
+          int code = Convert.ToInt32(section.Value);
+          skipUnicodeFallback = true;
+          return "&#" + (code < 0 ? code + 65536 : code) + ";";
+        }
         case "\\pnlvlblt": {
           unorderedListOpen = true;
           // The list gets a derived "sbbul" style based on the current paragraph style.
@@ -916,6 +926,10 @@ namespace storybox {
           }
           else {
             string ts = section.Display;
+            if(skipUnicodeFallback && ts.Length > 0) {
+              ts = ts.Substring(1);
+            }
+            skipUnicodeFallback = false;
             // The ampersand is escaped first so the entities added next are not escaped twice.
             ts = ts.Replace("&","&amp;");
             ts = ts.Replace("<","&lt;");

@@ -31,7 +31,8 @@ namespace storybox
         private int mSpellingPos;
         private int mSpellingStart = -1;
         private string mSpellingWord = "";
-        private int mPrintChar;
+        private List<PrintToken> mPrintTokens = new List<PrintToken>();
+        private int mPrintToken;
         private int mTextChanges;
 
         public bool AutoCapitalization { get; set; }
@@ -529,24 +530,87 @@ namespace storybox
 
         // ---- printing ----
 
-        private void Print_BeginPrint(object sender, PrintEventArgs e)
+        /// <summary>A word, a stretch of spaces or a paragraph's end ("\n"), with its font and its paragraph's alignment.</summary>
+        private class PrintToken
         {
-            mPrintChar = 0;
+            public string Text;
+            public Font Font;
+            public HorizontalAlignment Align;
         }
 
+        /// <summary>Cuts the text into tokens of one font each, as the box holds them.</summary>
+        private void Print_BeginPrint(object sender, PrintEventArgs e)
+        {
+            mPrintTokens = new List<PrintToken>();
+            mPrintToken = 0;
+            string text = Text;
+            int start = SelectionStart, length = SelectionLength;
+            HorizontalAlignment align = HorizontalAlignment.Left;
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+                Select(i, 1);
+                if (i == 0 || text[i - 1] == '\n') align = SelectionAlignment;
+                Font font = SelectionFont ?? Font;
+                PrintToken last = mPrintTokens.Count > 0 ? mPrintTokens[mPrintTokens.Count - 1] : null;
+                bool space = c == ' ' || c == '\t';
+                if (c != '\n' && last != null && last.Text != "\n" && last.Font.Equals(font) && (last.Text[0] == ' ' || last.Text[0] == '\t') == space)
+                    last.Text += c;
+                else
+                    mPrintTokens.Add(new PrintToken { Text = c.ToString(), Font = font, Align = align });
+            }
+            Select(start, length);
+        }
+
+        /// <summary>
+        /// Lays out a page: each paragraph's tokens wrap at the margin, each drawn in its own font,
+        /// each line placed by its paragraph's alignment.
+        /// </summary>
         private void Print_PrintPage(object sender, PrintPageEventArgs e)
         {
-            string text = Text;
-            Rectangle area = e.MarginBounds;
-            using (var format = new StringFormat(StringFormatFlags.LineLimit))
+            // Mono draws text on a print surface in points whatever the page unit, and measures it in
+            // points: the page is laid out in points, the margins turned from hundredths of an inch.
+            e.Graphics.PageUnit = GraphicsUnit.Point;
+            Rectangle margins = e.MarginBounds;
+            var area = new RectangleF(margins.X * 0.72f, margins.Y * 0.72f, margins.Width * 0.72f, margins.Height * 0.72f);
+            using (var format = (StringFormat)StringFormat.GenericTypographic.Clone())
             {
-                int chars, lines;
-                string rest = text.Substring(mPrintChar);
-                e.Graphics.MeasureString(rest, Font, area.Size, format, out chars, out lines);
-                e.Graphics.DrawString(rest.Substring(0, chars), Font, Brushes.Black, area, format);
-                mPrintChar += Math.Max(1, chars);
+                format.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
+                float y = area.Top;
+                while (mPrintToken < mPrintTokens.Count)
+                {
+                    // One line: the tokens that fit, at least one.
+                    var line = new List<PrintToken>();
+                    float width = 0, inked = 0, height = 0;
+                    int next = mPrintToken;
+                    while (next < mPrintTokens.Count)
+                    {
+                        PrintToken token = mPrintTokens[next];
+                        height = Math.Max(height, token.Font.GetHeight(e.Graphics));
+                        if (token.Text == "\n") { next++; break; }
+                        float w = e.Graphics.MeasureString(token.Text, token.Font, PointF.Empty, format).Width;
+                        bool space = token.Text[0] == ' ' || token.Text[0] == '\t';
+                        if (!space && line.Count > 0 && width + w > area.Width) break;
+                        line.Add(token);
+                        width += w;
+                        if (!space) inked = width;
+                        next++;
+                    }
+                    if (y + height > area.Bottom && y > area.Top) break;
+                    HorizontalAlignment align = mPrintTokens[mPrintToken].Align;
+                    float x = align == HorizontalAlignment.Center ? area.Left + (area.Width - inked) / 2
+                        : align == HorizontalAlignment.Right ? area.Right - inked : area.Left;
+                    foreach (PrintToken token in line)
+                    {
+                        float w = e.Graphics.MeasureString(token.Text, token.Font, PointF.Empty, format).Width;
+                        e.Graphics.DrawString(token.Text, token.Font, Brushes.Black, x, y + height - token.Font.GetHeight(e.Graphics), format);
+                        x += w;
+                    }
+                    y += height;
+                    mPrintToken = next;
+                }
             }
-            e.HasMorePages = mPrintChar < text.Length;
+            e.HasMorePages = mPrintToken < mPrintTokens.Count;
         }
     }
 }

@@ -346,10 +346,10 @@ namespace Telerik.WinControls.UI
         {
             var form = new Form
             {
-                Text = CaptionText, FormBorderStyle = FormBorderStyle.FixedToolWindow, ShowInTaskbar = false,
+                Text = PlainText(CaptionText), FormBorderStyle = FormBorderStyle.FixedToolWindow, ShowInTaskbar = false,
                 StartPosition = FormStartPosition.Manual, Size = new Size(300, 110), TopMost = true
             };
-            form.Controls.Add(new Label { Text = ContentText, Dock = DockStyle.Fill, Padding = new Padding(8) });
+            form.Controls.Add(new Label { Text = PlainText(ContentText), Dock = DockStyle.Fill, Padding = new Padding(8) });
             Rectangle area = Screen.PrimaryScreen.WorkingArea;
             form.Location = new Point(area.Right - form.Width - 8, area.Bottom - form.Height - 8);
             var timer = new Timer { Interval = Math.Max(1, AutoCloseDelay) * 1000 };
@@ -360,6 +360,12 @@ namespace Telerik.WinControls.UI
             timer.Start();
         }
         public void Hide() { if (Popup != null && !Popup.IsDisposed) Popup.Close(); }
+
+        /// <summary>The texts may be written as HTML: the alert shows them without the markup.</summary>
+        private static string PlainText(string html)
+        {
+            return System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]*>", ""));
+        }
     }
 
     /// <summary>A colour picker dialog.</summary>

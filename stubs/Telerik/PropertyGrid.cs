@@ -109,23 +109,24 @@ namespace Telerik.WinControls.UI
             public override PropertyDescriptorCollection GetProperties() { return GetProperties(null); }
             public override PropertyDescriptorCollection GetProperties(Attribute[] attributes)
             {
-                return new PropertyDescriptorCollection(mOwner.Items.Where(i => i.Visible).Select(i => (PropertyDescriptor)new ItemDescriptor(i)).ToArray());
+                return new PropertyDescriptorCollection(mOwner.Items.Where(i => i.Visible).Select(i => (PropertyDescriptor)new ItemDescriptor(i, mOwner)).ToArray());
             }
-            public override object GetPropertyOwner(PropertyDescriptor pd) { return mOwner.mSelected; }
+            public override object GetPropertyOwner(PropertyDescriptor pd) { return this; }
         }
 
         private class ItemDescriptor : PropertyDescriptor
         {
             private readonly PropertyGridItem mItem;
-            public ItemDescriptor(PropertyGridItem item) : base(item.Property) { mItem = item; }
+            private readonly RadPropertyGrid mOwner;
+            public ItemDescriptor(PropertyGridItem item, RadPropertyGrid owner) : base(item.Property) { mItem = item; mOwner = owner; }
             public override Type ComponentType { get { return mItem.Property.ComponentType; } }
             public override bool IsReadOnly { get { return !mItem.Enabled || mItem.Property.IsReadOnly; } }
             public override Type PropertyType { get { return mItem.Property.PropertyType; } }
             public override TypeConverter Converter { get { return mItem.Property.Converter; } }
             public override bool CanResetValue(object component) { return false; }
-            public override object GetValue(object component) { return mItem.Property.GetValue(mItem.Property.ComponentType.IsInstanceOfType(component) ? component : null); }
+            public override object GetValue(object component) { return mItem.Property.GetValue(mOwner.mSelected); }
             public override void ResetValue(object component) { }
-            public override void SetValue(object component, object value) { mItem.Property.SetValue(component, value); }
+            public override void SetValue(object component, object value) { mItem.Property.SetValue(mOwner.mSelected, value); }
             public override bool ShouldSerializeValue(object component) { return false; }
         }
     }

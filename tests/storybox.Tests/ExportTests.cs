@@ -39,6 +39,13 @@ namespace storybox.Tests
             Write("Chapter 2", "Story", "");
             Write("Scene 3", "Chapter 2", "Morning came.");
             Write("Scene 4", "Chapter 2", "They left.");
+            // Mono's editor has stored typed text with its last line left open (no closing \par).
+            foreach (string scene in new[] { "Scene 1", "Scene 2", "Scene 4" })
+            {
+                SBDocument doc = Doc(scene);
+                doc.Body = doc.Body.Replace("\\par\n}", "}");
+                doc.SaveDocument();
+            }
         }
 
         /// <summary>Opens the dialog on the Story, sets the options by their labels and clicks Export, choosing the file.</summary>
@@ -68,9 +75,13 @@ namespace storybox.Tests
             string rtfText = File.ReadAllText(rtf);
             Assert.Contains(@"\page", rtfText);
             using (var box = new RichTextBox { Rtf = rtfText })
-                Assert.Contains("# # #\nThe door gone opened.", box.Text);
+            {
+                Assert.Contains("waited\u2026\n# # #\nThe door gone opened.\n", box.Text);
+                Assert.Contains("They left.\n", box.Text);
+            }
 
-            ExportStory(epub, "Output Format", Export.ExportFileFormats.ePub);
+            ExportStory(epub, "Output Format", Export.ExportFileFormats.ePub, "Open To First Text", true);
+            Assert.Equal("Exported to file: " + epub, Form.radDesktopAlert1.Popup.Controls[0].Text);
             using (ZipFile zip = ZipFile.Read(epub))
             {
                 Assert.Equal("mimetype", zip.Entries.First().FileName);
@@ -83,7 +94,19 @@ namespace storybox.Tests
                 Assert.Equal(7, pages.Length);
                 foreach (string page in pages) new XmlDocument { XmlResolver = null }.LoadXml(Read(zip, page));
                 Assert.Contains("Morning came.", Read(zip, pages[5]));
+                Assert.Contains("&#8220;Come in,&#8221; she said &#8212; and waited&#8230;", Read(zip, pages[2]));
+                Assert.All(pages, page => Assert.DoesNotContain("Mono RichTextBox", Read(zip, page)));
+                Assert.Contains("href=\"page2.xhtml\"", opf);
             }
+
+            // A cancelled Save As leaves the options the format hides hidden.
+            var dialog = new Export { RootID = Doc("Story").ID, ExportTo = Export.ExportType.ExportTypeExport };
+            dialog.Show();
+            Field<RadPropertyGrid>(dialog, "radPropertyGrid1").Items.Single(item => item.Label == "Output Format").Value = Export.ExportFileFormats.Text;
+            Answer(DialogResult.Cancel, () => Field<RadButton>(dialog, "btnExport").PerformClick());
+            GridItem shown = All(dialog.Controls).OfType<PropertyGrid>().Single().SelectedGridItem;
+            while (shown.Parent != null) shown = shown.Parent;
+            Assert.DoesNotContain(shown.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()), i => i.Label == "Open To First Text");
         }
 
         private static string Read(ZipFile zip, string name)
@@ -159,6 +182,46 @@ namespace storybox.Tests
                 } while (args.HasMorePages && pages < 1000);
                 Assert.InRange(pages, 3, 999);
                 Assert.Contains("The door gone opened.", box.Text);
+            }
+        }
+
+        [Fact]
+        public void J29_APrintedPageKeepsFontsAlignmentAndWholeLines()
+        {
+            using (var box = new RichTextBoxEx())
+            using (var page = new Bitmap(288, 288))
+            {
+                // A 4-inch page in points, as Mono's print surface is; its margins are given in hundredths of an inch.
+                page.SetResolution(72, 72);
+                Graphics g = Graphics.FromImage(page);
+                box.SetRTF(@"{\rtf1\ansi{\fonttbl{\f0 DejaVu Sans;}}\pard\qc\fs24 Title\par\pard\b Same\b0\par Same\par " +
+                    string.Join(" ", Enumerable.Repeat("word", 40)) + @"\par}");
+                g.Clear(Color.White);
+                box.PrintDocument = new PrintDocument();
+                typeof(PrintDocument).GetMethod("OnBeginPrint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box.PrintDocument, new object[] { new PrintEventArgs() });
+                var args = new PrintPageEventArgs(g, new Rectangle(20, 20, 360, 360), new Rectangle(0, 0, 400, 400), new PageSettings());
+                typeof(PrintDocument).GetMethod("OnPrintPage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box.PrintDocument, new object[] { args });
+
+                // The printed lines: the ink's left, right and amount between blank rows.
+                var lines = new System.Collections.Generic.List<int[]>();
+                bool inLine = false;
+                for (int y = 0; y < 288; y++)
+                {
+                    int[] row = { 288, -1, 0 };
+                    for (int x = 0; x < 288; x++)
+                        if (page.GetPixel(x, y).R < 128) { row[0] = Math.Min(row[0], x); row[1] = Math.Max(row[1], x); row[2]++; }
+                    if (row[2] == 0) { inLine = false; continue; }
+                    if (!inLine) lines.Add(new[] { 288, -1, 0 });
+                    inLine = true;
+                    int[] line = lines[lines.Count - 1];
+                    line[0] = Math.Min(line[0], row[0]); line[1] = Math.Max(line[1], row[1]); line[2] += row[2];
+                }
+                Assert.InRange(lines.Count, 5, 10);
+                Assert.InRange((lines[0][0] + lines[0][1]) / 2, 138, 150);
+                Assert.True(lines[1][2] > lines[2][2] * 1.2);
+                Assert.All(lines, line => Assert.InRange(line[1], 14, 274));
+                Assert.False(args.HasMorePages);
+                g.Dispose();
             }
         }
     }
