@@ -802,7 +802,8 @@ namespace storybox
                 if (config.ShowDialog(this) == DialogResult.OK)
                 {
                     string[] parts = config.Time.Split(':');
-                    mTimerLength = new TimeSpan(Convert.ToInt32(parts[0]), Convert.ToInt32(parts[1]), Convert.ToInt32(parts[2]));
+                    var length = new TimeSpan(Convert.ToInt32(parts[0]), Convert.ToInt32(parts[1]), Convert.ToInt32(parts[2]));
+                    if (length > TimeSpan.Zero) mTimerLength = length;
                 }
         }
 
@@ -924,11 +925,10 @@ namespace storybox
                 outline.Sort();
                 grid.Rows.Clear();
                 foreach (OutlineBuilderEntry entry in outline.Items)
-                {
-                    GridViewRowInfo row = grid.Rows[grid.Rows.Add(entry.Used, entry.Text)];
-                    row.Tag = entry;
-                    row.IsSelected = entry == selected;
-                }
+                    grid.Rows[grid.Rows.Add(entry.Used, entry.Text)].Tag = entry;
+                // Once the rows are all in, the moved entry is the current, selected row.
+                GridViewRowInfo chosen = grid.Rows.FirstOrDefault(r => r.Tag == selected);
+                if (chosen != null) { grid.CurrentRow = chosen; chosen.IsSelected = true; }
             };
             fill(null);
             grid.UserAddedRow += (s, e) =>

@@ -318,6 +318,20 @@ namespace Telerik.WinControls.UI
         public char PlaceHolder { get; set; }
         /// <summary>Kept apart from the box's own prompt ('_'): a digit prompt would turn typed zeros into blanks.</summary>
         public new char PromptChar { get; set; }
+        /// <summary>Empty places of the mask read as PromptChar (Mono gives blanks there, not the box's prompt).</summary>
+        public override string Text
+        {
+            get
+            {
+                MaskedTextProvider mask = MaskedTextProvider;
+                if (mask == null || PromptChar == '\0') return base.Text;
+                char[] text = mask.ToString(true, true).ToCharArray();
+                for (int i = 0; i < text.Length; i++)
+                    if (mask.IsEditPosition(i) && (text[i] == ' ' || text[i] == mask.PromptChar)) text[i] = PromptChar;
+                return new string(text);
+            }
+            set { base.Text = value; }
+        }
         /// <summary>With AcceptsReturn, Enter and Escape reach the box's KeyDown instead of the form.</summary>
         protected override bool IsInputKey(Keys keyData)
         {

@@ -364,6 +364,8 @@ namespace Telerik.WinControls.UI
             Grid.CellContentClick += (s, e) => { if (Grid.IsCurrentCellDirty) Grid.CommitEdit(DataGridViewDataErrorContexts.Commit); };
             Grid.CurrentCellDirtyStateChanged += (s, e) => { if (Grid.CurrentCell is DataGridViewCheckBoxCell) Grid.CommitEdit(DataGridViewDataErrorContexts.Commit); };
             Grid.CellMouseUp += (s, e) => { if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && Grid.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn) Grid.EndEdit(); };
+            // A check box changed with the space bar is committed as a click's is.
+            Grid.KeyUp += (s, e) => { if (e.KeyCode == Keys.Space && Grid.CurrentCell is DataGridViewCheckBoxCell) Grid.EndEdit(); };
             Grid.CellValueChanged += Grid_CellValueChanged;
             Grid.UserDeletingRow += Grid_UserDeletingRow;
             Grid.DataError += (s, e) => { e.ThrowException = false; };

@@ -52,6 +52,14 @@ namespace storybox.Tests
             grid.CurrentCell = grid.Rows[row].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
         }
 
+        /// <summary>A key message (down 0x100, up 0x101), as the focused control gets it from the keyboard.</summary>
+        private static void Key(Control control, int message, Keys key)
+        {
+            Message m = Message.Create(control.Handle, message, (IntPtr)key, IntPtr.Zero);
+            if (!control.PreProcessMessage(ref m))
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { m });
+        }
+
         private void Reopen()
         {
             Form.CloseProject();
@@ -65,12 +73,14 @@ namespace storybox.Tests
             Form.Show();
             RichTextBoxEx editor = Editor(Form.OpenDocument(Doc("Scene 1").ID));
             editor.Text = "Already here.";
-            WithModal(config =>
+            Action<string> setTime = time => WithModal(config =>
             {
                 var box = All(config.Controls).OfType<MaskedTextBox>().Single();
-                box.Text = "00:00:10";
+                box.Text = time;
                 Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Return));
             }, () => Form.btnTimer.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Set Time...").PerformClick());
+            setTime("00:00:10");
+            setTime("");
             Form.btnTimer.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Start").PerformClick();
             Assert.Equal("00:00:10", Form.lblTimer.Text);
 
@@ -116,16 +126,23 @@ namespace storybox.Tests
             AddLine(builder, "colText", "Opening");
             AddLine(builder, "colText", "Middle");
             AddLine(builder, "colText", "Ending");
+            AddLine(builder, "colText", "Coda");
             Select(builder, 2);
             Button(builder, "Move Up");
-            Assert.Equal(new[] { "Opening", "Ending", "Middle" }, Texts(builder, "colText"));
+            Button(builder, "Move Up");
+            Assert.Equal(new[] { "Ending", "Opening", "Middle", "Coda" }, Texts(builder, "colText"));
             Select(builder, 0);
             Button(builder, "Delete");
+            DataGridView cells = Cells(builder);
+            cells.CurrentCell = cells.Rows[1].Cells["colUsed"];
+            Key(cells, 0x100, Keys.Space);
+            Key(cells, 0x101, Keys.Space);
             builder.Close();
             Reopen();
 
             builder = Form.ShowOutlineBuilder();
-            Assert.Equal(new[] { "Ending", "Middle" }, Texts(builder, "colText"));
+            Assert.Equal(new[] { "Opening", "Middle", "Coda" }, Texts(builder, "colText"));
+            Assert.Equal(new[] { false, true, false }, Program.Project.Outline.Items.Select(i => i.Used));
             builder.Close();
         }
     }
