@@ -274,11 +274,11 @@ namespace storybox
                 int runStart = start;
                 while (runStart < start + length)
                 {
-                    if (runStart >= text.Length || text[runStart] == '\n') { runStart++; continue; }
+                    if (text[runStart] == '\n') { runStart++; continue; }
                     Select(runStart, 1);
                     Font font = SelectionFont ?? Font;
                     int runEnd = runStart + 1;
-                    while (runEnd < start + length && runEnd < text.Length && text[runEnd] != '\n')
+                    while (runEnd < start + length && text[runEnd] != '\n')
                     {
                         Select(runEnd, 1);
                         if (!font.Equals(SelectionFont)) break;
@@ -546,18 +546,24 @@ namespace storybox
             string text = Text;
             int start = SelectionStart, length = SelectionLength;
             HorizontalAlignment align = HorizontalAlignment.Left;
-            for (int i = 0; i < text.Length; i++)
+            for (int i = 0, end; i < text.Length; i = end)
             {
-                char c = text[i];
+                // A word, a stretch of spaces or a line break; a word whose ends share a font is taken whole.
+                end = i + 1;
+                if (text[i] != '\n')
+                    while (end < text.Length && text[end] != '\n' && char.IsWhiteSpace(text[end]) == char.IsWhiteSpace(text[i])) end++;
                 Select(i, 1);
                 if (i == 0 || text[i - 1] == '\n') align = SelectionAlignment;
                 Font font = SelectionFont ?? Font;
-                PrintToken last = mPrintTokens.Count > 0 ? mPrintTokens[mPrintTokens.Count - 1] : null;
-                bool space = c == ' ' || c == '\t';
-                if (c != '\n' && last != null && last.Text != "\n" && last.Font.Equals(font) && (last.Text[0] == ' ' || last.Text[0] == '\t') == space)
-                    last.Text += c;
+                Select(end - 1, 1);
+                if (font.Equals(SelectionFont ?? Font))
+                    mPrintTokens.Add(new PrintToken { Text = text.Substring(i, end - i), Font = font, Align = align });
                 else
-                    mPrintTokens.Add(new PrintToken { Text = c.ToString(), Font = font, Align = align });
+                    for (int j = i; j < end; j++)
+                    {
+                        Select(j, 1);
+                        mPrintTokens.Add(new PrintToken { Text = text[j].ToString(), Font = SelectionFont ?? Font, Align = align });
+                    }
             }
             Select(start, length);
         }
@@ -586,11 +592,11 @@ namespace storybox
                     while (next < mPrintTokens.Count)
                     {
                         PrintToken token = mPrintTokens[next];
-                        height = Math.Max(height, token.Font.GetHeight(e.Graphics));
-                        if (token.Text == "\n") { next++; break; }
-                        float w = e.Graphics.MeasureString(token.Text, token.Font, PointF.Empty, format).Width;
-                        bool space = token.Text[0] == ' ' || token.Text[0] == '\t';
+                        bool end = token.Text == "\n", space = char.IsWhiteSpace(token.Text[0]);
+                        float w = end ? 0 : e.Graphics.MeasureString(token.Text, token.Font, PointF.Empty, format).Width;
                         if (!space && line.Count > 0 && width + w > area.Width) break;
+                        height = Math.Max(height, token.Font.GetHeight(e.Graphics));
+                        if (end) { next++; break; }
                         line.Add(token);
                         width += w;
                         if (!space) inked = width;
