@@ -83,12 +83,13 @@ namespace storybox.Tests
             Submenu("formatToolStripMenuItem");
             Field<RadMenuItem>(mView, "fontSelectionMenuItem").ShowChildItems();
             RadDropDownListElement families = Field<RadMenuComboItem>(mView, "miFontSelectCombo").ComboBoxElement;
-            families.SelectedItem = families.Items.Cast<RadListDataItem>().First(i => i.Text == "DejaVu Sans Mono");
+            RadListDataItem family = families.Items.Cast<RadListDataItem>().First(i => i.Text != mEditor.SelectionFont.FontFamily.Name);
+            families.SelectedItem = family;
             RadDropDownListElement sizes = Field<RadMenuComboItem>(mView, "miFontSizeCbo").ComboBoxElement;
             sizes.SelectedItem = sizes.Items.Cast<RadListDataItem>().First(i => i.Text == "20");
 
             Select("plain");
-            Assert.Equal("DejaVu Sans Mono", mEditor.SelectionFont.FontFamily.Name);
+            Assert.Equal(family.Text, mEditor.SelectionFont.FontFamily.Name);
             Assert.Equal(20f, mEditor.SelectionFont.Size);
         }
 
