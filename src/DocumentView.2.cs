@@ -12,8 +12,8 @@ namespace storybox
 	{
         /// <summary>
         /// Saves the editor text back into the document, together with the selection and, if the
-        /// document is dirty, a fresh word count. Any exception is swallowed, so a failed save
-        /// leaves the editor untouched.
+        /// document is dirty, a fresh word count. A failed save leaves the editor untouched and
+        /// says why in a message box.
         /// </summary>
         public void SaveDocument()
         {
@@ -44,6 +44,7 @@ namespace storybox
             }
             catch (Exception ex)
             {
+                Program.appForm.ShowMessageBox(ex.Message, "Failed to save document", MessageBoxButtons.OK);
             }
         }
 
@@ -465,7 +466,7 @@ namespace storybox
             string path = Program.appForm.IconPath(themeName, 24);
             tabDocument.Image = (Image)Program.appForm.LoadIcon(path + "document.png", tabDocument.Image);
             tabPicture.Image = (Image)Program.appForm.LoadIcon(path + "photo.png", tabPicture.Image);
-            tabOutline.Image = (Image)Program.appForm.LoadIcon(path + "AlignRight.png", tabPicture.Image);
+            tabOutline.Image = (Image)Program.appForm.LoadIcon(path + "AlignRight.png", tabOutline.Image);
             tabStoryboard.Image = (Image)Program.appForm.LoadIcon(path + "bubble6.png", tabStoryboard.Image);
         }
 
@@ -478,9 +479,8 @@ namespace storybox
             mScrollTarget = value;
             UpdateScrollDelta();
             ScrollCardPositions();
-            // Short jumps finish in the single step above. The timer animates only when more than
-            // one step is left.
-            if (Math.Abs(mCurScrollValue - value) > mMaxScrollDelta)
+            // Short jumps finish in the single step above. The timer animates the steps still left.
+            if (mCurScrollValue != value)
             {
                 mScrollTimer.Interval = mScrollUpdateTime;
                 mScrollTimer.Start();

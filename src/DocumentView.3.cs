@@ -733,8 +733,9 @@ namespace storybox
                     {
                         rtb.Text = doc.Notes;
                     }
-                    // The selected text is appended after a "---" line and saved back as RTF.
-                    rtb.Text = rtb.Text + "\r\n---\r\n" + rtDocument.SelectedText.Trim();
+                    // The selected text is appended after a "---" line and saved back as RTF,
+                    // keeping the notes' own formatting.
+                    rtb.AppendText("\r\n---\r\n" + rtDocument.SelectedText.Trim());
                     doc.Notes = rtb.Rtf;
                 }
             }

@@ -18,7 +18,7 @@ namespace storybox
     {
         private void bulletedToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            rtDocument.SelectionBullet = false;
+            rtDocument.SelectionBullet = true;
         }
 
         private void numbersToolStripMenuItem_Click(object sender, EventArgs e)

@@ -71,7 +71,8 @@ namespace storybox
                 if ((control is IndexCard) && ((IndexCard)control).IsSelected)
                 {
                     // Draws a 4-pixel, partly transparent frame around each selected card.
-                    e.Graphics.DrawRectangle(new Pen(Color.FromArgb(200, mSelectedCardColor), 4), new Rectangle(control.Location, control.Size));
+                    using (Pen pen = new Pen(Color.FromArgb(200, mSelectedCardColor), 4))
+                        e.Graphics.DrawRectangle(pen, new Rectangle(control.Location, control.Size));
                 }
             }
             
@@ -704,7 +705,7 @@ namespace storybox
 
         private void miZoomOut_Click(object sender, EventArgs e)
         {
-            this.rtDocument.ZoomFactor -= 0.1f;
+            this.rtDocument.ZoomFactor = Math.Max(0.5f, this.rtDocument.ZoomFactor - 0.1f);
             this.rtDocument_UserChangedZoom(this.rtDocument, this.rtDocument.ZoomFactor);
 
             this.zoomToolStripMenuItem.DropDown.Show();

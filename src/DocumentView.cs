@@ -527,11 +527,16 @@ namespace storybox
 
     /// <summary>
     /// Completion callback for an asynchronous word count. EndInvoke rethrows nothing here, because
-    /// DoWordcount turns every failure into 0. The label is set directly, with no Invoke, so this
-    /// callback is expected on the UI thread.
+    /// DoWordcount turns every failure into 0. The callback runs on a pool thread, so it hands
+    /// itself to the UI thread before the label and counters are set.
     /// </summary>
     private void DoWordcountDone(IAsyncResult ar)
     {
+      if (this.InvokeRequired)
+      {
+        this.Invoke(new AsyncCallback(this.DoWordcountDone), ar);
+        return;
+      }
       AsyncResult result = (AsyncResult)ar;
       DoWordcountDelagate caller = (DoWordcountDelagate)result.AsyncDelegate;
       int words = caller.EndInvoke(ar);

@@ -117,6 +117,8 @@ namespace storybox.Tests
             Assert.Equal(1.4f, mEditor.ZoomFactor, 2);
 
             Assert.Equal(1.4f, Reopened().ZoomFactor, 2);
+            for (int i = 0; i < 15; i++) Click("miZoomOut");
+            Assert.True(mEditor.ZoomFactor > 0.1f);
         }
 
         [Fact]
@@ -160,6 +162,7 @@ namespace storybox.Tests
             Click("addTagToolStripMenuItem");
             Select("Mira");
             Click("addCharacterToolStripMenuItem");
+            Doc("Mira").Notes = @"{\rtf1 Tall, \b quiet\b0 .}";
             Select("lit the lantern");
             var menu = Field<RadContextMenu>(mView, "radContextMenu1");
             menu.Strip.Show(mEditor, Point.Empty);
@@ -173,7 +176,11 @@ namespace storybox.Tests
             Assert.Contains("lit", Program.Project.GlobalTags);
             Assert.Equal("Characters", FindNode("Mira").Parent.Text);
             using (var rtb = new RichTextBox { Rtf = Doc("Mira").Notes })
+            {
                 Assert.Contains("---\nlit the lantern", rtb.Text);
+                rtb.Select(rtb.Text.IndexOf("quiet"), 5);
+                Assert.True(rtb.SelectionFont.Bold);
+            }
         }
 
         [Fact]

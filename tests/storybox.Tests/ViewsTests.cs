@@ -49,6 +49,12 @@ namespace storybox.Tests
             OpenChapter("tabStoryboard");
             IndexCard[] cards = Field<Panel>(mView, "pnlStoryboard").Controls.Cast<IndexCard>().ToArray();
             Assert.Equal(new[] { "Scene 1", "Scene 2", "Scene 3" }, cards.Select(c => c.Document.Title));
+            int top = cards[0].Top;
+            var scrollBar = Field<ScrollBar>(mView, "sbStoryboard");
+            scrollBar.Value = 60;
+            typeof(ScrollBar).GetMethod("OnScroll", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(scrollBar, new object[] { new ScrollEventArgs(ScrollEventType.ThumbTrack, 60) });
+            for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+            Assert.Equal(top - 60, cards[0].Top);
 
             IndexCard third = cards[2], first = cards[0];
             Raise(third, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
