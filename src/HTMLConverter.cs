@@ -926,6 +926,10 @@ namespace storybox {
           }
           else {
             string ts = section.Display;
+            // A text section that starts with a backslash is an escaped \\, { or }.
+            if(ts.StartsWith("\\")) {
+              ts = ts.Substring(1);
+            }
             if(skipUnicodeFallback && ts.Length > 0) {
               ts = ts.Substring(1);
             }

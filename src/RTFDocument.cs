@@ -253,6 +253,8 @@ namespace storybox
 
                     i++;
                 }
+                // The outer loop's own step moves on to the section after the separator.
+                i--;
             }
 
             return docs.ToArray();

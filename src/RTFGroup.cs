@@ -197,7 +197,7 @@ namespace storybox
                 {
                     if (mGroups[i].GroupType == EGroupType.COLOR_TABLE)
                     {
-                        InsertGroup(i - 1, GroupSection(i) - 1, value);
+                        InsertGroup(i, GroupSection(i), value);
                         return;
                     }
                 }
@@ -451,7 +451,7 @@ namespace storybox
             // brace.
             if (!sectEmpty)
             {
-                mSections.Add(new RTFSection(s_sect));
+                mSections.Add(new RTFSection(rtf.Substring(start, pos - start)));
                 s_sect = "";
             }
             
@@ -477,9 +477,10 @@ namespace storybox
 
             char c = rtf[pos];
 
-            // Escaped \\, \{ and \} are stepped over and not stored as sections.
+            // Escaped \\, \{ and \} are text: they are stored as a text section as written.
             if (c == '\\' || c == '{' || c == '}')
             {
+                mSections.Add(new RTFSection(rtf.Substring(startPos, 2)));
                 pos++;
                 return pos;
             }

@@ -116,7 +116,7 @@ namespace storybox
                         else
                         {
                             List<string> meaningSynonyms = new List<string>();
-                            string description = null;
+                            string description = "";
                             for (int i = 1; i < words.Length; i++)
                             {
                                 meaningSynonyms.Add(words[i]);
@@ -228,9 +228,8 @@ namespace storybox
         {
             if (mThesaurusConnection == null || mThesaurusConnection.State == System.Data.ConnectionState.Closed)
                 throw new InvalidOperationException("Thesaurus not loaded");
-            // The command is created once and reused. It is bound to the connection open at that
-            // time.
-            if (lookupCmd == null)
+            // The command is created once for each connection and reused while it stays open.
+            if (lookupCmd == null || lookupCmd.Connection != mThesaurusConnection)
             {
                 lookupCmd = mThesaurusConnection.CreateCommand();
                 lookupCmd.CommandText = "select * from thesaurus where word = @word";

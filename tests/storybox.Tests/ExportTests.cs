@@ -38,7 +38,7 @@ namespace storybox.Tests
             Write("Scene 2", "Chapter 1", "The door gone opened.");
             Write("Chapter 2", "Story", "");
             Write("Scene 3", "Chapter 2", "Morning came.");
-            Write("Scene 4", "Chapter 2", "They left.");
+            Write("Scene 4", "Chapter 2", "They left {early} \\ quietly.");
             // Mono's editor has stored typed text with its last line left open (no closing \par).
             foreach (string scene in new[] { "Scene 1", "Scene 2", "Scene 4" })
             {
@@ -67,7 +67,7 @@ namespace storybox.Tests
             string txt = Path.Combine(Folder, "book.txt"), rtf = Path.Combine(Folder, "book.rtf"), epub = Path.Combine(Folder, "book.epub");
 
             ExportStory(txt, "Output Format", Export.ExportFileFormats.Text, "Remove Strikeout Text", true);
-            Assert.Equal("Story\nChapter 1\n\u201CCome in,\u201D she said \u2014 and waited\u2026\n* * *\nThe door opened.\nChapter 2\nMorning came.\n* * *\nThey left.\n",
+            Assert.Equal("Story\nChapter 1\n\u201CCome in,\u201D she said \u2014 and waited\u2026\n* * *\nThe door opened.\nChapter 2\nMorning came.\n* * *\nThey left {early} \\ quietly.\n",
                 File.ReadAllText(txt).Replace(Environment.NewLine, "\n"));
             Assert.Contains("Export Complete", Form.radDesktopAlert1.CaptionText);
 
@@ -77,7 +77,7 @@ namespace storybox.Tests
             using (var box = new RichTextBox { Rtf = rtfText })
             {
                 Assert.Contains("waited\u2026\n# # #\nThe door gone opened.\n", box.Text);
-                Assert.Contains("They left.\n", box.Text);
+                Assert.Contains("They left {early} \\ quietly.\n", box.Text);
             }
 
             ExportStory(epub, "Output Format", Export.ExportFileFormats.ePub, "Open To First Text", true);
@@ -94,6 +94,7 @@ namespace storybox.Tests
                 Assert.Equal(7, pages.Length);
                 foreach (string page in pages) new XmlDocument { XmlResolver = null }.LoadXml(Read(zip, page));
                 Assert.Contains("Morning came.", Read(zip, pages[5]));
+                Assert.Contains("They left {early} \\ quietly.", Read(zip, pages[6]));
                 Assert.Contains("&#8220;Come in,&#8221; she said &#8212; and waited&#8230;", Read(zip, pages[2]));
                 Assert.All(pages, page => Assert.DoesNotContain("Mono RichTextBox", Read(zip, page)));
                 Assert.Contains("href=\"page2.xhtml\"", opf);
@@ -122,7 +123,7 @@ namespace storybox.Tests
             ExportStory(txt, "Output Format", Export.ExportFileFormats.Text, "Scene Separator", Export.SceneSeparators.Custom,
                 "Scene Separator Text", "~ ~", "Export Chapters To Separate Files", true);
 
-            Assert.Contains("Morning came.\n~ ~\nThey left.", File.ReadAllText(Path.Combine(Folder, "book(Chapter 2).txt")).Replace(Environment.NewLine, "\n"));
+            Assert.Contains("Morning came.\n~ ~\nThey left {early} \\ quietly.", File.ReadAllText(Path.Combine(Folder, "book(Chapter 2).txt")).Replace(Environment.NewLine, "\n"));
             Assert.DoesNotContain("Morning", File.ReadAllText(Path.Combine(Folder, "book(Chapter 1).txt")));
             var again = new Export { RootID = Doc("Story").ID };
             again.Show();

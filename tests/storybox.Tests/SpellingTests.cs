@@ -88,6 +88,10 @@ namespace storybox.Tests
                 Assert.Equal(new[] { "lamp", "beacon" }, lantern.Meanings.Select(m => m.Description));
                 Assert.Equal(new[] { "lamp", "light (generic term)" }, lantern.Meanings[0].Synonyms);
                 Assert.Equal("equine", Program.GetSynonyms("zebra").Meanings.Single().Description);
+                object thesaurus = typeof(Program).GetField("mThesaurus", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                thesaurus.GetType().GetMethod("Close").Invoke(thesaurus, null);
+                thesaurus.GetType().GetMethod("Load").Invoke(thesaurus, new object[] { Path.GetFileName(thes) });
+                Assert.Equal("equine", Program.GetSynonyms("zebra").Meanings.Single().Description);
             }
             finally
             {
