@@ -608,6 +608,7 @@ namespace storybox
                 {
                     reader.Close();
                 }
+                command.Dispose();
             }
 
             // Go through the list and process the children of each child

@@ -1155,8 +1155,10 @@ namespace storybox
 	    public ImageFormat GetPictureFormat()
 	    {
 	        ImageFormat format = ImageFormat.Jpeg;
-	        if (null != this.Picture)
+	        Image picture = this.Picture;
+	        if (null != picture)
 	        {
+	            picture.Dispose();
 	            if ((m_image.Flags & (int)ImageFlags.HasAlpha) != 0)
 	            {
 	                format = ImageFormat.Png;
@@ -1187,6 +1189,9 @@ namespace storybox
 		        if (m_binid > 0)
 		            Owner.TryDeleteBinary(m_binid, m_id);
 		        m_binid = 0;
+		        if (m_image != null)
+		            m_image.Dispose();
+		        m_image = null;
 		        SaveSetting(DocSetting.BinID);
 		        return;
 		    }

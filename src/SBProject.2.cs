@@ -718,6 +718,11 @@ namespace storybox
             {
                 Program.HandleException(e, subCmd.CommandText);
             }
+            finally
+            {
+                if (subReader != null)
+                    subReader.Close();
+            }
         }
 
         /// <summary>
@@ -2287,6 +2292,7 @@ namespace storybox
         {
             if (!mOpen)
             {
+                Program.DatabaseReset -= new Program.DatabaseResetHandler(ResetCommands);
                 if (Connection != null)
                 {
                     Connection.Close();
@@ -2327,6 +2333,7 @@ namespace storybox
 
         public void CloseAbortedLoad()
         {
+            Program.DatabaseReset -= new Program.DatabaseResetHandler(ResetCommands);
             if (Connection != null)
             {
                 Connection.Close();
@@ -3227,6 +3234,7 @@ namespace storybox
                 stat.id = reader.GetInt32(reader.GetOrdinal("id"));
                 m_statusList.Add(stat);
             }
+            reader.Close();
         }
 
        

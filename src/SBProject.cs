@@ -146,6 +146,7 @@ namespace storybox
                 cmd.Parameters.Add(new SQLiteParameter("@coverimg", CoverImage));
                 cmd.Parameters.Add(new SQLiteParameter("@separatorimg", SeparatorImage));
                 cmd.ExecuteNonQuery();
+                cmd.Dispose();
                 // This is cleared only after a successful insert. If the insert fails, the next
                 // Commit tries to insert again.
                 NewStory = false;
@@ -174,6 +175,7 @@ namespace storybox
                 cmd.Parameters.Add(new SQLiteParameter("@coverimg",CoverImage));
                 cmd.Parameters.Add(new SQLiteParameter("@separatorimg",SeparatorImage));
                 cmd.ExecuteNonQuery();
+                cmd.Dispose();
             }
             catch (Exception ex)
             {

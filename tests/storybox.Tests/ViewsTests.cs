@@ -144,6 +144,8 @@ namespace storybox.Tests
                 Assert.InRange(drawn.GetPixel(3, 4).R, 200, 255);
                 Assert.InRange(drawn.GetPixel(3, 4).G, 0, 60);
             }
+            Doc("Map").SetPicture((Image)null);
+            Assert.Null(Doc("Map").Picture);
         }
     }
 }
