@@ -150,7 +150,7 @@ namespace storybox
         {
             if (gvOutline.SelectedRows.Count > 0)
             {
-                int ID = Convert.ToInt16(gvOutline.SelectedRows[0].Cells["colID"].Value);
+                int ID = Convert.ToInt32(gvOutline.SelectedRows[0].Cells["colID"].Value);
                 Program.appForm.OpenDocument(ID);
                 if (gvOutline.IsInEditMode) gvOutline.EndEdit();
                 // Opening a document by double-click would otherwise start a cell edit as well.

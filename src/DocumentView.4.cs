@@ -103,6 +103,7 @@ namespace storybox
                             // original. The event is not marked handled here for that reason.
                             Clipboard.SetImage((Image)result);
                         }                        
+                        image.Dispose();
                     }
 
                 }
@@ -234,7 +235,7 @@ namespace storybox
 
             rtDocument.Find(m_searchTerm,
                 0,
-                (rtDocument.SelectionStart - 1),
+                rtDocument.SelectionStart,
                 (RichTextBoxFinds)searchOptions);
         }
 
@@ -636,7 +637,11 @@ namespace storybox
 
                 }
     
+                // The end of the range moves with the text, so a longer or shorter word leaves
+                // the same words to check.
+                int oldLength = rtDocument.TextLength;
                 rtDocument.ReplaceSpellingWord(replaceWord);
+                mSpellCheckEnd += rtDocument.TextLength - oldLength;
 
                 // get the next Word
                 FindNextMisspelledWord();

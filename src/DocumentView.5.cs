@@ -325,7 +325,7 @@ namespace storybox
                 int newLeft = (Program.appForm.Width / 2) - ((int)newFullScreenWidth / 2);
 
                 // Keeps a GRIP_WIDTH band inside the control so the left grip stays reachable.
-                if (newLeft < screenLocation.X - Program.appForm.Location.X)
+                if (newLeft - textBoxOffset < GRIP_WIDTH)
                 {
                     newLeft = GRIP_WIDTH + textBoxOffset; // we need width past the start of the Form
                 }

@@ -628,8 +628,8 @@ namespace storybox
         while (rd.Read())
         {
           int id = rd.GetInt32(0);
-          // GetString throws on a NULL title, which ends the loop through the empty catch.
-          string title = rd.GetString(1);
+          // A NULL title gives an empty item rather than ending the list.
+          string title = Convert.ToString(rd.GetValue(1));
 
           ToolStripMenuItem tsMenu = new ToolStripMenuItem(title, null, evtHandler);
           tsMenu.Tag = id;

@@ -1269,7 +1269,10 @@ namespace storybox
 				m_image = null;
 			}
 			SaveSetting(DocSetting.BinID);
-			m_image = Picture;
+			// Reading Picture decodes the new bytes into m_image; the clone it returns is not kept.
+			Image cached = Picture;
+			if (cached != null)
+				cached.Dispose();
         }
 
         public string EPubID

@@ -3333,6 +3333,7 @@ namespace storybox
                     }
                 }
             }
+            reader.Close();
             result += "<tr>" + makeTD("Total:") + makeTD(lastDayCount.ToString()) + "</tr>";
             TimeSpan total = maxDate.Subtract(minDate);
             int dailyAverage = 0;
