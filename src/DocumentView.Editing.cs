@@ -93,7 +93,7 @@ namespace storybox
                             int newHeight = (int)(image.Height * scale);
 
                             Bitmap result = new Bitmap(newWidth, newHeight);
-                            Graphics g = Graphics.FromImage((Image)result);
+                            Graphics g = Graphics.FromImage(result);
                             g.InterpolationMode = InterpolationMode.HighQualityBicubic;
                             g.DrawImage(image, 0, 0, newWidth, newHeight);
 
@@ -101,7 +101,7 @@ namespace storybox
                             // The clipboard image is swapped before the key event goes on, so the
                             // control's own Ctrl+V pastes the smaller bitmap instead of the
                             // original. The event is not marked handled here for that reason.
-                            Clipboard.SetImage((Image)result);
+                            Clipboard.SetImage(result);
                         }                        
                         image.Dispose();
                     }
@@ -832,7 +832,7 @@ namespace storybox
             // Only the "dated" tag makes a document named after today's date in the short date
             // format. Any other tag is cast to a document type, so non-date menu items have to
             // carry a DocumentTypes value as their tag.
-            if ((string)tag.ToString() == "dated")
+            if (tag.ToString() == "dated")
             {
                 DateTime date = DateTime.Now;
                 docTitle = date.Date.ToShortDateString();

@@ -246,7 +246,7 @@ namespace storybox
 
                 // The fraction is of the form's width, not this control's, matching
                 // AdjustTextboxPosition: 700 / 1400 = 0.5. Below 0.25 it is raised to 0.25.
-                float newWidthPct = ((float)newWidth / (float)Program.appForm.Width);
+                float newWidthPct = ((float)newWidth / Program.appForm.Width);
                 if (newWidthPct < .25f)
                 {
                     newWidthPct = .25f;
@@ -289,7 +289,7 @@ namespace storybox
                         break;
                 }
 
-                float newWidthPct = ((float)newWidth / (float)Program.appForm.Width);
+                float newWidthPct = ((float)newWidth / Program.appForm.Width);
                 if(newWidthPct < .25f)
                 {
                     newWidthPct = .25f;
@@ -305,7 +305,7 @@ namespace storybox
         {
             // A 1400-wide form at 0.5 gives 700. The result is then capped 30 short of this
             // control's width.
-            float newFullScreenWidth = (float)Program.appForm.Width * widthPct;
+            float newFullScreenWidth = Program.appForm.Width * widthPct;
             // can't make the grid view bigger than the screen
             if ((int)newFullScreenWidth > this.Width - 30)
             {

@@ -32,7 +32,7 @@ namespace storybox
                     // The padding is reset before it is read, so the 16 pixels are added to the
                     // default and do not grow on each repaint of a reused element.
                     e.CellElement.ResetValue(LightVisualElement.PaddingProperty, Telerik.WinControls.ValueResetFlags.Local);
-                    Padding padding = (Padding)e.CellElement.Padding;
+                    Padding padding = e.CellElement.Padding;
                     e.CellElement.Padding = new Padding(padding.Left + 16, padding.Top, padding.Right, padding.Bottom);
                 }
                 else

@@ -384,7 +384,7 @@ namespace storybox
         {
             m_cardWidth = cardwidth;
             // Cards keep a 5:3 shape. Example: width 200 gives height 120.
-            m_cardHeight = (int)((float)m_cardWidth * (float).6);
+            m_cardHeight = (int)(m_cardWidth * 0.6f);
             AdjustIndexCardPositions();
             radHScrollBar1.Refresh();
             sbStoryboard.SmallChange = (m_cardHeight + 5);
@@ -464,10 +464,10 @@ namespace storybox
             }
 
             string path = Program.appForm.IconPath(themeName, 24);
-            tabDocument.Image = (Image)Program.appForm.LoadIcon(path + "document.png", tabDocument.Image);
-            tabPicture.Image = (Image)Program.appForm.LoadIcon(path + "photo.png", tabPicture.Image);
-            tabOutline.Image = (Image)Program.appForm.LoadIcon(path + "AlignRight.png", tabOutline.Image);
-            tabStoryboard.Image = (Image)Program.appForm.LoadIcon(path + "bubble6.png", tabStoryboard.Image);
+            tabDocument.Image = Program.appForm.LoadIcon(path + "document.png", tabDocument.Image);
+            tabPicture.Image = Program.appForm.LoadIcon(path + "photo.png", tabPicture.Image);
+            tabOutline.Image = Program.appForm.LoadIcon(path + "AlignRight.png", tabOutline.Image);
+            tabStoryboard.Image = Program.appForm.LoadIcon(path + "bubble6.png", tabStoryboard.Image);
         }
 
         void StartStoryboardScrollTo(int value)

@@ -810,7 +810,7 @@ namespace storybox
             Program.LastExportFileFormat = (int)this.mExportSettings.OutputFormat;
             Program.LastSceneSeparator = this.mExportSettings.SceneSeparatorText;
 
-            Program.WriteSetting("exportseparatechapters", (bool)this.mExportSettings.ExportChaptersToSeparateFiles);
+            Program.WriteSetting("exportseparatechapters", this.mExportSettings.ExportChaptersToSeparateFiles);
 
             Program.WriteSetting("sceneseparator", (int)this.mExportSettings.SceneSeparator);
 

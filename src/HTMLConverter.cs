@@ -448,7 +448,7 @@ namespace storybox {
       // not, we add it, using the next index.
       mActiveStyle = style;
       for(int x = 0; x < styles.Count; x++) {
-        CSSSTyle curStyle = (CSSSTyle)styles[x];
+        CSSSTyle curStyle = styles[x];
         if(curStyle.Equals(style)) {
           group.Section(index).Value = curStyle.name;
           return next;
@@ -463,7 +463,7 @@ namespace storybox {
 
     public string AddStyle(CSSSTyle style) {
       for(int x = 0; x < styles.Count; x++) {
-        CSSSTyle curStyle = (CSSSTyle)styles[x];
+        CSSSTyle curStyle = styles[x];
         if(curStyle.Equals(style)) {
           return curStyle.name;
         }
@@ -912,12 +912,12 @@ namespace storybox {
         case "\\pnlvlblt": {
           unorderedListOpen = true;
           // The list gets a derived "sbbul" style based on the current paragraph style.
-          GenerateListStyle((int)currentStyle);
+          GenerateListStyle(currentStyle);
           return "<div class=\"sbbul" + currentStyle + "\"><ul>\r\n<li>";
         }
         case "\\pndec": {
           orderedListOpen = true;
-          GenerateListStyle((int)currentStyle);
+          GenerateListStyle(currentStyle);
           return "<div class=\"sbbul" + currentStyle + "\"><ol>\r\n<li>";
         }
         default:

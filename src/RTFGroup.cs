@@ -391,7 +391,6 @@ namespace storybox
         public int Load(string rtf, int startPos)
         {
             int pos = startPos + 1;
-            string s_sect = "";
             int start = pos;
             bool sectEmpty = true;
 
@@ -452,7 +451,6 @@ namespace storybox
             if (!sectEmpty)
             {
                 mSections.Add(new RTFSection(rtf.Substring(start, pos - start)));
-                s_sect = "";
             }
             
             return pos;

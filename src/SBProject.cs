@@ -3441,7 +3441,7 @@ namespace storybox
                 }
                 b.Append("<td " + colorStr + tdstyle + ">" + p.Key + "</td>");
                 b.Append("<td " + colorStr + tdstyle + ">" + p.Value + "</td>");
-                b.Append("<td " + colorStr + tdstyle + ">" + ((float)p.Value / (float)wordTotal).ToString("P03") + "</td>");
+                b.Append("<td " + colorStr + tdstyle + ">" + ((float)p.Value / wordTotal).ToString("P03") + "</td>");
 
                 b.Append("<td " + tdstyle + ">  </td>");
 
@@ -3458,7 +3458,7 @@ namespace storybox
                     }
                     b.Append("<td " + colorStr + tdstyle + ">" + p2.Key + "</td>");
                     b.Append("<td " + colorStr + tdstyle + ">" + p2.Value + "</td>");
-                    b.Append("<td " + colorStr + tdstyle + ">" + ((float)p2.Value / (float)wordTotal).ToString("P03") + "</td>");
+                    b.Append("<td " + colorStr + tdstyle + ">" + ((float)p2.Value / wordTotal).ToString("P03") + "</td>");
                 }
                 else
                 {
