@@ -658,7 +658,7 @@ namespace storybox
       {
         RadTreeNode n = Program.appForm.FindDocNode(id);
 
-        if (n != null && Convert.ToInt32(n.RootNode.Name) != 6)
+        if (n != null && Convert.ToInt32(n.RootNode.Name) != (int)SBProject.Folders.Trash)
         {
           fullPath = n.FullPath;
           
@@ -752,9 +752,9 @@ namespace storybox
 
           if (trueNode != null)
           {
-            // Items whose tree root node is named "6" are left out of the menu. The image-link
-            // menu applies the same rule.
-            if (Convert.ToInt32(trueNode.RootNode.Name) == 6)
+            // Items whose tree root node is the trash (named by its id) are left out of the menu.
+            // The image-link menu applies the same rule.
+            if (Convert.ToInt32(trueNode.RootNode.Name) == (int)SBProject.Folders.Trash)
               continue;
 
             title = trueNode.FullPath;

@@ -1518,7 +1518,7 @@ namespace storybox
 
             // The trash contents must be known before any word count, because
             // GetWordCountForNonActiveDocuments skips documents found in the trash list.
-            UpdateTrashList(6);
+            UpdateTrashList((int)SBProject.Folders.Trash);
 
             // A stored start date from an earlier day means this is the first open today. The
             // daily counter is restarted from the current total.
@@ -2436,7 +2436,7 @@ namespace storybox
                 wcnaCmd.Parameters.Add(new SQLiteParameter("@activeid"));                
             }
             wcnaCmd.Parameters["@activeid"].Value = activeId;
-            List<int> trashList = GetChildrenOf(6);
+            List<int> trashList = GetChildrenOf((int)SBProject.Folders.Trash);
             
             int wordCount = 0;
             int id = 0;
